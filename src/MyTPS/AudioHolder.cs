@@ -1,0 +1,26 @@
+/*
+ * Holds a set of audio clips and a pitch range, and hands out a uniformly random clip and a random
+ * pitch between the two bounds.
+ */
+using System;
+using UnityEngine;
+
+namespace MyTPS
+{
+    [CreateAssetMenu(menuName = "Audio Holder")]
+    public class AudioHolder : ScriptableObject
+    {
+        public AudioClip[] clips;
+        public float minPitch = 1;
+        public float maxPitch = 1;
+        public AudioClip GetClip()
+        {
+            int idx = UnityEngine.Random.Range(0, clips.Length);
+            return clips[idx];
+        }
+        public float GetPitch()
+        {
+            return UnityEngine.Random.Range(minPitch, maxPitch);
+        }
+    }
+}

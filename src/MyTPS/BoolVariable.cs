@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace MyTPS
+{
+    [CreateAssetMenu(menuName = "Variables/Bool")]
+    public class BoolVariable : ScriptableObject
+    {
+        public bool value;
+    }
+}

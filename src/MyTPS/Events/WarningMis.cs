@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace MyTPS.Events
+{
+    [CreateAssetMenu(menuName = "Mission/DialogeEvents/End_D_0")]
+    public class WarningMis : EventSystem
+    {
+        public override void Something()
+        {
+            FindObjectOfType<MissionDialogManager>().OpenPanel();
+        }
+    }
+}

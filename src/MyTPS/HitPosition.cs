@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace MyTPS
+{
+    public class HitPosition : MonoBehaviour
+    {
+        public HumanBodyBones bone;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace MyTPS.Shop
+{
+    [CreateAssetMenu(menuName = "GunShop/Cloth")]
+    public class ClothShopSrpt : ItemShopSrpt
+    {
+        public Material cloth;
+    }
+}
