@@ -10,7 +10,7 @@ public class RateGameTimer : MonoBehaviour {
 
     void Awake() {
         inst = this;
-        if (AdsManager.Instance && AdsManager.Instance.market != AdsManager.Market.NONE || PlayerPrefs.GetInt("Rate", 0) == 1 || PlayerPrefs.GetString("DateRate", string.Empty) == DateTime.Now.DayOfYear.ToString()) {
+        if (AdsManager.Instance && AdsManager.Instance.market != Market.NONE || PlayerPrefs.GetInt("Rate", 0) == 1 || PlayerPrefs.GetString("DateRate", string.Empty) == DateTime.Now.DayOfYear.ToString()) {
             already = true;
         }
     }

@@ -333,7 +333,7 @@ namespace MyTPS
                 {
                     gm.currentHumans++;
                     GameObject g = PoolerForAI.instance.TakeFromPool(PoolObjs.humans, hit.position, Quaternion.identity);
-                    g.GetComponent<AIManager>().Init();
+                    g.GetComponent<AIManager>().Init(null);
                     return true;
                 }
                 else
@@ -345,7 +345,7 @@ namespace MyTPS
                         // one star on, InitPolice gets a null vehicle and the tier for the level.
                         case 0:
                             GameObject g = PoolerForAI.instance.TakeFromPool(PoolObjs.polices, hit.position, Quaternion.identity);
-                            g.GetComponent<AIManager>().Init();
+                            g.GetComponent<AIManager>().Init(null);
                             break;
                         case 1:
                             g = PoolerForAI.instance.TakeFromPool(PoolObjs.polices, hit.position, Quaternion.identity);

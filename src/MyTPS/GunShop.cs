@@ -894,8 +894,7 @@ namespace MyTPS
 
                     MessageShop(3);
                     PlayerPrefs.SetInt("Cloth", 0);
-                    ClothShopSrpt model = currentItem as ClothShopSrpt;
-                    PlayerManager.inst.smr.sharedMaterial = model.cloth;
+                    PlayerManager.inst.smr.sharedMaterial = (currentItem as ClothShopSrpt).cloth;
                     return;
                 case 25:
                     if (PlayerPrefs.GetInt("Cloth1", 0) == 1)

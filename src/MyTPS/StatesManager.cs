@@ -472,7 +472,7 @@ namespace MyTPS
 
         public void CreateRuntimeWeapon()
         {
-            for (int i = 0; i < r_manager.all_weapons.Count; i++)
+            for (int i = 0; i < r_manager.all_weapons.Length; i++)
             {
                 Weapon w = r_manager.all_weapons[i];
                 GameObject m = Instantiate(w.modelPrefab) as GameObject;

@@ -1,0 +1,56 @@
+/*
+ * Stand-in for the Chartboost SDK (ads are not rebuilt). A cached interstitial or rewarded video is
+ * ready at once; a shown one is watched to the end, then the SDK's events fire and the ad caches
+ * again, as the SDK's auto-cache does.
+ */
+using System;
+
+namespace ChartboostSDK
+{
+    public class CBLocation
+    {
+        public static readonly CBLocation Default = new CBLocation();
+    }
+
+    public static class Chartboost
+    {
+        static bool interstitial, rewarded;
+
+        public static event Action<CBLocation, int> didCompleteRewardedVideo;
+        public static event Action<CBLocation> didDismissInterstitial;
+        public static event Action<CBLocation> didDismissRewardedVideo;
+        public static event Action<CBLocation> didCloseInterstitial;
+
+        public static void restrictDataCollection(bool limit) { }
+        public static void cacheInterstitial(CBLocation location) { interstitial = true; }
+        public static void cacheRewardedVideo(CBLocation location) { rewarded = true; }
+        public static bool hasInterstitial(CBLocation location) { return interstitial; }
+        public static bool hasRewardedVideo(CBLocation location) { return rewarded; }
+
+        public static void showInterstitial(CBLocation location)
+        {
+            if (!interstitial) return;
+            interstitial = false;
+            UnityEngine.Debug.Log("Chartboost: interstitial shown");
+            AdPlayback.After(() =>
+            {
+                if (didDismissInterstitial != null) didDismissInterstitial(location);
+                if (didCloseInterstitial != null) didCloseInterstitial(location);
+                interstitial = true;
+            });
+        }
+
+        public static void showRewardedVideo(CBLocation location)
+        {
+            if (!rewarded) return;
+            rewarded = false;
+            UnityEngine.Debug.Log("Chartboost: rewarded video shown");
+            AdPlayback.After(() =>
+            {
+                if (didCompleteRewardedVideo != null) didCompleteRewardedVideo(location, 1);
+                if (didDismissRewardedVideo != null) didDismissRewardedVideo(location);
+                rewarded = true;
+            });
+        }
+    }
+}

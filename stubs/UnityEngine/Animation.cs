@@ -1,0 +1,106 @@
+// Stands in for the Unity engine: the Animator keeps its parameters and, per layer, the state last
+// played or cross-faded with a normalizedTime that advances (one second per state). No state machine.
+using System.Collections.Generic;
+using StandIn;
+
+namespace UnityEngine
+{
+    public enum HumanBodyBones { Hips = 0, Head = 10, LeftHand = 17, RightHand = 18 }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        internal float time;
+        public float normalizedTime { get { return time; } }
+        public float length { get { return 1; } }
+        public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
+    }
+
+    public class Animator : Behaviour
+    {
+        class State { public string name; public float time; }
+        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        readonly Dictionary<int, State> layers = new Dictionary<int, State>();
+        State anyLayer = new State { name = "" };
+
+        public bool applyRootMotion { get; set; }
+        public float speed { get; set; } = 1;
+
+        public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
+
+        public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
+        public void SetFloat(int id, float value) { floats[id] = value; }
+        public void SetFloat(int id, float value, float dampTime, float deltaTime)
+        {
+            float cur = GetFloat(id);
+            floats[id] = dampTime <= 0 ? value : cur + (value - cur) * Mathf.Clamp01(deltaTime / dampTime);
+        }
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0; }
+        public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
+        public void SetInteger(int id, int value) { ints[id] = value; }
+        public int GetInteger(string name) { int v; return ints.TryGetValue(StringToHash(name), out v) ? v : 0; }
+        public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
+        public void SetBool(int id, bool value) { bools[id] = value; }
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+        public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
+        public void SetTrigger(string name) { bools[StringToHash(name)] = true; }
+        public void SetTrigger(int id) { bools[id] = true; }
+
+        public void CrossFade(string stateName, float transitionDuration) { CrossFade(stateName, transitionDuration, -1, 0); }
+        public void CrossFade(string stateName, float transitionDuration, int layer) { CrossFade(stateName, transitionDuration, layer, 0); }
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
+        {
+            State s = new State { name = stateName, time = normalizedTime };
+            if (layer < 0) { layers.Clear(); anyLayer = s; }
+            else layers[layer] = s;
+        }
+        public void Play(string stateName) { CrossFade(stateName, 0, -1, 0); }
+        public void Play(string stateName, int layer, float normalizedTime) { CrossFade(stateName, 0, layer, normalizedTime); }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        {
+            State s;
+            if (!layers.TryGetValue(layer, out s)) s = anyLayer;
+            return new AnimatorStateInfo { state = s.name, time = s.time };
+        }
+
+        public Transform GetBoneTransform(HumanBodyBones bone) { return FindChild(transform, bone.ToString()); }
+        static Transform FindChild(Transform t, string n)
+        {
+            foreach (Transform c in t.children)
+            {
+                if (c.name == n) return c;
+                Transform r = FindChild(c, n);
+                if (r != null) return r;
+            }
+            return null;
+        }
+
+        Vector3 lookAt;
+        float lookWeight;
+        public void SetLookAtPosition(Vector3 p) { lookAt = p; }
+        public void SetLookAtWeight(float w) { lookWeight = w; }
+        public void SetLookAtWeight(float w, float body, float head, float eyes) { lookWeight = w; }
+
+        internal static void StepAll(float dt)
+        {
+            foreach (Component c in new List<Component>(Engine.LiveComponents()))
+            {
+                Animator a = c as Animator;
+                if (a == null || !a.isActiveAndEnabled) continue;
+                a.anyLayer.time += dt * a.speed;
+                foreach (State s in a.layers.Values) s.time += dt * a.speed;
+                foreach (MonoBehaviour mb in a.GetComponents<MonoBehaviour>())
+                    if (mb.isActiveAndEnabled && mb.started)
+                    {
+                        if (Messages.Find(mb.GetType(), "OnAnimatorMove", 0) != null) Messages.Call(mb, "OnAnimatorMove");
+                        if (Messages.Find(mb.GetType(), "OnAnimatorIK", 1) != null) Messages.Send(mb, "OnAnimatorIK", 0, false);
+                    }
+            }
+        }
+    }
+}

@@ -1,0 +1,88 @@
+// Stands in for the Unity engine: a NavMeshAgent walks straight toward its destination at its speed;
+// NavMesh.SamplePosition answers the point itself.
+using System.Collections.Generic;
+using StandIn;
+
+namespace UnityEngine.AI
+{
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; internal set; }
+        public bool hit { get; internal set; }
+    }
+
+    public class NavMeshTriangulation
+    {
+        public Vector3[] vertices;
+    }
+
+    public static class NavMesh
+    {
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition, hit = true };
+            return true;
+        }
+        public static NavMeshTriangulation CalculateTriangulation()
+        {
+            List<Vector3> v = new List<Vector3>();
+            foreach (Component c in Engine.LiveComponents())
+                if (c is NavMeshAgent) v.Add(c.transform.position);
+            if (v.Count == 0) v.Add(Vector3.zero);
+            return new NavMeshTriangulation { vertices = v.ToArray() };
+        }
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        Vector3 dest;
+        bool hasDest;
+        public float speed { get; set; } = 3.5f;
+        public float angularSpeed { get; set; } = 120;
+        public float stoppingDistance { get; set; }
+        public bool isStopped { get; set; }
+        public bool updateRotation { get; set; } = true;
+        public bool updatePosition { get; set; } = true;
+        public bool pathPending { get { return false; } }
+        public Vector3 velocity { get; private set; }
+        public Vector3 desiredVelocity
+        {
+            get
+            {
+                if (!hasDest || isStopped) return Vector3.zero;
+                Vector3 d = dest - transform.position;
+                d.y = 0;
+                return d.magnitude <= Mathf.Max(stoppingDistance, 0.01f) ? Vector3.zero : d.normalized * speed;
+            }
+        }
+        public Vector3 destination { get { return hasDest ? dest : transform.position; } set { SetDestination(value); } }
+        public float remainingDistance { get { return hasDest ? Vector3.Distance(transform.position, dest) : 0; } }
+        public bool hasPath { get { return hasDest; } }
+        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
+        public bool SetDestination(Vector3 target) { dest = target; hasDest = true; return true; }
+        public void ResetPath() { hasDest = false; }
+        public bool Warp(Vector3 p) { transform.position = p; return true; }
+
+        internal static void StepAll(float dt)
+        {
+            foreach (Component c in new List<Component>(Engine.LiveComponents()))
+            {
+                NavMeshAgent a = c as NavMeshAgent;
+                if (a != null && a.isActiveAndEnabled) a.Step(dt);
+            }
+        }
+        void Step(float dt)
+        {
+            velocity = Vector3.zero;
+            if (!hasDest || isStopped || !updatePosition) return;
+            Vector3 p = transform.position, d = dest - p;
+            d.y = 0;
+            float dist = d.magnitude;
+            if (dist <= Mathf.Max(stoppingDistance, 0.01f)) return;
+            float step = Mathf.Min(speed * dt, dist - stoppingDistance);
+            velocity = d / dist * speed;
+            transform.position = p + d / dist * step + new Vector3(0, (dest.y - p.y) * Mathf.Clamp01(step / dist), 0);
+            if (updateRotation) transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(d), angularSpeed * dt);
+        }
+    }
+}

@@ -1,0 +1,99 @@
+// Stands in for the Unity engine: SceneManager over the scenes that the host registers, Analytics
+// events printed, the Social sign-in service (authentication fails), and WWW as a real HTTP GET
+// that goes only through the proxy on this machine that the setting UNITY_WWW_PROXY names.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using StandIn;
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        internal int index;
+        public int buildIndex { get { return index; } }
+        public string name { get { return Engine.SceneName(index); } }
+    }
+
+    public static class SceneManager
+    {
+        public static void LoadScene(int sceneBuildIndex) { Engine.RequestScene(sceneBuildIndex); }
+        public static void LoadScene(string sceneName) { Engine.RequestScene(Engine.SceneIndex(sceneName)); }
+        public static Scene GetActiveScene() { return new Scene { index = Engine.ActiveSceneIndex }; }
+    }
+}
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok }
+
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName)
+        {
+            Debug.Log("Analytics: " + customEventName);
+            return AnalyticsResult.Ok;
+        }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser { bool authenticated { get; } void Authenticate(Action<bool> callback); }
+}
+
+namespace UnityEngine
+{
+    // The sign-in service is not rebuilt: the local user never signs in, so reports go nowhere.
+    public static class Social
+    {
+        class LocalUser : SocialPlatforms.ILocalUser
+        {
+            public bool authenticated { get { return false; } }
+            public void Authenticate(Action<bool> callback) { Debug.Log("Social: sign-in service unavailable"); callback(false); }
+        }
+        static readonly LocalUser user = new LocalUser();
+        public static SocialPlatforms.ILocalUser localUser { get { return user; } }
+        public static void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }
+        public static void ShowAchievementsUI() { Debug.Log("Social: not signed in"); }
+        public static void ShowLeaderboardUI() { Debug.Log("Social: not signed in"); }
+    }
+
+    public class WWW : IDisposable
+    {
+        string body, err;
+        public WWW(string url)
+        {
+            string proxy = Environment.GetEnvironmentVariable("UNITY_WWW_PROXY");
+            if (string.IsNullOrEmpty(proxy)) { err = "Cannot resolve destination host"; return; }
+            try
+            {
+                Uri p = new Uri(proxy.Contains("://") ? proxy : "http://" + proxy);
+                if (!IsLocal(p.Host)) { err = "Proxy must be an address on this machine"; return; }
+                using (HttpClientHandler h = new HttpClientHandler { Proxy = new WebProxy(p), UseProxy = true })
+                using (HttpClient c = new HttpClient(h) { Timeout = TimeSpan.FromSeconds(5) })
+                {
+                    HttpResponseMessage r = c.GetAsync(url).GetAwaiter().GetResult();
+                    body = r.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                    if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
+                }
+            }
+            catch (Exception e) { err = e.GetBaseException().Message; body = null; }
+        }
+        static bool IsLocal(string host)
+        {
+            if (host == "localhost") return true;
+            IPAddress a;
+            if (!IPAddress.TryParse(host, out a)) return false;
+            if (IPAddress.IsLoopback(a)) return true;
+            foreach (IPAddress own in Dns.GetHostAddresses(Dns.GetHostName())) if (own.Equals(a)) return true;
+            return false;
+        }
+        public bool isDone { get { return true; } }
+        public string error { get { return err; } }
+        public string text { get { return body ?? ""; } }
+        public void Dispose() { }
+    }
+}

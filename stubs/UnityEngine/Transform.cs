@@ -1,0 +1,132 @@
+// Stands in for the Unity engine: Transform hierarchy with local and world position, rotation and
+// scale through real vector and quaternion math.
+using System.Collections;
+using System.Collections.Generic;
+using StandIn;
+
+namespace UnityEngine
+{
+    public enum Space { World, Self }
+
+    public class Transform : Component, IEnumerable
+    {
+        [System.NonSerialized] internal Transform parentTransform;
+        internal readonly List<Transform> children = new List<Transform>();
+        Vector3 lpos = Vector3.zero;
+        Quaternion lrot = Quaternion.identity;
+        Vector3 lscale = Vector3.one;
+
+        public Vector3 localPosition { get { return lpos; } set { lpos = value; } }
+        public Quaternion localRotation { get { return lrot; } set { lrot = value; } }
+        public Vector3 localScale { get { return lscale; } set { lscale = value; } }
+        public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { lrot = Quaternion.Euler(value); } }
+
+        public Vector3 lossyScale
+        {
+            get { return parentTransform == null ? lscale : Vector3.Scale(parentTransform.lossyScale, lscale); }
+        }
+        public Vector3 position
+        {
+            get { return parentTransform == null ? lpos : parentTransform.TransformPoint(lpos); }
+            set { lpos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return parentTransform == null ? lrot : parentTransform.rotation * lrot; }
+            set { lrot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+
+        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
+        public void SetAsFirstSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Insert(0, this); } }
+        public void SetAsLastSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Add(this); } }
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (ReferenceEquals(p, null) || p.destroyed) p = null;
+            Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
+            bool was = gameObject.activeInHierarchy;
+            if (parentTransform != null) parentTransform.children.Remove(this);
+            parentTransform = p;
+            if (p != null) p.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = wp; rotation = wr;
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                lscale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+            }
+            Engine.ParentChanged(this, was);
+        }
+        static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+
+        public Transform Find(string n)
+        {
+            Transform cur = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform found = null;
+                foreach (Transform c in cur.children) if (c.name == part) { found = c; break; }
+                if (found == null) return null;
+                cur = found;
+            }
+            return cur;
+        }
+        public Transform FindChild(string n) { return Find(n); }
+
+        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 l = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
+            return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
+        }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+        public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+        public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
+
+        public void Translate(Vector3 t) { Translate(t, Space.Self); }
+        public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
+        public void Rotate(Vector3 euler, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(euler);
+            if (relativeTo == Space.Self) lrot = lrot * q;
+            else rotation = q * rotation;
+        }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) lrot = lrot * Quaternion.AngleAxis(angle, axis);
+            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+        }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 d = worldPosition - position;
+            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+// Base of the tests: every test starts the game afresh, as the start command does, with empty
+// PlayerPrefs in a file of its own, and drives it through the host's commands.
+using System;
+using System.IO;
+using Host;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public abstract class GameTest : IDisposable
+    {
+        readonly StringWriter output = new StringWriter();
+        readonly TextWriter console = Console.Out;
+        protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+        protected GameTest()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefsFile);
+            Environment.SetEnvironmentVariable("UNITY_WWW_PROXY", null);
+            Console.SetOut(output);
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            Scenes.Register();
+            Engine.LoadScene(0);
+            Engine.Frame();
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+            Engine.Reset();
+            File.Delete(prefsFile);
+        }
+
+        /// <summary>Runs host commands, one a line, and returns what they printed.</summary>
+        protected string Run(params string[] commands)
+        {
+            int start = output.GetStringBuilder().Length;
+            foreach (string c in commands) Commands.Execute(c);
+            return output.ToString().Substring(start);
+        }
+
+        protected string Output { get { return output.ToString(); } }
+
+        protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+    }
+}
