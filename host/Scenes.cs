@@ -9,6 +9,7 @@ namespace Host
         {
             Engine.RegisterScene(0, "Start", StartScene.Build);
             Engine.RegisterScene(1, "MainMenu", MenuScene.Build);
+            Engine.RegisterScene(2, "City", CityScene.Build);
         }
     }
 }
