@@ -90,7 +90,8 @@ namespace Host
             return j;
         }
 
-        // The wheel: AnimationWeapon on the current-weapon image, groups of WeaponUIButtons under it.
+        // The wheel: AnimationWeapon on the current-weapon image, WeaponUIButtons under it; the fists
+        // are always there, the others show once owned.
         static void WeaponWheel()
         {
             Image current = Kit.Image("WeaponWheel", tps);
@@ -106,7 +107,7 @@ namespace Host
                 WeaponUIButton b = button.gameObject.AddComponent<WeaponUIButton>();
                 b.weaponID = w.id;
                 button.gameObject.AddComponent<Button>().onClick.AddListener(b.Click);
-                playerManager.weapons.Add(new UIWeapon { weapUI = button.gameObject, ID = w.id });
+                if (w.id != 0) playerManager.weapons.Add(new UIWeapon { weapUI = button.gameObject, ID = w.id });
             }
         }
 

@@ -9,8 +9,8 @@ namespace Host
     {
         static void Services()
         {
-            GameObject shopObj = Kit.UI("GunShop", canvas, false);
-            GunShop shop = shopObj.AddComponent<GunShop>();
+            GunShop shop = Kit.Obj("GunShop").AddComponent<GunShop>();
+            GameObject shopObj = Kit.UI("GunShopPanel", canvas);
             shop.gunShop = shopObj;
             shop.money = Kit.Text("ShopMoney", shopObj.transform, "0");
             shop.itemName = Kit.Text("ItemName", shopObj.transform);

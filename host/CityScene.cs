@@ -83,6 +83,20 @@ namespace Host
             all[9].scope = true;
             all[10].useGren = true;
             resources.all_weapons = all.ToArray();
+
+            // The scope's children go to the scope layer; the launcher flies grenades on its arc.
+            Kit.Obj("Lens", Kit.Obj("Scope", all[9].modelPrefab.transform).transform);
+            all[9].modelPrefab.transform.Find("Scope").SetAsFirstSibling();
+            GameObject grenade = StandIn.Engine.Prefab("Grenade");
+            grenade.AddComponent<Rigidbody>().isKinematic = true;
+            MoverBullet blast = grenade.AddComponent<MoverBullet>();
+            blast.Speed = 0;
+            blast.DamageRadius = 8;
+            blast.bulDamage = 120;
+            BulletPath launcher = all[10].modelPrefab.AddComponent<BulletPath>();
+            launcher.grenade = grenade;
+            launcher.horizontalAngle = grenadeHorizontal;
+            launcher.verticalAngle = grenadeVertical;
         }
 
         static Weapon Weapon(int id, string name, WeaponType type, int magazine, int carried, float rate, float damage, float range)

@@ -45,7 +45,8 @@ namespace Host
             }
             catch (Exception e)
             {
-                Console.WriteLine("Command failed: " + e.GetBaseException().Message);
+                Exception b = e.GetBaseException();
+                Console.WriteLine("Command failed: " + b.GetType().Name + ": " + b.Message + "\n" + string.Join("\n", (b.StackTrace ?? "").Split('\n').Take(4)).TrimEnd());
             }
             return !Engine.QuitRequested;
         }

@@ -46,6 +46,13 @@ namespace Tests
 
         protected string Output { get { return output.ToString(); } }
 
+        /// <summary>Loads the city as Continue does, past the first-play intro unless asked for.</summary>
+        protected void LoadCity(bool firstPlay = false)
+        {
+            if (!firstPlay) PlayerPrefs.SetInt("FirstPlay", 1);
+            Run("call LoadingManager.LoadScene 2", "wait 1");
+        }
+
         protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
     }
 }

@@ -103,7 +103,7 @@ namespace MyTPS {
             moneyText.text = uiMoney.ToString();
 
             RepeatMissionManager.inst.missionOn = false;
-            saveID = 0;
+            saveID = Mathf.Max(PlayerPrefs.GetInt("SaveID", 0), 0);
 
             if (start) {
                 MinimapIcons();
@@ -206,7 +206,7 @@ namespace MyTPS {
                 armorBar.fillAmount = value * 0.125f;
             }
             // Ammo
-            if (player.curWeapon.w_actual.weaponType.ToString() != "Melee") {
+            if (player.curWeapon.w_actual.weaponType != WeaponType.melee) {
                 ammoText.text = string.Format("{0}/{1}", player.curWeapon.curAmmo, player.curWeapon.curCarrying);
             }
             else {

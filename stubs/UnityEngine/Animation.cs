@@ -6,6 +6,7 @@ using StandIn;
 namespace UnityEngine
 {
     public enum HumanBodyBones { Hips = 0, Head = 10, LeftHand = 17, RightHand = 18 }
+    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
 
     public struct AnimatorStateInfo
     {
@@ -85,6 +86,9 @@ namespace UnityEngine
         public void SetLookAtPosition(Vector3 p) { lookAt = p; }
         public void SetLookAtWeight(float w) { lookWeight = w; }
         public void SetLookAtWeight(float w, float body, float head, float eyes) { lookWeight = w; }
+        readonly Dictionary<AvatarIKGoal, KeyValuePair<Vector3, float>> ik = new Dictionary<AvatarIKGoal, KeyValuePair<Vector3, float>>();
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 p) { float w = ik.ContainsKey(goal) ? ik[goal].Value : 0; ik[goal] = new KeyValuePair<Vector3, float>(p, w); }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float w) { Vector3 p = ik.ContainsKey(goal) ? ik[goal].Key : Vector3.zero; ik[goal] = new KeyValuePair<Vector3, float>(p, w); }
 
         internal static void StepAll(float dt)
         {

@@ -314,7 +314,8 @@ namespace StandIn
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             ExceptionCount++;
-            Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+            string trace = string.Join("\n", Array.FindAll((e.StackTrace ?? "").Split('\n'), l => !l.Contains(" System.") && !l.Contains("InvokeStub_") && !l.Contains(" StandIn.")));
+            Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + trace.TrimEnd());
         }
     }
 

@@ -204,13 +204,14 @@ namespace UnityEngine
             return l.ToArray();
         }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        // The object itself is searched whatever its state; children only while active themselves.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) return default(T);
             T own = GetComponent<T>();
             if (own != null) return own;
             foreach (Transform ch in tr.children.ToArray())
             {
+                if (!includeInactive && !ch.gameObject.activeSelfFlag) continue;
                 T r = ch.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (r != null) return r;
             }
@@ -225,9 +226,9 @@ namespace UnityEngine
         }
         static void Collect<T>(GameObject g, bool includeInactive, List<T> l)
         {
-            if (!includeInactive && !g.activeInHierarchy) return;
             l.AddRange(g.GetComponents<T>());
-            foreach (Transform ch in g.tr.children.ToArray()) Collect(ch.gameObject, includeInactive, l);
+            foreach (Transform ch in g.tr.children.ToArray())
+                if (includeInactive || ch.gameObject.activeSelfFlag) Collect(ch.gameObject, includeInactive, l);
         }
         public T GetComponentInParent<T>()
         {
