@@ -148,6 +148,8 @@ namespace Host
             if (text != null) line += " text=\"" + text.text + "\"";
             Image image = g.GetComponent<Image>();
             if (image != null) line += " fill=" + image.fillAmount.ToString(Inv) + (image.sprite != null ? " sprite=" + image.sprite.name : "");
+            Selectable control = g.GetComponent<Selectable>();
+            if (control != null && !control.interactable) line += " (not interactable)";
             Slider slider = g.GetComponent<Slider>();
             if (slider != null) line += " value=" + slider.value.ToString(Inv) + "/" + slider.maxValue.ToString(Inv);
             Console.WriteLine(line);

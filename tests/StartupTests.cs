@@ -1,3 +1,5 @@
+using Host;
+using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,6 +14,20 @@ namespace Tests
             Assert.True(GameObject.Find("PanelPrivacy").activeSelf);
             Run("call ScreenFader.Accept", "wait 10");
             Assert.Equal(1, PlayerPrefs.GetInt("PP"));
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        }
+
+        [Fact]
+        public void LaterLaunchSkipsPrivacyPanel()
+        {
+            Run("call ScreenFader.Renouncement", "wait 10");
+            Assert.Equal(1, PlayerPrefs.GetInt("PP"));
+            Engine.Reset();
+            Scenes.Register();
+            Engine.LoadScene(0);
+            Engine.Frame();
+            Assert.Null(GameObject.Find("PanelPrivacy"));
+            Run("wait 10");
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         }
     }

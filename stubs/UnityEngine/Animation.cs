@@ -92,10 +92,9 @@ namespace UnityEngine
 
         internal static void StepAll(float dt)
         {
-            foreach (Component c in new List<Component>(Engine.LiveComponents()))
+            foreach (Animator a in Engine.Live<Animator>())
             {
-                Animator a = c as Animator;
-                if (a == null || !a.isActiveAndEnabled) continue;
+                if (!a.isActiveAndEnabled) continue;
                 a.anyLayer.time += dt * a.speed;
                 foreach (State s in a.layers.Values) s.time += dt * a.speed;
                 foreach (MonoBehaviour mb in a.GetComponents<MonoBehaviour>())

@@ -28,6 +28,8 @@ namespace StandIn
         public static int ExceptionCount;
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
+        /// <summary>Raised by Reset: stand-ins of outside SDKs drop their state, as a new run of the app starts them empty.</summary>
+        public static event Action Resetting;
 
         // ---- host hooks ----
         public static void RegisterScene(int buildIndex, string name, Action build)
@@ -51,10 +53,11 @@ namespace StandIn
         {
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
-            objects.Clear(); components.Clear(); destroyQueue.Clear();
+            objects.Clear(); components.Clear(); destroyQueue.Clear(); byKind.Clear();
             Coroutines.Clear(); Invokes.Clear(); Physics.Clear();
-            Time.Reset(); Input.Clear(); UnityEngine.Random.InitState(0);
+            Time.Reset(); Input.Clear(); UnityEngine.Random.InitState(0); QualitySettings.level = 0;
             pendingScene = -1; ActiveSceneIndex = -1; ExceptionCount = 0; QuitRequested = false;
+            if (Resetting != null) Resetting();
         }
 
         /// <summary>Loads a registered scene at once, as the player does on start.</summary>
@@ -129,6 +132,7 @@ namespace StandIn
             Coroutines.Resume(Coroutines.Phase.Update);
             UnityEngine.AI.NavMeshAgent.StepAll(Time.deltaTime);
             Animator.StepAll(Time.deltaTime);
+            ParticleSystem.StepAll(Time.deltaTime);
             CallAll(Messages.LateUpdate);
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             ProcessDestroyQueue();
@@ -139,7 +143,30 @@ namespace StandIn
 
         // ---- registry ----
         internal static void Register(GameObject g) { objects.Add(g); }
-        internal static void ComponentAdded(Component c) { components.Add(c); }
+        // Components of the kinds the loop, the physics and the queries walk often, by kind.
+        static readonly Type[] tracked = { typeof(Collider), typeof(Rigidbody), typeof(Animator), typeof(UnityEngine.AI.NavMeshAgent), typeof(Camera), typeof(ParticleSystem) };
+        static readonly Dictionary<Type, List<Component>> byKind = new Dictionary<Type, List<Component>>();
+        internal static void ComponentAdded(Component c)
+        {
+            components.Add(c);
+            foreach (Type t in tracked)
+                if (t.IsInstanceOfType(c))
+                {
+                    List<Component> l;
+                    if (!byKind.TryGetValue(t, out l)) byKind[t] = l = new List<Component>();
+                    l.Add(c);
+                }
+        }
+        /// <summary>The live components of one tracked kind (Collider, Rigidbody, Animator, NavMeshAgent, Camera, ParticleSystem).</summary>
+        internal static List<T> Live<T>() where T : Component
+        {
+            List<T> r = new List<T>();
+            List<Component> l;
+            if (byKind.TryGetValue(typeof(T), out l))
+                foreach (Component c in l)
+                    if (!c.destroyed && !c.go.destroyed && !c.go.asset) r.Add((T)c);
+            return r;
+        }
         internal static IEnumerable<Component> LiveComponents()
         {
             for (int i = 0; i < components.Count; i++)
@@ -162,6 +189,7 @@ namespace StandIn
         {
             objects.RemoveAll(g => g.destroyed);
             components.RemoveAll(c => c.destroyed || c.go.destroyed);
+            foreach (List<Component> l in byKind.Values) l.RemoveAll(c => c.destroyed || c.go.destroyed);
             deadCount = 0;
         }
 

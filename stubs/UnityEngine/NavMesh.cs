@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: a NavMeshAgent walks straight toward its destination at its speed;
-// NavMesh.SamplePosition answers the point itself.
+// the NavMesh is the top faces of the static colliders (no Rigidbody, not triggers), as Unity bakes it
+// from the static scene, and NavMesh.SamplePosition answers the nearest point on them.
 using System.Collections.Generic;
 using StandIn;
 
@@ -20,16 +21,30 @@ namespace UnityEngine.AI
     {
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, hit = true };
-            return true;
+            hit = new NavMeshHit();
+            float best = maxDistance;
+            foreach (Bounds b in Surfaces())
+            {
+                Vector3 p = new Vector3(Mathf.Clamp(sourcePosition.x, b.min.x, b.max.x), b.max.y, Mathf.Clamp(sourcePosition.z, b.min.z, b.max.z));
+                float d = Vector3.Distance(p, sourcePosition);
+                if (d <= best) { best = d; hit = new NavMeshHit { position = p, hit = true }; }
+            }
+            return hit.hit;
         }
         public static NavMeshTriangulation CalculateTriangulation()
         {
             List<Vector3> v = new List<Vector3>();
-            foreach (Component c in Engine.LiveComponents())
-                if (c is NavMeshAgent) v.Add(c.transform.position);
-            if (v.Count == 0) v.Add(Vector3.zero);
+            foreach (Bounds b in Surfaces())
+            {
+                v.Add(new Vector3(b.min.x, b.max.y, b.min.z));
+                v.Add(new Vector3(b.max.x, b.max.y, b.max.z));
+            }
             return new NavMeshTriangulation { vertices = v.ToArray() };
+        }
+        static IEnumerable<Bounds> Surfaces()
+        {
+            foreach (Collider col in Engine.Live<Collider>())
+                if (col.Live && !col.isTrigger && col.attachedRigidbody == null) yield return col.bounds;
         }
     }
 
@@ -65,11 +80,8 @@ namespace UnityEngine.AI
 
         internal static void StepAll(float dt)
         {
-            foreach (Component c in new List<Component>(Engine.LiveComponents()))
-            {
-                NavMeshAgent a = c as NavMeshAgent;
-                if (a != null && a.isActiveAndEnabled) a.Step(dt);
-            }
+            foreach (NavMeshAgent a in Engine.Live<NavMeshAgent>())
+                if (a.isActiveAndEnabled) a.Step(dt);
         }
         void Step(float dt)
         {

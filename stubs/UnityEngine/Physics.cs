@@ -280,13 +280,7 @@ namespace UnityEngine
 
         static List<Collider> Colliders()
         {
-            List<Collider> l = new List<Collider>();
-            foreach (Component c in Engine.LiveComponents())
-            {
-                Collider col = c as Collider;
-                if (col != null && col.Live) l.Add(col);
-            }
-            return l;
+            return Engine.Live<Collider>().FindAll(c => c.Live);
         }
 
         static bool Hits(Collider c, int mask, QueryTriggerInteraction q)
@@ -341,10 +335,11 @@ namespace UnityEngine
         // One fixed step: bodies move, then overlaps become trigger and collision messages.
         internal static void Step(float dt)
         {
-            foreach (Component c in new List<Component>(Engine.LiveComponents()))
+            // A body whose NavMeshAgent moves it is left to the agent, as the agent overrides it in Unity.
+            foreach (Rigidbody r in Engine.Live<Rigidbody>())
             {
-                Rigidbody r = c as Rigidbody;
-                if (r != null && r.Alive && r.gameObject.activeInHierarchy) r.Step(dt);
+                UnityEngine.AI.NavMeshAgent agent = r.GetComponent<UnityEngine.AI.NavMeshAgent>();
+                if (r.Alive && r.gameObject.activeInHierarchy && (agent == null || !agent.isActiveAndEnabled || !agent.updatePosition)) r.Step(dt);
             }
             List<Collider> all = Colliders();
             Bounds[] b = new Bounds[all.Count];
@@ -387,6 +382,7 @@ namespace UnityEngine
             contacts.UnionWith(now);
         }
 
+        // As in Unity, disabled behaviours get trigger and collision messages too.
         static void Send(Collider self, string message, object arg)
         {
             if (!self) return;
@@ -395,7 +391,7 @@ namespace UnityEngine
             if (r != null && r.gameObject != self.gameObject) targets.Add(r.gameObject);
             foreach (GameObject g in targets)
                 foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>())
-                    if (mb.enabled && mb.Alive && g.activeInHierarchy && Messages.Find(mb.GetType(), message, 1) != null)
+                    if (mb.Alive && g.activeInHierarchy && Messages.Find(mb.GetType(), message, 1) != null)
                         Messages.Send(mb, message, arg, false);
         }
         static void Trigger(Collider a, Collider b, string message)

@@ -18,8 +18,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Component c in Engine.LiveComponents())
-                    if (c is Camera && ((Camera)c).isActiveAndEnabled && c.CompareTag("MainCamera")) return (Camera)c;
+                foreach (Camera c in Engine.Live<Camera>())
+                    if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
                 return null;
             }
         }
@@ -82,11 +82,8 @@ namespace UnityEngine
             get
             {
                 if (!enabled || !gameObject.activeInHierarchy) return false;
-                foreach (Component c in Engine.LiveComponents())
-                {
-                    Camera cam = c as Camera;
-                    if (cam != null && cam.isActiveAndEnabled && GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), bounds)) return true;
-                }
+                foreach (Camera cam in Engine.Live<Camera>())
+                    if (cam.isActiveAndEnabled && GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), bounds)) return true;
                 return false;
             }
         }
@@ -121,7 +118,7 @@ namespace UnityEngine
     }
     public static class QualitySettings
     {
-        public static int level { get; private set; }
+        public static int level { get; internal set; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
     }
 

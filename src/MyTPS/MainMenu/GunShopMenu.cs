@@ -116,7 +116,7 @@ namespace MyTPS.MainMenu
         {
             // Init Panels
             currentItem = null;
-            curMoney = PlayerPrefs.GetInt("money", 100100100);
+            curMoney = PlayerPrefs.GetInt("money", 0);
             uiMoney = curMoney;
             money.text = uiMoney.ToString();
             itemName.text = "";
@@ -126,7 +126,7 @@ namespace MyTPS.MainMenu
             OffBtns ();
 
             if (PlayerPrefs.GetInt("NOAD", 0) == 0) noADItem.SetActive(true);
-            else noADItem.SetActive(true);
+            else noADItem.SetActive(false);
 
             foreach (GameObject m in models) m.SetActive(false);
 

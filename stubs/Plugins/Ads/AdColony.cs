@@ -33,6 +33,17 @@ namespace AdColony
         public static event Action<InterstitialAd> OnClosed;
         public static event Action<string, bool, string, int> OnRewardGranted;
 
+        // A new run of the app starts the SDK unconfigured, with no listeners.
+        static Ads()
+        {
+            StandIn.Engine.Resetting += () =>
+            {
+                zones.Clear();
+                rewardedZone = null;
+                OnRequestInterstitial = null; OnExpiring = null; OnClosed = null; OnRewardGranted = null;
+            };
+        }
+
         public static void Configure(string appId, AppOptions appOptions, params string[] zoneIds)
         {
             zones.Clear();

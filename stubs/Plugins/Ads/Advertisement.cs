@@ -31,6 +31,9 @@ namespace UnityEngine.Advertisements
             get { float t = Time.realtimeSinceStartup; return shownAt >= 0 && t >= shownAt && t - shownAt < AdPlayback.AdLength; }
         }
 
+        // A new run of the app starts the SDK uninitialized.
+        static Advertisement() { StandIn.Engine.Resetting += () => { initialized = false; shownAt = -1; gameId = ""; }; }
+
         public static void Initialize(string id) { gameId = id; initialized = true; }
         public static void SetMetaData(MetaData metaData) { }
         public static bool IsReady() { return initialized && !isShowing; }

@@ -21,6 +21,9 @@ namespace ChartboostSDK
         public static event Action<CBLocation> didDismissRewardedVideo;
         public static event Action<CBLocation> didCloseInterstitial;
 
+        // A new run of the app starts with nothing cached.
+        static Chartboost() { StandIn.Engine.Resetting += () => { interstitial = false; rewarded = false; }; }
+
         public static void restrictDataCollection(bool limit) { }
         public static void cacheInterstitial(CBLocation location) { interstitial = true; }
         public static void cacheRewardedVideo(CBLocation location) { rewarded = true; }

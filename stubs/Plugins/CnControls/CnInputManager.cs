@@ -12,6 +12,9 @@ namespace CnControls
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<string, int> pressedAt = new Dictionary<string, int>();
 
+        // A new run of the app starts with every stick at rest and no button held.
+        static CnInputManager() { StandIn.Engine.Resetting += () => { axes.Clear(); pressedAt.Clear(); }; }
+
         public static float GetAxis(string axisName)
         {
             float v;
