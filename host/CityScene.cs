@@ -44,6 +44,8 @@ namespace Host
             Traffic();
             Services();
             Missions();
+            MissionsA();
+            MissionsB();
         }
 
         static void World()

@@ -114,7 +114,9 @@ namespace Host
             for (int i = 0; i < ps.Length; i++)
             {
                 Type t = ps[i].ParameterType;
-                r[i] = t.IsEnum ? Enum.Parse(t, args[i]) : t == typeof(string) ? args[i] : System.Convert.ChangeType(args[i], t, Inv);
+                if (t == typeof(GameObject)) r[i] = Find(args[i]);
+                else if (typeof(Component).IsAssignableFrom(t)) r[i] = Find(args[i]).GetComponent(t) ?? throw new ArgumentException(args[i] + " has no " + t.Name);
+                else r[i] = t.IsEnum ? Enum.Parse(t, args[i]) : t == typeof(string) ? args[i] : System.Convert.ChangeType(args[i], t, Inv);
             }
             return r;
         }

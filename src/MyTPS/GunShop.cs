@@ -951,14 +951,14 @@ namespace MyTPS
                 case 27:
                     if (PlayerPrefs.GetInt("Cloth3", 0) == 1)
                     {
-                        if (PlayerPrefs.GetInt("Cloth", 0) == 2)
+                        if (PlayerPrefs.GetInt("Cloth", 0) == 3)
                         {
                             MessageShop(4);
                             return;
                         }
 
                         MessageShop(3);
-                        PlayerPrefs.SetInt("Cloth", 2);
+                        PlayerPrefs.SetInt("Cloth", 3);
                         ClothShopSrpt model = currentItem as ClothShopSrpt;
                         PlayerManager.inst.smr.sharedMaterial = model.cloth;
                         return;
@@ -966,9 +966,9 @@ namespace MyTPS
                     else
                     {
                         TakeMoney(-(int)currentItem.cost);
-                        Analytics.CustomEvent("clothes_2");
+                        Analytics.CustomEvent("clothes_3");
                         PlayerPrefs.SetInt("Cloth3", 1);
-                        PlayerPrefs.SetInt("Cloth", 2);
+                        PlayerPrefs.SetInt("Cloth", 3);
                         ClothShopSrpt model = currentItem as ClothShopSrpt;
                         PlayerManager.inst.smr.sharedMaterial = model.cloth;
                         gameMoneyText.text = "Get changed";

@@ -67,7 +67,7 @@ namespace MyTPS
             AudioManager.inst.SirenSound(true);
             // Each new star plays its animation before the count rises, so the animator index is
             // the star's zero-based position.
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < count && stars < UIStars.Length; i++)
             {
                 UIStars[stars].CrossFade("PlusStar", 0);
                 stars++;

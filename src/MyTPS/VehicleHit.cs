@@ -1,6 +1,6 @@
 /*
- * Sits on the root of a car, bike, tank or helicopter and hands a hit to whichever of them is
- * there: AIVehicle, Tank or Helicopter.
+ * Sits on the root of a car, bike, tank, helicopter or ATM and hands a hit to whichever of them is
+ * there: AIVehicle, Tank, Helicopter or ATM.
  */
 using UnityEngine;
 
@@ -24,6 +24,11 @@ namespace MyTPS
             if (helicopter)
             {
                 helicopter.OnHit(damage);
+            }
+            ATM atm = GetComponent<ATM>();
+            if (atm)
+            {
+                atm.HitATM(damage);
             }
         }
     }

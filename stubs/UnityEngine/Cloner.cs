@@ -126,8 +126,10 @@ namespace StandIn
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Serializer.CopyFields(original, copy, null, 0);
+                // An asset with a copy constructor (a Material) copies itself through it.
+                ConstructorInfo own = original.GetType().GetConstructor(new[] { original.GetType() });
+                Object copy = own != null ? (Object)own.Invoke(new object[] { original }) : (Object)Activator.CreateInstance(original.GetType(), true);
+                if (own == null) Serializer.CopyFields(original, copy, null, 0);
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
@@ -165,7 +167,7 @@ namespace StandIn
             foreach (Component c in src.components)
             {
                 if (c.destroyed || c is Transform) continue;
-                Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+                Component n = (Component)GameObject.New(c.GetType());
                 n.go = dst;
                 dst.components.Add(n);
                 Engine.ComponentAdded(n);

@@ -169,12 +169,24 @@ namespace UnityEngine
 
         Component AddComponentInternal(Type t)
         {
-            Component c = (Component)Activator.CreateInstance(t, true);
+            Component c = (Component)New(t);
             c.go = this;
             components.Add(c);
             if (Engine.Building) Serializer.ApplyDefaults(c);
             Engine.ComponentAdded(c);
             return c;
+        }
+        // A script whose class declares only constructors with parameters is still created, as
+        // the engine does: none of its own constructors runs, those of its engine bases do.
+        internal static object New(Type t)
+        {
+            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return Activator.CreateInstance(t, true);
+            object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            Type b = t.BaseType;
+            while (b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) b = b.BaseType;
+            b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(o, null);
+            return o;
         }
         public Component AddComponent(Type t)
         {

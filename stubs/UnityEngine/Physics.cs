@@ -124,7 +124,8 @@ namespace UnityEngine
             }
         }
 
-        // Ray against the oriented box of this collider; false when the origin is inside.
+        // Ray against the oriented box of this collider; false when the origin is inside, a hit at
+        // distance 0 when it lies on a face and points in.
         internal virtual bool Cast(Vector3 origin, Vector3 dir, float max, float radius, out RaycastHit hit)
         {
             hit = new RaycastHit();
@@ -139,7 +140,7 @@ namespace UnityEngine
                 if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < -h[i] || o[i] > h[i]) return false; continue; }
                 float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
                 if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                if (t1 > tmin) { tmin = t1; axis = i; }
+                if (t1 >= tmin) { tmin = t1; axis = i; }
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return false;
             }

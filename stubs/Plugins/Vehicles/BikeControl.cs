@@ -1,9 +1,7 @@
 /*
- * Replaces the vehicle asset's bike controller (members first; the driving comes with the vehicles
- * work).
+ * Replaces the vehicle asset's bike controller. A bike is driven as a car is, from the same inputs
+ * and with the same outputs to AIVehicle; the prefab gives it its own speeds and wheelbase.
  */
-using UnityEngine;
-
-public class BikeControl : MonoBehaviour
+public class BikeControl : VehicleControl
 {
 }
