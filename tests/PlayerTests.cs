@@ -70,6 +70,22 @@ namespace Tests
         }
 
         [Fact]
+        public void GrenadeFliesItsArcAndBlastsWhereItLands()
+        {
+            LoadCity();
+            GameObject man = PoolerForAI.instance.TakeFromPool(PoolObjs.humans, new Vector3(0, 0, 11), Quaternion.identity);
+            man.GetComponent<AIManager>().Init(null);
+            man.GetComponent<UnityEngine.AI.NavMeshAgent>().isStopped = true;
+            Run("call PlayerManager.TakeWeapon 17 2 true", "wait 0.1", "call WeaponUIButton.Click @Weapon17", "wait 0.5",
+                "button Fire down", "wait 0.5", "button Fire up");
+            Assert.Equal("1/0", Text("Ammo"));
+            StatesManager target = man.GetComponent<StatesManager>();
+            Assert.Equal(target.maxHealth, target.curHealth);
+            Run("wait 1");
+            Assert.True(target.curHealth < target.maxHealth);
+        }
+
+        [Fact]
         public void ReloadTakesWhatIsCarried()
         {
             LoadCity();

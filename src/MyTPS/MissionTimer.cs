@@ -29,9 +29,10 @@ namespace MyTPS {
             Minimap.inst.AddMisObject(mission.transform, idMis);
 			mission.GetComponent<Mission>().InitTrig();
 			mission.SetActive (true);
-			// For ShootingRange, a nonzero result starts Timer with timer at 0. The loop exits at
-			// once, and the mission is free again after 0.01 s.
-			if(mis == RepeatMissions.ShootingRange) {
+			// For the shooting range just finished, its own timer locks that room; a nonzero result
+			// starts Timer with timer at 0. The loop exits at once, and the mission is free again
+			// after 0.01 s.
+			if(missionName == RepeatMissions.ShootingRange && mis == missionName) {
 				float testTimer = FindObjectOfType<MissionDialogManager> ().MissionTimer (id);
 				if (testTimer != 0) {
 					timer = 0;

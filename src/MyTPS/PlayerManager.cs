@@ -610,11 +610,10 @@ namespace MyTPS {
             Instantiate(ourCar, RepeatMissionManager.inst.currentMission.carPos.position, RepeatMissionManager.inst.currentMission.carPos.rotation);
             TakeTank();
 
+            // Time runs again whether or not an ad shows; a shown ad pauses it until it closes.
+            Time.timeScale = 1;
             if (AdsManager.Instance != null && !noAD) {
                 AdsManager.Instance.ShowAds(Location.Death);
-            }
-            else {
-                Time.timeScale = 1;
             }
 
             yield return new WaitForSeconds(0.01f);

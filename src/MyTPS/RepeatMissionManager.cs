@@ -205,7 +205,7 @@ namespace MyTPS
                         if (shootingrange.ID == ID)
                         {
                             currentMission.carPos = end_range_car_pos;
-                            currentMission.playerPos = end_range_car_pos;
+                            currentMission.playerPos = end_range_player_pos;
                             curMission = ShootingRange(shootingrange);
                             StartCoroutine(curMission);
                         }
@@ -1293,6 +1293,7 @@ namespace MyTPS
                 yield return null;
             }
             yield return new WaitForSeconds(1.5f);
+            GameManager.instance.outTank.SetActive(true);
             Analytics.CustomEvent("mis_Tanks_end");
             if (SocialInstance.Instance)
             {
