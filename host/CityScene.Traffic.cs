@@ -32,9 +32,9 @@ namespace Host
             resources.all_items = new[]
             {
                 Drop("Money", Items.money, 20, null),
-                Drop("PistolDrop", Items.weapon, 0, resources.all_weapons[1]),
-                Drop("APC9Drop", Items.weapon, 0, resources.all_weapons[6]),
-                Drop("M16Drop", Items.weapon, 0, resources.all_weapons[7]),
+                Drop("PistolDrop", Items.ammo, 0, resources.all_weapons[1]),
+                Drop("APC9Drop", Items.ammo, 0, resources.all_weapons[6]),
+                Drop("M16Drop", Items.ammo, 0, resources.all_weapons[7]),
             };
 
             // AI shots skip the player's layer (StatesManager.ignoreEnemiesLayers); they hit this

@@ -138,12 +138,14 @@ namespace StandIn
             GameObject root = Copy(srcGo, map, pairs);
             root.name = srcGo.name + "(Clone)";
             foreach (var p in pairs) Serializer.CopyFields(p.Key, p.Value, map, 0);
+            Transform.changes++;
 
             Transform rt = root.transform, st = srcGo.transform;
             if (parent != null && parent)
             {
                 rt.parentTransform = parent;
                 parent.children.Add(rt);
+                Transform.changes++;
                 if (parent.gameObject.asset) Engine.MarkAsset(root);
             }
             else

@@ -53,7 +53,7 @@ namespace StandIn
         {
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
-            objects.Clear(); components.Clear(); destroyQueue.Clear(); byKind.Clear();
+            objects.Clear(); components.Clear(); destroyQueue.Clear(); byKind.Clear(); behaviours.Clear(); toStart.Clear();
             Coroutines.Clear(); Invokes.Clear(); Physics.Clear();
             Time.Reset(); Input.Clear(); UnityEngine.Random.InitState(0); QualitySettings.level = 0;
             pendingScene = -1; ActiveSceneIndex = -1; ExceptionCount = 0; QuitRequested = false;
@@ -146,9 +146,11 @@ namespace StandIn
         // Components of the kinds the loop, the physics and the queries walk often, by kind.
         static readonly Type[] tracked = { typeof(Collider), typeof(Rigidbody), typeof(Animator), typeof(UnityEngine.AI.NavMeshAgent), typeof(Camera), typeof(ParticleSystem) };
         static readonly Dictionary<Type, List<Component>> byKind = new Dictionary<Type, List<Component>>();
+        static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static void ComponentAdded(Component c)
         {
             components.Add(c);
+            if (c is MonoBehaviour) behaviours.Add((MonoBehaviour)c);
             foreach (Type t in tracked)
                 if (t.IsInstanceOfType(c))
                 {
@@ -190,6 +192,7 @@ namespace StandIn
             objects.RemoveAll(g => g.destroyed);
             components.RemoveAll(c => c.destroyed || c.go.destroyed);
             foreach (List<Component> l in byKind.Values) l.RemoveAll(c => c.destroyed || c.go.destroyed);
+            behaviours.RemoveAll(c => c.destroyed || c.go.destroyed);
             deadCount = 0;
         }
 
@@ -205,6 +208,7 @@ namespace StandIn
         {
             if (mb.awoken) return;
             mb.awoken = true;
+            toStart.Add(mb);
             Messages.Call(mb, "Awake");
         }
         static void Enable(MonoBehaviour mb)
@@ -268,24 +272,31 @@ namespace StandIn
             else Disable(mb);
         }
 
+        // Behaviours awoken and not yet started, in the order they woke.
+        static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
         static void RunStarts()
         {
-            for (int i = 0; i < components.Count; i++)
+            for (int i = 0; i < toStart.Count; i++)
             {
-                MonoBehaviour mb = components[i] as MonoBehaviour;
-                if (mb == null || mb.started || !mb.awoken || mb.destroyed || !mb.enabled || mb.go.asset || !mb.go.activeInHierarchy) continue;
+                MonoBehaviour mb = toStart[i];
+                if (mb.destroyed || mb.go.destroyed) { toStart.RemoveAt(i--); continue; }
+                if (!mb.enabled || mb.go.asset || !mb.go.activeInHierarchy) continue;
+                toStart.RemoveAt(i--);
                 mb.started = true;
                 Messages.CallStart(mb);
             }
         }
-        static void CallAll(string message)
+        static void CallAll(int message)
         {
-            int n = components.Count;
-            for (int i = 0; i < n && i < components.Count; i++)
+            int n = behaviours.Count;
+            for (int i = 0; i < n && i < behaviours.Count; i++)
             {
-                MonoBehaviour mb = components[i] as MonoBehaviour;
-                if (mb == null || !mb.started || mb.destroyed || !mb.enabled || mb.go.asset || !mb.go.activeInHierarchy) continue;
-                Messages.Call(mb, message);
+                MonoBehaviour mb = behaviours[i];
+                if (!mb.started || mb.destroyed || !mb.enabled || mb.go.asset || !mb.go.activeInHierarchy) continue;
+                System.Reflection.MethodInfo m = Messages.Loop(mb.GetType())[message];
+                if (m == null) continue;
+                try { m.Invoke(mb, null); }
+                catch (Exception e) { LogException(e); }
             }
         }
 
@@ -350,13 +361,22 @@ namespace StandIn
     // MonoBehaviour messages found by reflection and cached per type.
     internal static class Messages
     {
-        public const string FixedUpdate = "FixedUpdate", Update = "Update", LateUpdate = "LateUpdate";
-        static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        public const int FixedUpdate = 0, Update = 1, LateUpdate = 2;
+        static readonly Dictionary<Type, MethodInfo[]> loops = new Dictionary<Type, MethodInfo[]>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
+
+        /// <summary>A type's FixedUpdate, Update and LateUpdate (null where it has none).</summary>
+        public static MethodInfo[] Loop(Type t)
+        {
+            MethodInfo[] r;
+            if (!loops.TryGetValue(t, out r)) loops[t] = r = new[] { Find(t, "FixedUpdate", 0), Find(t, "Update", 0), Find(t, "LateUpdate", 0) };
+            return r;
+        }
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         public static MethodInfo Find(Type t, string name, int args)
         {
-            string key = t.FullName + "|" + name + "|" + args;
+            var key = (t, name, args);
             MethodInfo m;
             if (cache.TryGetValue(key, out m)) return m;
             for (Type k = t; k != null && k != typeof(MonoBehaviour) && m == null; k = k.BaseType)

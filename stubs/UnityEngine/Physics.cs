@@ -1,7 +1,7 @@
 // Stands in for the Unity engine: plain physics. Colliders are boxes, spheres and capsules from their
-// transforms; a Rigidbody's velocity moves it each fixed step (no gravity solver); raycasts and
-// overlap tests with layer masks; trigger and collision messages when bounds start, keep and stop
-// overlapping.
+// transforms; a Rigidbody's velocity moves it each fixed step, and gravity pulls a body that touches
+// no collider down until it does (no other contact solving); raycasts and overlap tests with layer
+// masks; trigger and collision messages when bounds start, keep and stop overlapping.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -264,6 +264,14 @@ namespace UnityEngine
             if ((constraints & RigidbodyConstraints.FreezeRotation) == 0 && w.sqrMagnitude > 1e-8f)
                 transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * transform.rotation;
         }
+        // After the step's contacts: a body touching a solid collider stops falling, any other
+        // falls faster for the next step.
+        internal void Fall(float dt, bool supported)
+        {
+            if (isKinematic || !useGravity) return;
+            if (!supported) velocity += Physics.gravity * dt;
+            else if (velocity.y < 0) velocity = new Vector3(velocity.x, 0, velocity.z);
+        }
     }
 
     public static class Physics
@@ -337,16 +345,18 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             // A body whose NavMeshAgent moves it is left to the agent, as the agent overrides it in Unity.
+            List<Rigidbody> moved = new List<Rigidbody>();
             foreach (Rigidbody r in Engine.Live<Rigidbody>())
             {
                 UnityEngine.AI.NavMeshAgent agent = r.GetComponent<UnityEngine.AI.NavMeshAgent>();
-                if (r.Alive && r.gameObject.activeInHierarchy && (agent == null || !agent.isActiveAndEnabled || !agent.updatePosition)) r.Step(dt);
+                if (r.Alive && r.gameObject.activeInHierarchy && (agent == null || !agent.isActiveAndEnabled || !agent.updatePosition)) { r.Step(dt); moved.Add(r); }
             }
             List<Collider> all = Colliders();
             Bounds[] b = new Bounds[all.Count];
             Rigidbody[] rb = new Rigidbody[all.Count];
             for (int i = 0; i < all.Count; i++) { b[i] = all[i].bounds; rb[i] = all[i].attachedRigidbody; }
             HashSet<long> now = new HashSet<long>();
+            HashSet<Rigidbody> supported = new HashSet<Rigidbody>();
             for (int i = 0; i < all.Count; i++)
             {
                 if (rb[i] == null) continue;
@@ -356,6 +366,7 @@ namespace UnityEngine
                     if (!b[i].Intersects(b[j])) continue;
                     bool trigger = all[i].isTrigger || all[j].isTrigger;
                     if (!trigger && rb[i].isKinematic && (rb[j] == null || rb[j].isKinematic)) continue;
+                    if (!trigger) { supported.Add(rb[i]); if (rb[j] != null) supported.Add(rb[j]); }
                     Collider a = all[i], c = all[j];
                     if (a.instanceId > c.instanceId) { Collider s = a; a = c; c = s; }
                     long key = ((long)a.instanceId << 32) | (uint)c.instanceId;
@@ -363,6 +374,7 @@ namespace UnityEngine
                     pairs[key] = new KeyValuePair<Collider, Collider>(a, c);
                 }
             }
+            foreach (Rigidbody r in moved) r.Fall(dt, supported.Contains(r));
             foreach (long key in now)
             {
                 var p = pairs[key];

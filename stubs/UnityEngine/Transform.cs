@@ -16,24 +16,40 @@ namespace UnityEngine
         Quaternion lrot = Quaternion.identity;
         Vector3 lscale = Vector3.one;
 
-        public Vector3 localPosition { get { return lpos; } set { lpos = value; } }
-        public Quaternion localRotation { get { return lrot; } set { lrot = value; } }
-        public Vector3 localScale { get { return lscale; } set { lscale = value; } }
-        public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { lrot = Quaternion.Euler(value); } }
+        public Vector3 localPosition { get { return lpos; } set { lpos = value; changes++; } }
+        public Quaternion localRotation { get { return lrot; } set { lrot = value; changes++; } }
+        public Vector3 localScale { get { return lscale; } set { lscale = value; changes++; } }
+        public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
-        public Vector3 lossyScale
+        // World values are kept until any transform anywhere changes (a counter of changes).
+        internal static long changes;
+        [System.NonSerialized] long worldStamp = -1;
+        [System.NonSerialized] Vector3 worldPos, worldScale;
+        [System.NonSerialized] Quaternion worldRot;
+        void World()
         {
-            get { return parentTransform == null ? lscale : Vector3.Scale(parentTransform.lossyScale, lscale); }
+            if (worldStamp == changes) return;
+            if (parentTransform == null) { worldPos = lpos; worldRot = lrot; worldScale = lscale; }
+            else
+            {
+                parentTransform.World();
+                worldPos = parentTransform.worldPos + parentTransform.worldRot * Vector3.Scale(parentTransform.worldScale, lpos);
+                worldRot = parentTransform.worldRot * lrot;
+                worldScale = Vector3.Scale(parentTransform.worldScale, lscale);
+            }
+            worldStamp = changes;
         }
+
+        public Vector3 lossyScale { get { World(); return worldScale; } }
         public Vector3 position
         {
-            get { return parentTransform == null ? lpos : parentTransform.TransformPoint(lpos); }
-            set { lpos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+            get { World(); return worldPos; }
+            set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
         public Quaternion rotation
         {
-            get { return parentTransform == null ? lrot : parentTransform.rotation * lrot; }
-            set { lrot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { World(); return worldRot; }
+            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
@@ -59,12 +75,13 @@ namespace UnityEngine
             bool was = gameObject.activeInHierarchy;
             if (parentTransform != null) parentTransform.children.Remove(this);
             parentTransform = p;
+            changes++;
             if (p != null) p.children.Add(this);
             if (worldPositionStays)
             {
                 position = wp; rotation = wr;
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                lscale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+                localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             }
             Engine.ParentChanged(this, was);
         }
@@ -103,7 +120,7 @@ namespace UnityEngine
         public void Rotate(Vector3 euler, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(euler);
-            if (relativeTo == Space.Self) lrot = lrot * q;
+            if (relativeTo == Space.Self) localRotation = lrot * q;
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
@@ -111,7 +128,7 @@ namespace UnityEngine
         public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
-            if (relativeTo == Space.Self) lrot = lrot * Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = lrot * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
