@@ -142,12 +142,14 @@ namespace Host
             settings.settings = panel;
             settings.graph = Kit.UI("Graphics", panel.transform).AddComponent<Dropdown>();
             settings.graph.onValueChanged.AddListener(settings.GraphLevel);
-            settings.sens = Kit.Slider("Sensitivity", panel.transform, 0.001f, 0.02f, settings.TouchSensitivity);
+            settings.sens = Kit.Slider("Sensitivity", panel.transform, 0.001f, 0.05f, settings.TouchSensitivity);
             settings.music = Kit.Slider("Music", panel.transform, -80, 0, settings.MusicVolume);
             settings.SFX = Kit.Slider("SFX", panel.transform, -80, 0, settings.SFXVolume);
             settings.vehTraf = Kit.Slider("TrafficVehicles", panel.transform, 0, 15, settings.TrafficVehicle);
             settings.humTraf = Kit.Slider("TrafficPeople", panel.transform, 0, 40, settings.TrafficPeople);
             settings.rend = Kit.Slider("RenderDistance", panel.transform, 100, 1000, settings.RenderDistance);
+            Kit.Button("SaveSettings", panel.transform, settings.SaveChange);
+            Kit.Button("CancelSettings", panel.transform, settings.Cancel);
         }
 
         static void Map()

@@ -58,13 +58,15 @@ namespace Host
             mixer = new AudioMixer { name = "Mixer" };
         }
 
-        // The weapons of the shops and the wheel: id, kind, magazine, carried, rate, damage.
+        // The weapons of the shops and the wheel: id, kind, magazine, carried, rate, damage. The fists
+        // hold one round that a punch never spends: aiming needs a round, and the punch only stays
+        // on while aiming.
         static void Weapons()
         {
             resources = ScriptableObject.CreateInstance<ResourcesManager>();
             List<Weapon> all = new List<Weapon>
             {
-                Weapon(0, "Fists", WeaponType.melee, 0, 0, 0.8f, 15, 2),
+                Weapon(0, "Fists", WeaponType.melee, 1, 0, 0.8f, 15, 2),
                 Weapon(1, "Pistol", WeaponType.pistol, 12, 36, 0.3f, 15, 50),
                 Weapon(2, "Revolver", WeaponType.pistol, 6, 24, 0.6f, 35, 50),
                 Weapon(3, "Uzi", WeaponType.rifle, 30, 90, 0.08f, 10, 40),

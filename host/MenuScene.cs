@@ -209,8 +209,8 @@ namespace Host
             settings.graph = Kit.UI("DropdownGraphics", p).AddComponent<Dropdown>();
             settings.graph.onValueChanged.AddListener(settings.GraphLevel);
             settings.sens = Kit.Slider("SliderSens", p, 0.001f, 0.05f, settings.TouchSensitivity);
-            settings.music = Kit.Slider("SliderMusic", p, -40, 0, settings.MusicVolume);
-            settings.SFX = Kit.Slider("SliderSFX", p, -40, 0, settings.SFXVolume);
+            settings.music = Kit.Slider("SliderMusic", p, -80, 0, settings.MusicVolume);
+            settings.SFX = Kit.Slider("SliderSFX", p, -80, 0, settings.SFXVolume);
             settings.vehTraf = Kit.Slider("SliderTrafficCars", p, 0, 15, settings.TrafficVehicle);
             settings.vehTraf.wholeNumbers = true;
             settings.humTraf = Kit.Slider("SliderTrafficPeople", p, 0, 40, settings.TrafficPeople);

@@ -201,11 +201,12 @@ namespace Tests
         }
 
         [Fact]
-        public void AchievementsAndLeaderboardsAskForSignIn()
+        public void AchievementsAndLeaderboardsAskForSignInFromMenuAndPause()
         {
             ToMenu();
-            string output = Run("call MenuManager.OpenAchiv", "call MenuManager.OpenLeadBoard");
-            Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("Social: sign-in service unavailable")));
+            string output = Run("call MenuManager.OpenAchiv", "call MenuManager.OpenLeadBoard", "call MenuManager.Continue", "wait 1",
+                "call GameMenu.MenuUp", "call GameMenu.OpenAchiv", "call GameMenu.OpenLeadBoard");
+            Assert.Equal(4, output.Split('\n').Count(l => l.StartsWith("Social: sign-in service unavailable")));
         }
 
         [Fact]
@@ -247,7 +248,8 @@ namespace Tests
                 ToMenu();
                 Run("call RateGameTimer.StartRatePanel", "wait 0.1");
                 Assert.False(RateGameTimer.inst.ratePause.activeSelf);
-                Run("wait 121", "call RateGameTimer.StartRatePanel", "wait 0.1");
+                RateGameTimer.inst.timer = 0.5f; // instead of waiting out its 120 s
+                Run("wait 1", "call RateGameTimer.StartRatePanel", "wait 0.1");
             }
             Assert.True(RateGameTimer.inst.ratePause.activeSelf);
             Assert.NotEqual("", PlayerPrefs.GetString("DateRate"));

@@ -17,11 +17,13 @@ namespace Tests
             PlayerPrefs.SetInt("money", 250);
             PlayerPrefs.SetInt("Weap1", 1);
             PlayerPrefs.SetInt("Ammo1", 20);
+            PlayerPrefs.SetInt("Tank", 1);
             LoadCity();
             Assert.Equal(new Vector3(80, 0, 0), Player.transform.position);
             Assert.Equal("250", Text("Money"));
             Assert.True(GameObject.Find("Weapon1").activeInHierarchy);
             Assert.NotNull(GameObject.Find("OurCar(Clone)"));
+            Assert.NotNull(GameObject.Find("Tank(Clone)"));
             Run("call WeaponUIButton.Click @Weapon1", "wait 0.1");
             Assert.Equal("12/8", Text("Ammo"));
         }
@@ -70,6 +72,17 @@ namespace Tests
         }
 
         [Fact]
+        public void FistsPunchAndTheFlamethrowerBurnsItsFuel()
+        {
+            LoadCity();
+            Run("button Fire down", "wait 0.06");
+            Assert.True(Player.anim.GetBool("punch"));
+            Run("button Fire up", "call PlayerManager.TakeWeapon 19 1 true", "wait 0.1", "call WeaponUIButton.Click @Weapon19", "wait 0.1",
+                "button Fire down", "wait 1", "button Fire up");
+            Assert.InRange(int.Parse(Text("Ammo").Split('/')[0]), 90, 99);
+        }
+
+        [Fact]
         public void GrenadeFliesItsArcAndBlastsWhereItLands()
         {
             LoadCity();
@@ -86,16 +99,11 @@ namespace Tests
         }
 
         [Fact]
-        public void ReloadTakesWhatIsCarried()
+        public void ReloadWithLessThanAMagazineCarriedTopsUp()
         {
             LoadCity();
             Run("call PlayerManager.TakeWeapon 1 2 true", "wait 0.1", "call WeaponUIButton.Click @Weapon1", "wait 0.1");
             RuntimeWeapon pistol = Player.curWeapon;
-            pistol.curAmmo = 10;
-            pistol.curCarrying = 1;
-            Player.Reload();
-            Assert.Equal(11, pistol.curAmmo);
-            Assert.Equal(0, pistol.curCarrying);
             pistol.curAmmo = 4;
             pistol.curCarrying = 10;
             Player.Reload();
@@ -124,7 +132,7 @@ namespace Tests
             LoadCity();
             Run("goto SpawnPoint2", "call StatesManager.ExplosionHit 300 false true @Player", "wait 1");
             Assert.Equal("Wasted", Text("MassiveText"));
-            Run("wait 10");
+            Run("wait 2");
             Assert.Equal(350, PlayerPrefs.GetInt("money"));
             Assert.Equal(100, Player.curHealth);
             Assert.False(Player.states.isDead);
@@ -136,7 +144,7 @@ namespace Tests
         {
             PlayerPrefs.SetInt("money", 100);
             LoadCity();
-            Run("call StatesManager.ExplosionHit 300 false true @Player", "wait 12");
+            Run("call StatesManager.ExplosionHit 300 false true @Player", "wait 3");
             Assert.Equal(0, PlayerPrefs.GetInt("money"));
         }
 

@@ -60,7 +60,10 @@ namespace Tests
             Assert.Equal(300, PlayerManager.inst.money);
             Assert.StartsWith("No money on the account, wait ", Message);
 
-            Run("call ATM.HitATM 100 @ATM0", "wait 0.1");
+            // One sniper round (100) from 10 m in front of the machine wrecks it (hp 100).
+            Run("call PlayerManager.TakeWeapon 15 1 true", "wait 0.1", "call WeaponUIButton.Click @Weapon15");
+            PlayerManager.inst.player.transform.position = new Vector3(-15.5f, 0, -20);
+            Run("wait 0.5", "button Fire down", "wait 0.5", "button Fire up", "wait 0.1");
             Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Item>().Count(i => i.name == "ATMCash(Clone)"));
             Assert.Equal(2, PoliceManager.inst.stars);
             Assert.True(Active("BrokenAtm"));
