@@ -5,16 +5,13 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public enum HumanBodyBones { Hips = 0, Head = 10, LeftHand = 17, RightHand = 18 }
-    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+    public enum HumanBodyBones { RightHand = 18 }
+    public enum AvatarIKGoal { LeftHand }
 
     public struct AnimatorStateInfo
     {
-        internal string state;
         internal float time;
         public float normalizedTime { get { return time; } }
-        public float length { get { return 1; } }
-        public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
     }
 
     public class Animator : Behaviour
@@ -24,7 +21,8 @@ namespace UnityEngine
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly Dictionary<int, State> layers = new Dictionary<int, State>();
-        State anyLayer = new State { name = "" };
+        // A copy starts in its own default state, as an instantiated Animator does.
+        [System.NonSerialized] State anyLayer = new State { name = "" };
 
         public bool applyRootMotion { get; set; }
         public float speed { get; set; } = 1;
@@ -38,21 +36,15 @@ namespace UnityEngine
             float cur = GetFloat(id);
             floats[id] = dampTime <= 0 ? value : cur + (value - cur) * Mathf.Clamp01(deltaTime / dampTime);
         }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0; }
-        public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { ints[id] = value; }
-        public int GetInteger(string name) { int v; return ints.TryGetValue(StringToHash(name), out v) ? v : 0; }
         public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { bools[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
-        public void SetTrigger(string name) { bools[StringToHash(name)] = true; }
         public void SetTrigger(int id) { bools[id] = true; }
 
         public void CrossFade(string stateName, float transitionDuration) { CrossFade(stateName, transitionDuration, -1, 0); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { CrossFade(stateName, transitionDuration, layer, 0); }
         public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
         {
             State s = new State { name = stateName, time = normalizedTime };
@@ -60,13 +52,12 @@ namespace UnityEngine
             else layers[layer] = s;
         }
         public void Play(string stateName) { CrossFade(stateName, 0, -1, 0); }
-        public void Play(string stateName, int layer, float normalizedTime) { CrossFade(stateName, 0, layer, normalizedTime); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             State s;
             if (!layers.TryGetValue(layer, out s)) s = anyLayer;
-            return new AnimatorStateInfo { state = s.name, time = s.time };
+            return new AnimatorStateInfo { time = s.time };
         }
 
         public Transform GetBoneTransform(HumanBodyBones bone) { return FindChild(transform, bone.ToString()); }

@@ -11,10 +11,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 
@@ -79,7 +76,6 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 
         /// <summary>Every key with its value, for the host's `prefs` command.</summary>
@@ -89,25 +85,24 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, E = 101, F = 102, S = 115, W = 119, LeftShift = 304, LeftControl = 306, Mouse0 = 323, Mouse1 = 324 }
+    public enum KeyCode { Tab = 9, LeftShift = 304, LeftControl = 306, Mouse0 = 323, Mouse1 = 324 }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
 
-        internal static void Clear() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void Clear() { held.Clear(); down.Clear(); axes.Clear(); }
+        internal static void EndFrame() { down.Clear(); }
         internal static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed && held.Add(key)) down.Add(key);
-            if (!pressed && held.Remove(key)) up.Add(key);
+            if (!pressed) held.Remove(key);
         }
         internal static void SetAxis(string name, float value) { axes[name] = value; }
     }

@@ -22,11 +22,8 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public float time { get { return startedAt < 0 ? 0 : Time.time - startedAt; } set { if (startedAt >= 0) startedAt = Time.time - value; } }
         public bool isPlaying
         {
             get

@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: coroutines (null, WaitForSeconds on scaled time,
 // WaitForSecondsRealtime, WaitForFixedUpdate, WaitForEndOfFrame, nested IEnumerator, Coroutine, WWW)
-// and Invoke/InvokeRepeating.
+// and Invoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,10 +86,6 @@ namespace StandIn
             }
         }
 
-        public static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.owner == owner) Finish(routine);
-        }
         public static void Stop(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (Coroutine c in running.ToArray()) if (c.owner == owner && c.root == routine) Finish(c);
@@ -106,29 +102,25 @@ namespace StandIn
 
     internal static class Invokes
     {
-        class Entry { public MonoBehaviour owner; public string method; public double time; public float rate; }
+        class Entry { public MonoBehaviour owner; public string method; public double time; }
         static readonly List<Entry> entries = new List<Entry>();
 
         public static void Clear() { entries.Clear(); }
-        public static void Add(MonoBehaviour owner, string method, float delay, float rate)
+        public static void Add(MonoBehaviour owner, string method, float delay)
         {
-            entries.Add(new Entry { owner = owner, method = method, time = Time.time + delay, rate = rate });
+            entries.Add(new Entry { owner = owner, method = method, time = Time.time + delay });
         }
-        public static void Cancel(MonoBehaviour owner, string method)
+        public static void Cancel(MonoBehaviour owner)
         {
-            entries.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-        }
-        public static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return entries.Exists(e => ReferenceEquals(e.owner, owner) && e.method == method);
+            entries.RemoveAll(e => ReferenceEquals(e.owner, owner));
         }
         public static void Run()
         {
             foreach (Entry e in entries.ToArray())
             {
                 if (!entries.Contains(e) || Time.time < e.time) continue;
-                if (!e.owner) { entries.Remove(e); continue; }
-                if (e.rate > 0) e.time += e.rate; else entries.Remove(e);
+                entries.Remove(e);
+                if (!e.owner) continue;
                 MethodInfo m = Messages.Find(e.owner.GetType(), e.method, 0);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called."); continue; }
                 try { m.Invoke(e.owner, null); }

@@ -41,12 +41,6 @@ namespace StandIn
             foreach (var kv in scenes) if (kv.Value.Key == name) return kv.Key;
             return -1;
         }
-        internal static string SceneName(int index)
-        {
-            KeyValuePair<string, Action> s;
-            return scenes.TryGetValue(index, out s) ? s.Key : "";
-        }
-        internal static int SceneCount { get { return scenes.Count; } }
 
         /// <summary>Destroys every object, the DontDestroyOnLoad ones too, and restarts the clocks.</summary>
         public static void Reset()
@@ -67,7 +61,6 @@ namespace StandIn
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.transform.parent == null && !g.dontDestroy && !g.asset) DestroyNow(g);
             ActiveSceneIndex = index;
-            Time.levelLoadTime = Time.time;
             Build(scenes[index].Value);
         }
         internal static void RequestScene(int index)
@@ -341,11 +334,10 @@ namespace StandIn
             {
                 Disable(mb);
                 Coroutines.StopAll(mb);
-                Invokes.Cancel(mb, null);
+                Invokes.Cancel(mb);
                 if (mb.awoken) Messages.Call(mb, "OnDestroy");
             }
             c.destroyed = true;
-            Physics.Removed(c);
             deadCount++;
         }
 

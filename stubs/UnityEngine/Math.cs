@@ -8,16 +8,13 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
         public static Vector2 right { get { return new Vector2(1, 0); } }
-        public static Vector2 up { get { return new Vector2(0, 1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public void Normalize() { this = normalized; }
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
         public static float Angle(Vector2 from, Vector2 to)
         {
             float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
@@ -26,13 +23,10 @@ namespace UnityEngine
         }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public override bool Equals(object o) { return o is Vector2 && this == (Vector2)o; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
@@ -43,7 +37,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
         public float this[int i]
         {
             get { return i == 0 ? x : i == 1 ? y : z; }
@@ -54,9 +47,7 @@ namespace UnityEngine
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { return Normalize(this); } }
@@ -67,9 +58,6 @@ namespace UnityEngine
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector3 Project(Vector3 v, Vector3 n) { float d = Dot(n, n); return d < 1e-15f ? zero : n * (Dot(v, n) / d); }
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n) { return v - Project(v, n); }
-        public static Vector3 ClampMagnitude(Vector3 v, float max) { return v.sqrMagnitude > max * max ? v.normalized * max : v; }
         public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
         public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
@@ -84,18 +72,6 @@ namespace UnityEngine
             float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
             if (d < 1e-15f) return 0;
             return (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg;
-        }
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float a = Angle(from, to);
-            return Dot(axis, Cross(from, to)) < 0 ? -a : a;
-        }
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadians, float maxMagnitude)
-        {
-            float angle = Angle(current, target) * Mathf.Deg2Rad;
-            float t = angle < 1e-6f ? 1 : Math.Min(1, maxRadians / angle);
-            float mag = Mathf.MoveTowards(current.magnitude, target.magnitude, maxMagnitude);
-            return Quaternion.Slerp(Quaternion.identity, Quaternion.FromToRotation(current, target), t) * current.normalized * mag;
         }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -273,34 +249,24 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float Epsilon = float.Epsilon;
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int f) { return Math.Abs(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static float Asin(float f) { return (float)Math.Asin(f); }
-        public static float Acos(float f) { return (float)Math.Acos(f); }
         public static float Atan(float f) { return (float)Math.Atan(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Sign(float f) { return f >= 0 ? 1 : -1; }
         public static float Min(float a, float b) { return a < b ? a : b; }
-        public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float InverseLerp(float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0; }
         public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0, length); }
         public static float MoveTowards(float current, float target, float maxDelta)
         {
@@ -312,7 +278,6 @@ namespace UnityEngine
             float d = Repeat(target - current, 360);
             return d > 180 ? d - 360 : d;
         }
-        public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
         public static float SmoothStep(float from, float to, float t)
         {
             t = Clamp01(t);
@@ -341,7 +306,6 @@ namespace UnityEngine
             }
             return output;
         }
-        public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f); }
     }
 
     public struct Color
@@ -350,18 +314,11 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color red { get { return new Color(1, 0, 0, 1); } }
         public static Color green { get { return new Color(0, 1, 0, 1); } }
         public static Color blue { get { return new Color(0, 0, 1, 1); } }
         public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
         public static Color clear { get { return new Color(0, 0, 0, 0); } }
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
         public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
         public static bool operator !=(Color a, Color b) { return !(a == b); }
         public override bool Equals(object o) { return o is Color && this == (Color)o; }
@@ -390,7 +347,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(0);
         public static void InitState(int seed) { rng = new System.Random(seed); }
-        public static float value { get { return (float)rng.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static Vector3 insideUnitSphere
@@ -409,15 +365,6 @@ namespace UnityEngine
                 Vector3 v;
                 do { v = insideUnitSphere; } while (v.sqrMagnitude < 1e-4f);
                 return v.normalized;
-            }
-        }
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do { v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1);
-                return v;
             }
         }
     }

@@ -70,13 +70,7 @@ namespace UnityEngine.AI
                 return d.magnitude <= Mathf.Max(stoppingDistance, 0.01f) ? Vector3.zero : d.normalized * speed;
             }
         }
-        public Vector3 destination { get { return hasDest ? dest : transform.position; } set { SetDestination(value); } }
-        public float remainingDistance { get { return hasDest ? Vector3.Distance(transform.position, dest) : 0; } }
-        public bool hasPath { get { return hasDest; } }
-        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
         public bool SetDestination(Vector3 target) { dest = target; hasDest = true; return true; }
-        public void ResetPath() { hasDest = false; }
-        public bool Warp(Vector3 p) { transform.position = p; return true; }
 
         internal static void StepAll(float dt)
         {

@@ -16,8 +16,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return instanceId; }
 
         internal virtual bool Alive { get { return !destroyed; } }
 
@@ -80,21 +78,16 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         internal override bool Alive { get { return !destroyed && go != null && !go.destroyed; } }
 
         public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string method) { go.SendMessage(method); }
         public void SendMessage(string method, object value) { go.SendMessage(method, value); }
-        public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
     }
 
     public class Behaviour : Component
@@ -112,9 +105,6 @@ namespace UnityEngine
         }
         public bool isActiveAndEnabled { get { return isEnabled && Alive && go.activeInHierarchy; } }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 
     public sealed class GameObject : Object
     {
@@ -143,7 +133,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return tr; } }
-        public GameObject gameObject { get { return this; } }
         public string tag { get { return objTag; } set { objTag = value; } }
         public int layer { get; set; }
         public bool activeSelf { get { return activeSelfFlag; } }
@@ -192,8 +181,7 @@ namespace UnityEngine
         {
             Component c = AddComponentInternal(t);
             foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Engine.ComponentReady(c);
             return c;
         }
@@ -253,15 +241,14 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value, SendMessageOptions options)
+        public void SendMessage(string method) { SendMessage(method, null); }
+        public void SendMessage(string method, object value)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour && !c.destroyed)
                     received |= Messages.Send((MonoBehaviour)c, method, value, true);
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + method + " has no receiver!");
         }
 
@@ -286,13 +273,6 @@ namespace UnityEngine
             foreach (GameObject g in Engine.LiveObjects()) if (g.objTag == tag && g.activeInHierarchy) return g;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> l = new List<GameObject>();
-            foreach (GameObject g in Engine.LiveObjects()) if (g.objTag == tag && g.activeInHierarchy) l.Add(g);
-            return l.ToArray();
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -307,18 +287,11 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return Coroutines.Start(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
         }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, routine); }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
-        public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Invokes.Cancel(this, null); }
-        public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-        public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
+        public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time); }
     }
 
     public class YieldInstruction { }
@@ -361,21 +334,18 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }

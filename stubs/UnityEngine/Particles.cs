@@ -58,12 +58,9 @@ namespace UnityEngine
     }
 }
 
+// The namespace is named by a using directive of InputHandler; nothing in it is used.
 namespace UnityEngine.Scripting.APIUpdating
 {
     [System.AttributeUsage(System.AttributeTargets.Class)]
-    public sealed class MovedFromAttribute : System.Attribute
-    {
-        public MovedFromAttribute(string sourceNamespace) { }
-        public MovedFromAttribute(bool autoUpdateAPI, string sourceNamespace = null, string sourceAssembly = null, string sourceClassName = null) { }
-    }
+    public sealed class MovedFromAttribute : System.Attribute { }
 }

@@ -8,10 +8,10 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore }
+    public enum ForceMode { Force, Acceleration, Impulse }
     [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyConstraints { FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112 }
 
     public struct LayerMask
     {
@@ -37,20 +37,14 @@ namespace UnityEngine
         Vector3 c, e;
         public Bounds(Vector3 center, Vector3 size) { c = center; e = size * 0.5f; }
         public Vector3 center { get { return c; } set { c = value; } }
-        public Vector3 size { get { return e * 2; } set { e = value * 0.5f; } }
         public Vector3 extents { get { return e; } set { e = value; } }
         public Vector3 min { get { return c - e; } }
         public Vector3 max { get { return c + e; } }
-        public bool Contains(Vector3 p)
-        {
-            return p.x >= c.x - e.x && p.x <= c.x + e.x && p.y >= c.y - e.y && p.y <= c.y + e.y && p.z >= c.z - e.z && p.z <= c.z + e.z;
-        }
         public bool Intersects(Bounds b)
         {
             return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
         }
         public Vector3 ClosestPoint(Vector3 p) { return Vector3.Max(min, Vector3.Min(max, p)); }
-        public void Encapsulate(Vector3 p) { Vector3 mn = Vector3.Min(min, p), mx = Vector3.Max(max, p); c = (mn + mx) * 0.5f; e = (mx - mn) * 0.5f; }
     }
 
     public struct Plane
@@ -68,7 +62,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider == null ? null : collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct ContactPoint
@@ -87,14 +80,11 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; internal set; }
     }
 
-    public class PhysicMaterial : Object { }
-
     public class Collider : Component
     {
         bool colliderEnabled = true;
         public bool enabled { get { return colliderEnabled; } set { colliderEnabled = value; } }
         public bool isTrigger { get; set; }
-        public PhysicMaterial material { get; set; }
         public Rigidbody attachedRigidbody
         {
             get
@@ -207,10 +197,7 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public bool convex { get; set; }
-    }
+    public class MeshCollider : Collider { }
 
     public class Rigidbody : Component
     {
@@ -222,9 +209,6 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 centerOfMass { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
@@ -235,20 +219,10 @@ namespace UnityEngine
                 case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
             }
         }
         public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force, ForceMode.Force); }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
-        public void AddExplosionForce(float force, Vector3 position, float radius)
-        {
-            Vector3 d = transform.position - position;
-            if (d.magnitude > radius) return;
-            AddForce(d.normalized * force * (1 - d.magnitude / radius), ForceMode.Impulse);
-        }
-        public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque / mass * Time.fixedDeltaTime; }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
 
         internal void Step(float dt)
         {
@@ -285,7 +259,6 @@ namespace UnityEngine
         static readonly Dictionary<long, KeyValuePair<Collider, Collider>> pairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
         internal static void Clear() { contacts.Clear(); pairs.Clear(); }
-        internal static void Removed(Component c) { }
 
         static List<Collider> Colliders()
         {
@@ -313,10 +286,8 @@ namespace UnityEngine
             return l;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(origin, direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q)
         {
@@ -457,7 +428,7 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-    public enum ConfigurableJointMotion { Locked, Limited, Free }
+    public enum ConfigurableJointMotion { Locked, Limited }
 
     public struct SoftJointLimit
     {

@@ -1,5 +1,5 @@
-// Stands in for the Unity engine: cameras, renderers, materials, sprites, lights and particle
-// systems hold their values; nothing is drawn.
+// Stands in for the Unity engine: cameras, renderers, materials, sprites and lights hold their
+// values; nothing is drawn. A renderer is visible inside an enabled camera's frustum.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -14,15 +14,6 @@ namespace UnityEngine
         public int cullingMask { get; set; } = -1;
         public float[] layerCullDistances { get; set; } = new float[32];
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in Engine.Live<Camera>())
-                    if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
         public void Render() { }
     }
 
@@ -45,19 +36,7 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
     }
 
-    public class Texture : Object { }
-    public class Texture2D : Texture { public Texture2D(int width, int height) { } }
-
-    public class Sprite : Object
-    {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
-    }
-
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-    }
+    public class Sprite : Object { }
 
     public class Renderer : Component
     {
@@ -97,13 +76,9 @@ namespace UnityEngine
     }
     public class TrailRenderer : Renderer { public void Clear() { } }
 
-    public enum LightShadows { None, Hard, Soft }
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1;
-        public float range { get; set; } = 10;
-        public Color color { get; set; } = Color.white;
-        public LightShadows shadows { get; set; }
         public Rendering.LightShadowResolution shadowResolution { get; set; }
     }
     public class LensFlare : Behaviour
@@ -127,13 +102,11 @@ namespace UnityEngine
         public static Color color { get; set; }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
     }
 }
 
 namespace UnityEngine.Rendering
 {
-    public enum LightShadowResolution { FromQualitySettings = -1, Low, Medium, High, VeryHigh }
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum LightShadowResolution { FromQualitySettings = -1 }
+    public enum ShadowCastingMode { Off, On }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     {
         internal int index;
         public int buildIndex { get { return index; } }
-        public string name { get { return Engine.SceneName(index); } }
     }
 
     public static class SceneManager
@@ -63,7 +62,7 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
-        string body, err;
+        string err;
         public WWW(string url)
         {
             string proxy = Environment.GetEnvironmentVariable("UNITY_WWW_PROXY");
@@ -76,11 +75,10 @@ namespace UnityEngine
                 using (HttpClient c = new HttpClient(h) { Timeout = TimeSpan.FromSeconds(5) })
                 {
                     HttpResponseMessage r = c.GetAsync(url).GetAwaiter().GetResult();
-                    body = r.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                     if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
                 }
             }
-            catch (Exception e) { err = e.GetBaseException().Message; body = null; }
+            catch (Exception e) { err = e.GetBaseException().Message; }
         }
         static bool IsLocal(string host)
         {
@@ -93,7 +91,6 @@ namespace UnityEngine
         }
         public bool isDone { get { return true; } }
         public string error { get { return err; } }
-        public string text { get { return body ?? ""; } }
         public void Dispose() { }
     }
 }

@@ -8,22 +8,18 @@ namespace UnityEngine
         static double scaled, unscaled, fixedClock, frameDelta;
         static bool inFixed;
         static float scale = 1;
-        internal static double levelLoadTime;
 
         public static float time { get { return (float)(inFixed ? fixedClock : scaled); } }
-        public static float fixedTime { get { return (float)fixedClock; } }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : (float)frameDelta; } }
         public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float unscaledTime { get { return (float)unscaled; } }
         public static float realtimeSinceStartup { get { return (float)unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)(scaled - levelLoadTime); } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get { return scale; } set { scale = value < 0 ? 0 : value; } }
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
-            scaled = unscaled = fixedClock = frameDelta = levelLoadTime = 0;
+            scaled = unscaled = fixedClock = frameDelta = 0;
             inFixed = false; scale = 1; fixedDeltaTime = 0.02f; frameCount = 0;
         }
         internal static void BeginFrame()

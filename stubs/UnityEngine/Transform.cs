@@ -6,8 +6,6 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         [System.NonSerialized] internal Transform parentTransform;
@@ -61,13 +59,9 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
         public void SetAsFirstSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Insert(0, this); } }
-        public void SetAsLastSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Add(this); } }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, null) || p.destroyed) p = null;
@@ -99,7 +93,6 @@ namespace UnityEngine
             }
             return cur;
         }
-        public Transform FindChild(string n) { return Find(n); }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
@@ -110,35 +103,12 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
-        public void Translate(Vector3 t) { Translate(t, Space.Self); }
-        public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-        public void Rotate(Vector3 euler, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(euler);
-            if (relativeTo == Space.Self) localRotation = lrot * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = lrot * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
+        // Rotations in the object's own space, as Unity's default Space.Self.
+        public void Rotate(Vector3 euler) { localRotation = lrot * Quaternion.Euler(euler); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 axis, float angle) { localRotation = lrot * Quaternion.AngleAxis(angle, axis); }
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: UI components hold their values; UnityEvent listeners run when a
-// control's value changes or a button is clicked. Nothing is drawn.
+// control's value changes, and a button's onClick holds its listeners. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
     }
 
     public class CanvasGroup : Behaviour
@@ -28,8 +27,6 @@ namespace UnityEngine.Events
     {
         readonly List<Action> listeners = new List<Action>();
         public void AddListener(Action a) { listeners.Add(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
     }
 
     [Serializable]
@@ -37,7 +34,6 @@ namespace UnityEngine.Events
     {
         readonly List<Action<T>> listeners = new List<Action<T>>();
         public void AddListener(Action<T> a) { listeners.Add(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T v) { foreach (Action<T> a in listeners.ToArray()) a(v); }
     }
 }
@@ -59,7 +55,6 @@ namespace UnityEngine.UI
     {
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         protected virtual void OnPopulateMesh(VertexHelper vh) { }
     }
 
@@ -73,10 +68,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1;
+        float fill = 1;
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
-
-    public class Mask : Behaviour { }
 
     public class Selectable : Behaviour
     {

@@ -11,7 +11,7 @@ namespace EZCameraShake
     {
         public static CameraShaker Instance;
 
-        class Shake { public float magnitude, roughness, fadeIn, fadeOut, age; }
+        class Shake { public float magnitude, fadeIn, fadeOut, age; }
         readonly List<Shake> shakes = new List<Shake>();
         Vector3 offset;
 
@@ -22,7 +22,7 @@ namespace EZCameraShake
 
         public void ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
         {
-            shakes.Add(new Shake { magnitude = magnitude, roughness = roughness, fadeIn = fadeInTime, fadeOut = fadeOutTime });
+            shakes.Add(new Shake { magnitude = magnitude, fadeIn = fadeInTime, fadeOut = fadeOutTime });
         }
 
         void LateUpdate()
