@@ -174,6 +174,8 @@ namespace Host
             c.cars = new List<GameObject> { ArenaCar("ArenaRacer", true), ArenaCar("ArenaBandit1", false), ArenaCar("ArenaBandit2", false), ArenaCar("ArenaBandit3", false) };
             c.drivers = new List<GameObject> { MissionHuman("ArenaDriver", stats) };
             c.people = new List<GameObject> { Human("ArenaMan", false, 0, 12, stats), Human("ArenaWoman", false, 0, 12, stats) };
+            // The arena's people and bandits are there to be run down: their deaths call no police.
+            foreach (GameObject h in new List<GameObject>(c.people) { c.drivers[0] }) h.GetComponent<AIManager>().policeReaction = false;
             List<Vector3> grid = new List<Vector3>();
             for (int x = -30; x <= 30; x += 20)
                 for (int z = -30; z <= 30; z += 20)

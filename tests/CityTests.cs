@@ -93,11 +93,13 @@ namespace Tests
         public void DayTurnsToNightWhileThingsFlyOver()
         {
             LoadCity();
-            Run("call CreateAI.CreateObjects False", "wait 290");
+            // A day of 45 s instead of 900: dusk (hour 20, eight hours after the noon start) at 15 s.
             SkyCycle sky = Find<SkyCycle>();
+            sky.secondsPerMinute = 0.03125f;
+            Run("call CreateAI.CreateObjects False", "wait 13");
             Assert.True(sky.sunTilt.gameObject.activeSelf);
             Assert.False(sky.stars.activeSelf);
-            Run("wait 12");
+            Run("wait 2");
             Assert.False(sky.sunTilt.gameObject.activeSelf);
             Assert.True(sky.moonTilt.gameObject.activeSelf);
             Assert.True(sky.stars.activeSelf);

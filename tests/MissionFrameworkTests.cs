@@ -69,26 +69,32 @@ namespace Tests
             Assert.True(box == null);
         }
 
-        // A dead or frightened passenger or a box hit by a car fails the job; the 30 s wait that
-        // follows holds for both jobs.
+        // A dead or frightened passenger fails the taxi job.
         [Theory]
-        [InlineData("Taxi", "CargoVan", "kill")]
-        [InlineData("Taxi", "CargoVan", "scare")]
-        [InlineData("CargoVan", "Taxi", "box")]
-        public void LostPassengerOrBrokenBoxFailsTheJobAndBothWait30s(string car, string other, string how)
+        [InlineData(true)]
+        [InlineData(false)]
+        public void DeadOrScaredPassengerFailsTheTaxiJob(bool kill)
         {
-            StartJob(car);
-            if (how == "box")
-                GameObject.Find("Taxi").transform.position = Find<MissionCargo>().cargo.transform.position;
-            else if (how == "kill")
-                Find<MissionTaxi>().passenger.GetComponent<StatesManager>().ExplosionHit(500, false);
-            else
-                Find<MissionTaxi>().passenger.GetComponent<AIManager>().Run();
+            StartJob("Taxi");
+            GameObject passenger = Find<MissionTaxi>().passenger;
+            if (kill) passenger.GetComponent<StatesManager>().ExplosionHit(500, false);
+            else passenger.GetComponent<AIManager>().Run();
+            Run("wait 0.5");
+            Assert.False(MissionController.inst.missionInProgress);
+            Assert.False(Stop.gameObject.activeSelf);
+        }
+
+        // A car that hits the box fails the cargo job; the 30 s wait that follows holds for the taxi.
+        [Fact]
+        public void BrokenBoxFailsTheCargoJobAndTheTaxiWaits30s()
+        {
+            StartJob("CargoVan");
+            GameObject.Find("Taxi").transform.position = Find<MissionCargo>().cargo.transform.position;
             Run("wait 0.5");
             Assert.False(MissionController.inst.missionInProgress);
             Assert.False(Stop.gameObject.activeSelf);
 
-            Run("call GameManager.GetInOut 1", "wait 3", "goto " + other + "Exit0", "wait 0.2", "call GameManager.GetInOut 0", "wait 2");
+            Run("call GameManager.GetInOut 1", "wait 3", "goto TaxiExit0", "wait 0.2", "call GameManager.GetInOut 0", "wait 2");
             Assert.StartsWith("0:2", MissionController.inst.timerObj.GetComponent<Text>().text);
             Assert.False(MissionController.inst.btnStartMission.activeSelf);
             Run("wait 24", "call GameManager.GetInOut 1", "wait 3.5", "call GameManager.GetInOut 0", "wait 2");
@@ -122,6 +128,7 @@ namespace Tests
                 PlayerManager.inst.player.transform.root.position = point.transform.position;
             }
             Run("wait 10");
+            Assert.Contains("mis_CarPoints_end", Output);
             Assert.Equal(before + 500, Money);
             Assert.False(RepeatMissionManager.inst.missionOn);
             Assert.True(Vector3.Distance(new Vector3(-50, 0, 30), PlayerManager.inst.player.transform.position) < 0.1f);
@@ -130,19 +137,27 @@ namespace Tests
             Assert.Equal(1, Time.timeScale);
         }
 
+        // Wrecking the car to steal fails the theft at once: retry starts it again with a new car,
+        // refuse puts the player on foot at its end point.
         [Fact]
         public void FailedMissionOffersRetryWhichRestartsItAndRefuseWhichEndsIt()
         {
-            TakeCarPoints();
-            Run("wait 35");
+            LoadCity();
+            Run("call RepeatMissionManager.StartMission CarTheftOnPoint 0", "wait 3");
+            CarSafe car = Find<CarSafe>();
+            car.GetComponent<AIVehicle>().HitVehicle(999, PlayerManager.inst.player.transform, true);
+            Run("wait 3");
+            Assert.Equal("Mission\nFailed", PlayerManager.inst.massiveText.GetComponent<Text>().text);
             Assert.True(PlayerManager.inst.repeatPanel.activeSelf);
             Assert.Equal(0, Time.timeScale);
             Run("call PlayerManager.RepeatMis", "wait 6");
             Assert.True(RepeatMissionManager.inst.missionOn);
-            Assert.Equal("CarPointsCar(Clone)", PlayerManager.inst.player.transform.root.name);
-            Run("wait 35", "call PlayerManager.StopDeath", "wait 4");
+            CarSafe again = Find<CarSafe>();
+            Assert.True(again != null && again != car);
+            again.GetComponent<AIVehicle>().HitVehicle(999, PlayerManager.inst.player.transform, true);
+            Run("wait 3", "call PlayerManager.StopDeath", "wait 4");
             Assert.False(RepeatMissionManager.inst.missionOn);
-            Assert.True(Vector3.Distance(new Vector3(-50, 0, 30), PlayerManager.inst.player.transform.position) < 0.1f);
+            Assert.True(Vector3.Distance(new Vector3(-300, 0, -125), PlayerManager.inst.player.transform.position) < 0.1f);
             Assert.Null(PlayerManager.inst.player.transform.parent);
             Assert.Equal(1, Time.timeScale);
         }

@@ -65,19 +65,6 @@ namespace Tests
         }
 
         [Fact]
-        public void CarPointsPaysForEveryPointDrivenInTime()
-        {
-            LoadCity();
-            Run("call RepeatMissionManager.StartMission CarPoints 0", "wait 3");
-            foreach (GameObject p in Missions.missions_CarPoints[0].carpoints_points) DriveTo(p.transform.position);
-            Run("wait 9");
-            Assert.Contains("mis_CarPoints_end", Output);
-            Assert.Equal(500, PlayerPrefs.GetInt("money"));
-            At(new Vector3(-50, 0, 30), Player.transform.position);
-            Assert.All(Missions.missions_CarPoints[0].carpoints_points, p => Assert.False(p.activeSelf));
-        }
-
-        [Fact]
         public void CarPointsClockGainsTenSecondsAPointAndFailsAtZero()
         {
             LoadCity();
@@ -113,16 +100,6 @@ namespace Tests
             Assert.Contains("mis_CarTheftOnPoint_end", Output);
             Assert.Equal(1000, PlayerPrefs.GetInt("money"));
             Assert.True(Missions.missions_CarTheft[0].cartheft_boxGate.activeSelf);
-        }
-
-        [Fact]
-        public void WreckingTheCarToStealFailsTheTheft()
-        {
-            LoadCity();
-            Run("call RepeatMissionManager.StartMission CarTheftOnPoint 0", "wait 3");
-            Object.FindObjectOfType<CarSafe>().GetComponent<AIVehicle>().HitVehicle(999, Player.transform, true);
-            Run("wait 1");
-            Assert.Equal("Mission\nFailed", PlayerManager.inst.massiveText.GetComponent<Text>().text);
         }
 
         [Fact]

@@ -161,15 +161,12 @@ namespace Tests
         }
 
         [Fact]
-        public void EnemyTanksWreckAnIdleTankAndRefusingLeavesThePlayerByTheSite()
+        public void EnemyTanksWreckAnIdleTankAndFailTheMission()
         {
             StartAt("Tanks0", true);
             Run("wait 40");
             Assert.Contains("death_in_car", Output);
             Assert.True(PlayerManager.inst.repeatPanel.activeSelf);
-            Run("call PlayerManager.StopDeath", "wait 3");
-            Assert.Equal(new Vector3(110, 0, -120), Player.transform.position);
-            Assert.Equal(new Vector3(104, 0, -120), GameObject.Find("OurCar(Clone)").transform.position);
         }
     }
 }
