@@ -24,33 +24,19 @@ namespace Host
             TanksMission(manager);
         }
 
-        static Transform Spot(string name, Vector3 at, float yaw = 0)
-        {
-            Transform t = Kit.Obj(name, world, at).transform;
-            t.rotation = Quaternion.Euler(0, yaw, 0);
-            return t;
-        }
-
-        static List<GameObject> Spots(string name, params Vector3[] at)
-        {
-            List<GameObject> l = new List<GameObject>();
-            for (int i = 0; i < at.Length; i++) l.Add(Spot(name + i, at[i]).gameObject);
-            return l;
-        }
-
         // Sniper 0: from a post the player picks off men walking two lanes straight ahead; each kill
         // pays 100, a man who reaches the end of his lane gets away.
         static void SniperMission(RepeatMissionManager manager, ControllerStats stats)
         {
             manager.weaponUI_sniper = playerManager.weapons.Find(w => w.ID == 15).weapUI;
             Sniper s = new Sniper { ID = 0, waves = 3 };
-            s.sniper_player_pos = Spot("Sniper0Post", new Vector3(400, 0, 0));
-            s.sniper_end_player_pos = Spot("Sniper0End", new Vector3(110, 0, -20));
-            s.sniper_end_car_pos = Spot("Sniper0Car", new Vector3(104, 0, -20));
+            s.sniper_player_pos = Mark("Sniper0Post", new Vector3(400, 0, 0));
+            s.sniper_end_player_pos = Mark("Sniper0End", new Vector3(110, 0, -20));
+            s.sniper_end_car_pos = Mark("Sniper0Car", new Vector3(104, 0, -20));
             s.sniper_ways = new List<Way>
             {
-                new Way { points = Spots("Sniper0WayA", new Vector3(400, 0, 90), new Vector3(400, 0, 60)), pos_enemies = new List<GameObject>() },
-                new Way { points = Spots("Sniper0WayB", new Vector3(400, 0, 45), new Vector3(400, 0, 80)), pos_enemies = new List<GameObject>() },
+                new Way { points = Marks("Sniper0WayA", new Vector3(400, 0, 90), new Vector3(400, 0, 60)), pos_enemies = new List<GameObject>() },
+                new Way { points = Marks("Sniper0WayB", new Vector3(400, 0, 45), new Vector3(400, 0, 80)), pos_enemies = new List<GameObject>() },
             };
             s.sniper_targets = new List<GameObject> { SniperTarget("Courier", stats), SniperTarget("Dealer", stats) };
             manager.missions_Sniper.Add(s);
@@ -86,9 +72,9 @@ namespace Host
         {
             HeliPoints hp = new HeliPoints { ID = 0, money = 700 };
             hp.helic = Helicopter("MissionHelicopter");
-            hp.helic_pos = Spot("HeliPoints0Pad", new Vector3(300, 0, 100));
-            hp.helic_player_pos = Spot("HeliPoints0End", new Vector3(110, 0, -40));
-            hp.helic_our_car_pos = Spot("HeliPoints0Car", new Vector3(104, 0, -40));
+            hp.helic_pos = Mark("HeliPoints0Pad", new Vector3(300, 0, 100));
+            hp.helic_player_pos = Mark("HeliPoints0End", new Vector3(110, 0, -40));
+            hp.helic_our_car_pos = Mark("HeliPoints0Car", new Vector3(104, 0, -40));
             Vector3[] at = { new Vector3(300, 12, 140), new Vector3(300, 24, 180), new Vector3(300, 36, 220) };
             hp.helic_points = new GameObject[at.Length];
             for (int i = 0; i < at.Length; i++)
@@ -117,10 +103,10 @@ namespace Host
             tr.trailer_car = Car("Truck", 2, true);
             Kit.Obj("PointAttach", tr.trailer_car.transform, new Vector3(0, 0, -3));
             tr.trailer = TrailerPrefab();
-            tr.trailer_player_pos = Spot("Trailer0Depot", new Vector3(298.2f, 0, -279.7f));
-            tr.trailer_our_car_pos = Spot("Trailer0Truck", new Vector3(300, 0, -280));
-            tr.trailer_pos_start = Spot("Trailer0Pickup", new Vector3(300, 0, -300));
-            tr.trailer_pos_end = new[] { Spot("Trailer0DropOff", new Vector3(300, 0, -200)) };
+            tr.trailer_player_pos = Mark("Trailer0Depot", new Vector3(298.2f, 0, -279.7f));
+            tr.trailer_our_car_pos = Mark("Trailer0Truck", new Vector3(300, 0, -280));
+            tr.trailer_pos_start = Mark("Trailer0Pickup", new Vector3(300, 0, -300));
+            tr.trailer_pos_end = new[] { Mark("Trailer0DropOff", new Vector3(300, 0, -200)) };
             manager.missions_Trailer.Add(tr);
             MissionSite(RepeatMissions.Trailer, 0, new Vector3(120, 0, -60), false, false,
                 "Walt: My driver's sick and the load won't wait.",
@@ -180,10 +166,10 @@ namespace Host
             for (int x = -30; x <= 30; x += 20)
                 for (int z = -30; z <= 30; z += 20)
                     grid.Add(new Vector3(600 + x, 0, z));
-            c.points = Spots("ArenaPoint", grid.ToArray());
-            c.startPoints = Spots("ArenaStart", new Vector3(600, 0, -45), new Vector3(555, 0, 45), new Vector3(645, 0, 45), new Vector3(645, 0, -45));
-            c.end_player_pos = Spot("Carmageddon0End", new Vector3(110, 0, -80));
-            c.end_car_pos = Spot("Carmageddon0Car", new Vector3(104, 0, -80));
+            c.points = Marks("ArenaPoint", grid.ToArray());
+            c.startPoints = Marks("ArenaStart", new Vector3(600, 0, -45), new Vector3(555, 0, 45), new Vector3(645, 0, 45), new Vector3(645, 0, -45));
+            c.end_player_pos = Mark("Carmageddon0End", new Vector3(110, 0, -80));
+            c.end_car_pos = Mark("Carmageddon0Car", new Vector3(104, 0, -80));
             manager.missions_Carmageddon.Add(c);
             MissionSite(RepeatMissions.Carmageddon, 0, new Vector3(120, 0, -80), false, true,
                 "Vito: The arena's open. No rules, no brakes.",
@@ -228,10 +214,10 @@ namespace Host
             List<Vector3> route = new List<Vector3> { new Vector3(600, 10, 300), new Vector3(600, 10, 330), new Vector3(600, 10, 360), new Vector3(600, 10, 390) };
             for (int i = 0; i < 6; i++)
                 route.Add(new Vector3(600 + 20 * Mathf.Cos(i * Mathf.PI / 3), 10, 400 + 20 * Mathf.Sin(i * Mathf.PI / 3)));
-            bh.points = Spots("GunshipPoint", route.ToArray());
-            bh.player_pos = Spot("BattleHelic0Yard", new Vector3(600, 0, 400), 180);
-            bh.end_player_pos = Spot("BattleHelic0End", new Vector3(110, 0, -100));
-            bh.end_car_pos = Spot("BattleHelic0Car", new Vector3(104, 0, -100));
+            bh.points = Marks("GunshipPoint", route.ToArray());
+            bh.player_pos = Mark("BattleHelic0Yard", new Vector3(600, 0, 400), 180);
+            bh.end_player_pos = Mark("BattleHelic0End", new Vector3(110, 0, -100));
+            bh.end_car_pos = Mark("BattleHelic0Car", new Vector3(104, 0, -100));
             manager.missions_BattleHelic.Add(bh);
             MissionSite(RepeatMissions.BattleHelic, 0, new Vector3(120, 0, -100), false, true,
                 "Gus: That gunship has been shooting up our yard all week.",
@@ -324,15 +310,15 @@ namespace Host
             BoxCollider box = armour.AddComponent<BoxCollider>();
             box.center = new Vector3(0, 0.4f, 0);
             box.size = new Vector3(2.2f, 1, 3);
-            TanksPos pos = new TanksPos { plTank = Spot("Tanks0Player", new Vector3(300, 0, 400)).gameObject };
+            TanksPos pos = new TanksPos { plTank = Mark("Tanks0Player", new Vector3(300, 0, 400)).gameObject };
             pos.enemyTanks = new List<TanksPos.EnemyTank>
             {
-                new TanksPos.EnemyTank { enemy_pos = Spot("Tanks0Enemy0", new Vector3(300, 0, 440), 180).gameObject, vision = 60 },
-                new TanksPos.EnemyTank { enemy_pos = Spot("Tanks0Enemy1", new Vector3(308, 0, 455), 180).gameObject, vision = 60 },
+                new TanksPos.EnemyTank { enemy_pos = Mark("Tanks0Enemy0", new Vector3(300, 0, 440), 180).gameObject, vision = 60 },
+                new TanksPos.EnemyTank { enemy_pos = Mark("Tanks0Enemy1", new Vector3(308, 0, 455), 180).gameObject, vision = 60 },
             };
             tvt.tanks_pos = new List<TanksPos> { pos };
-            tvt.end_player_pos = Spot("Tanks0End", new Vector3(110, 0, -120));
-            tvt.end_car_pos = Spot("Tanks0Car", new Vector3(104, 0, -120));
+            tvt.end_player_pos = Mark("Tanks0End", new Vector3(110, 0, -120));
+            tvt.end_car_pos = Mark("Tanks0Car", new Vector3(104, 0, -120));
             manager.missions_Tanks.Add(tvt);
             MissionSite(RepeatMissions.Tanks, 0, new Vector3(120, 0, -120), false, true,
                 "Sarge: Two of theirs dug in up the field. You get ours.",

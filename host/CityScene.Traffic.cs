@@ -54,8 +54,8 @@ namespace Host
             Movers();
         }
 
-        // A person of the pools, built as StatesManager.Init and AIManager use it: the animated model
-        // with its right hand, ragdoll root and flame, the shadow sprites, the agent and the pooling.
+        // A person of the pools, built as StatesManager.Init and AIManager use it: the body, the agent
+        // and the pooling.
         static GameObject Human(string name, bool police, int weaponId, float shootDistance, ControllerStats stats)
         {
             GameObject h = StandIn.Engine.Prefab(name);
@@ -69,27 +69,13 @@ namespace Host
             DestroyGameObject dgo = h.AddComponent<DestroyGameObject>();
             AIManager ai = h.AddComponent<AIManager>();
 
-            GameObject model = Kit.Obj("Model", h.transform);
-            model.AddComponent<Animator>();
-            GameObject hips = Kit.Obj("Hips", model.transform, new Vector3(0, 1, 0));
-            Kit.Obj("Spine", hips.transform, new Vector3(0, 0.4f, 0)).AddComponent<Rigidbody>().gameObject.AddComponent<BoxCollider>();
-            Kit.Obj("Head", hips.transform, new Vector3(0, 0.7f, 0)).AddComponent<Rigidbody>().gameObject.AddComponent<SphereCollider>();
-            Kit.Obj("RightHand", model.transform, new Vector3(0.3f, 1.3f, 0.3f));
-            Kit.Obj("Flame", model.transform, new Vector3(0, 1, 0)).AddComponent<ParticleSystem>();
-            Renderer body = Kit.Obj("Body", model.transform, new Vector3(0, 1, 0)).AddComponent<SkinnedMeshRenderer>();
-            Kit.Obj("Sprites", h.transform);
+            Renderer body = Body(h, sm);
 
             sm.isAI = true;
             sm.r_manager = resources;
             sm.stats = stats;
-            sm.root = hips;
-            sm.pelColPos = hips.transform;
+            sm.root = sm.pelColPos.gameObject;
             sm.startWeaponID = police ? weaponId : 0;
-            sm.footstepAudio = new[] { Kit.Clip("step", 0.3f) };
-            sm.hitAudio = new[] { Kit.Clip("hit", 0.5f) };
-            sm.screamAudio = new[] { Kit.Clip("scream", 1) };
-            sm.deathAudio = new[] { Kit.Clip("death", 1) };
-            sm.flameAudio = new[] { Kit.Clip("burn", 1) };
 
             dgo.human = true;
             dgo.myRoot = h;

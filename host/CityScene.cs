@@ -162,27 +162,33 @@ namespace Host
             player.AddComponent<GroundStay>();
             BloodScreen blood = player.AddComponent<BloodScreen>();
 
-            GameObject model = Kit.Obj("Model", player.transform);
+            playerSkin = Body(player, states);
+            states.r_manager = resources;
+            states.stats = ScriptableObject.CreateInstance<ControllerStats>();
+            states.startWeaponID = 0;
+            bloodScreen = blood;
+        }
+
+        // The body of a person, the player or a passer-by, as StatesManager uses it: the animated
+        // model with its right hand, the ragdoll's hips with two bones, the flame, the shadow
+        // sprites and the sounds. Returns the body's renderer.
+        static SkinnedMeshRenderer Body(GameObject person, StatesManager sm)
+        {
+            GameObject model = Kit.Obj("Model", person.transform);
             model.AddComponent<Animator>();
             GameObject hips = Kit.Obj("Hips", model.transform, new Vector3(0, 1, 0));
             Kit.Obj("Spine", hips.transform, new Vector3(0, 0.4f, 0)).AddComponent<Rigidbody>().gameObject.AddComponent<BoxCollider>();
             Kit.Obj("Head", hips.transform, new Vector3(0, 0.7f, 0)).AddComponent<Rigidbody>().gameObject.AddComponent<SphereCollider>();
-            Kit.Obj("RightHand", hips.transform, new Vector3(0.3f, 0.3f, 0.3f));
+            Kit.Obj("RightHand", model.transform, new Vector3(0.3f, 1.3f, 0.3f));
             Kit.Obj("Flame", model.transform, new Vector3(0, 1, 0)).AddComponent<ParticleSystem>();
-            SkinnedMeshRenderer skin = Kit.Obj("Body", model.transform).AddComponent<SkinnedMeshRenderer>();
-            Kit.Obj("Sprites", player.transform);
-
-            states.r_manager = resources;
-            states.stats = ScriptableObject.CreateInstance<ControllerStats>();
-            states.pelColPos = hips.transform;
-            states.startWeaponID = 0;
-            states.footstepAudio = new[] { Kit.Clip("step", 0.3f) };
-            states.hitAudio = new[] { Kit.Clip("hit", 0.5f) };
-            states.screamAudio = new[] { Kit.Clip("scream", 1) };
-            states.deathAudio = new[] { Kit.Clip("death", 1) };
-            states.flameAudio = new[] { Kit.Clip("burn", 1) };
-            playerSkin = skin;
-            bloodScreen = blood;
+            Kit.Obj("Sprites", person.transform);
+            sm.pelColPos = hips.transform;
+            sm.footstepAudio = new[] { Kit.Clip("step", 0.3f) };
+            sm.hitAudio = new[] { Kit.Clip("hit", 0.5f) };
+            sm.screamAudio = new[] { Kit.Clip("scream", 1) };
+            sm.deathAudio = new[] { Kit.Clip("death", 1) };
+            sm.flameAudio = new[] { Kit.Clip("burn", 1) };
+            return Kit.Obj("Body", model.transform, new Vector3(0, 1, 0)).AddComponent<SkinnedMeshRenderer>();
         }
 
         static SkinnedMeshRenderer playerSkin;
