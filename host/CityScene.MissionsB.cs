@@ -238,13 +238,7 @@ namespace Host
             h.AddComponent<VehicleHit>();
             global::Helicopter heli = h.AddComponent<global::Helicopter>();
             heli.nose = Kit.Obj("Nose", h.transform).transform;
-            GameObject body = Kit.Obj("Fuselage", heli.nose);
-            body.tag = "Vehicle";
-            body.layer = NodeLayer;
-            BoxCollider box = body.AddComponent<BoxCollider>();
-            box.size = new Vector3(3, 2.8f, 8);
-            box.center = new Vector3(0, 1.5f, 0);
-            body.AddComponent<MeshRenderer>();
+            Hull("Fuselage", heli.nose, new Vector3(3, 2.8f, 8), new Vector3(0, 1.5f, 0)).AddComponent<MeshRenderer>();
             heli.gun1 = Minigun("GunLeft", h.transform, -2);
             heli.gun2 = Minigun("GunRight", h.transform, 2);
 
@@ -304,12 +298,7 @@ namespace Host
                 launcher.transform.localRotation = Quaternion.Euler(0, 180, 0);
             }
             // Armour on the turret, so shells fired level at the gun's height hit a tank.
-            GameObject armour = Kit.Obj("TurretArmour", tank.Turret.transform);
-            armour.tag = "Vehicle";
-            armour.layer = NodeLayer;
-            BoxCollider box = armour.AddComponent<BoxCollider>();
-            box.center = new Vector3(0, 0.4f, 0);
-            box.size = new Vector3(2.2f, 1, 3);
+            Hull("TurretArmour", tank.Turret.transform, new Vector3(2.2f, 1, 3), new Vector3(0, 0.4f, 0));
             TanksPos pos = new TanksPos { plTank = Mark("Tanks0Player", new Vector3(300, 0, 400)).gameObject };
             pos.enemyTanks = new List<TanksPos.EnemyTank>
             {

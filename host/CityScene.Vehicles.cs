@@ -142,12 +142,7 @@ namespace Host
             rb.mass = 1000;
             rb.constraints = RigidbodyConstraints.FreezeRotation;
             MeshRenderer body = v.AddComponent<MeshRenderer>();
-            GameObject collider = Kit.Obj("Body", v.transform);
-            collider.tag = "Vehicle";
-            collider.layer = NodeLayer;
-            BoxCollider box = collider.AddComponent<BoxCollider>();
-            box.size = size;
-            box.center = new Vector3(0, 0.1f + size.y / 2, 0);
+            Hull("Body", v.transform, size, new Vector3(0, 0.1f + size.y / 2, 0));
 
             AIVehicle ai = v.AddComponent<AIVehicle>();
             ai.awakeInit = parked;
@@ -250,12 +245,7 @@ namespace Host
             t.GetComponent<Rigidbody>().mass = 5000;
             t.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
             t.AddComponent<MeshRenderer>();
-            GameObject hull = Kit.Obj("Hull", t.transform);
-            hull.tag = "Vehicle";
-            hull.layer = NodeLayer;
-            BoxCollider box = hull.AddComponent<BoxCollider>();
-            box.size = new Vector3(3, 1.6f, 6);
-            box.center = new Vector3(0, 0.9f, 0);
+            Hull("Hull", t.transform, new Vector3(3, 1.6f, 6), new Vector3(0, 0.9f, 0));
             t.AddComponent<VehicleHit>();
             DestroyGameObject clear = t.AddComponent<DestroyGameObject>();
             clear.wreckage = true;
@@ -296,16 +286,24 @@ namespace Host
             h.layer = VehicleLayer;
             h.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
             h.AddComponent<MeshRenderer>();
-            GameObject body = Kit.Obj("Fuselage", h.transform);
-            body.tag = "Vehicle";
-            body.layer = NodeLayer;
-            BoxCollider box = body.AddComponent<BoxCollider>();
-            box.size = new Vector3(3, 2.8f, 8);
-            box.center = new Vector3(0, 1.5f, 0);
+            Hull("Fuselage", h.transform, new Vector3(3, 2.8f, 8), new Vector3(0, 1.5f, 0));
             HelicopterController heli = h.AddComponent<HelicopterController>();
             heli.sitPoint = Kit.Obj("Seat", h.transform, new Vector3(0, 1.2f, 1)).transform;
             heli.exitPoint = GetInPoint(name + "Exit", h.transform, new Vector3(-2.5f, 0, 1));
             return h;
+        }
+
+        // A vehicle's solid box: tagged "Vehicle" on the props layer, where shots, blasts and the
+        // cars' rays find it.
+        static GameObject Hull(string name, Transform parent, Vector3 size, Vector3 center)
+        {
+            GameObject g = Kit.Obj(name, parent);
+            g.tag = "Vehicle";
+            g.layer = NodeLayer;
+            BoxCollider box = g.AddComponent<BoxCollider>();
+            box.size = size;
+            box.center = center;
+            return g;
         }
     }
 }
