@@ -179,7 +179,7 @@ namespace Host
             NavigationArrow arrow = Kit.Obj("NavigationArrow", player.transform).AddComponent<NavigationArrow>();
             arrow.arrow = Kit.Obj("Arrow", arrow.transform).transform;
             arrow.arrow.gameObject.SetActive(false);
-            arrow.meter = Kit.Text("Meters", tps).gameObject;
+            arrow.meter = Kit.Text("Meters", border.transform).gameObject;
             arrow.meter.SetActive(false);
         }
 

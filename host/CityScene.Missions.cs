@@ -98,7 +98,7 @@ namespace Host
         {
             GameObject car = Car(name, 2, true);
             car.GetComponent<AIVehicle>().vehicleType = type;
-            car.GetComponent<DestroyGameObject>().enabled = false;
+            car.GetComponent<DestroyGameObject>().clearDistance = Mathf.Infinity;
             return car;
         }
 

@@ -41,7 +41,7 @@ namespace Host
         static GameObject MissionCar(string name, bool parked)
         {
             GameObject car = Car(name, 2, parked);
-            car.GetComponent<DestroyGameObject>().enabled = false;
+            car.GetComponent<DestroyGameObject>().clearDistance = Mathf.Infinity;
             car.GetComponent<AIVehicle>().destroyAfterCrash = true;
             return car;
         }
@@ -193,7 +193,8 @@ namespace Host
                 }
                 manager.missions_Range.Add(sr);
             }
-            MissionSite(RepeatMissions.ShootingRange, 0, new Vector3(-140, 0, -60), false, false,
+            // The site's id is one that no room has: winning a room locks only that room.
+            MissionSite(RepeatMissions.ShootingRange, 3, new Vector3(-140, 0, -60), false, false,
                 "Dutch: Welcome to the range. Pick a room, take the gun, hit the boards.",
                 "Dutch: Hit nearly all for full pay. Hit fewer than half and you get a third.");
         }

@@ -531,7 +531,7 @@ public class AdsManager : MonoBehaviour
             GameManager.instance.stopPanel.SetActive(false);
         }
 
-        if (PlayerManager.inst && PlayerManager.inst.freeMoney)
+        if (PlayerManager.inst)
         {
             PlayerManager.inst.freeMoney = false;
             if (!PlayerManager.inst.freeMoneyFromMenu)

@@ -75,13 +75,13 @@ namespace Tests
             PlayerPrefs.SetInt("money", 100000);
             PlayerPrefs.SetInt("health", 50);
             Run("call GunShopMenu.OnOffGunShop true",
-                "call GunShopMenu.OnItemShopClick 0", "call GunShopMenu.Buy", "call GunShopMenu.Buy",
-                "call GunShopMenu.OnItemShopClick 13", "call GunShopMenu.Buy",
-                "call GunShopMenu.OnItemShopClick 14", "call GunShopMenu.Buy",
-                "call GunShopMenu.OnItemShopClick 15", "call GunShopMenu.Buy",
-                "call GunShopMenu.OnItemShopClick 16", "call GunShopMenu.Buy",
-                "call GunShopMenu.OnItemShopClick 23", "call GunShopMenu.Buy",
-                "call GunShopMenu.OnItemShopClick 25", "call GunShopMenu.Buy", "wait 3");
+                "call GunShopMenu.OnItemShopClick 0", "click Buy", "click Buy",
+                "call GunShopMenu.OnItemShopClick 13", "click Buy",
+                "call GunShopMenu.OnItemShopClick 14", "click Buy",
+                "call GunShopMenu.OnItemShopClick 15", "click Buy",
+                "call GunShopMenu.OnItemShopClick 16", "click Buy",
+                "call GunShopMenu.OnItemShopClick 23", "click Buy",
+                "call GunShopMenu.OnItemShopClick 25", "click Buy", "wait 3");
             float spent = Shop.weapons[0].cost + Shop.weapons[0].costAmmo + Shop.clothes[1].cost
                 + Shop.stats.Where(s => s.id <= 16 || s.id == 23).Sum(s => s.cost);
             Assert.Equal(100000 - (int)spent, PlayerPrefs.GetInt("money"));
@@ -104,6 +104,8 @@ namespace Tests
             ToMenu();
             Run("call GunShopMenu.OnOffGunShop true", "call GunShopMenu.OnItemShopClick 0");
             Assert.False(BuyEnabled);
+            Run("click Buy");
+            Assert.Equal(0, PlayerPrefs.GetInt("money"));
             PlayerPrefs.SetInt("money", 100000);
             PlayerPrefs.SetInt("Tank", 1);
             PlayerPrefs.SetInt("Cloth2", 1);

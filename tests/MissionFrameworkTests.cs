@@ -119,17 +119,27 @@ namespace Tests
         [Fact]
         public void SiteTalksThenRunsItsMissionWhichPaysAndLocksTheSite()
         {
-            TakeCarPoints();
-            int before = Money;
-            foreach (GameObject point in RepeatMissionManager.inst.missions_CarPoints[0].carpoints_points)
+            using (new LocalProxy())
             {
-                Run("wait 3");
-                Assert.True(point.activeSelf);
-                PlayerManager.inst.player.transform.root.position = point.transform.position;
+                Run("call ScreenFader.Accept", "wait 10");
+                TakeCarPoints();
+                // Won three times, each with the double-money ad watched: the networks take turns.
+                foreach (string network in new[] { "AdColony", "Chartboost", "UnityAds" })
+                {
+                    if (network != "AdColony") Run("call RepeatMissionManager.StartMission CarPoints 0", "wait 3");
+                    int before = Money;
+                    foreach (GameObject point in RepeatMissionManager.inst.missions_CarPoints[0].carpoints_points)
+                    {
+                        Run("wait 3");
+                        Assert.True(point.activeSelf);
+                        PlayerManager.inst.player.transform.root.position = point.transform.position;
+                    }
+                    for (int i = 0; i < 50 && !PlayerManager.inst.panelAD.activeSelf; i++) Run("wait 0.1");
+                    Assert.Contains(network + ": ", Run("click WatchDouble", "wait 10"));
+                    Assert.Equal(before + 1000, Money);
+                }
             }
-            Run("wait 10");
             Assert.Contains("mis_CarPoints_end", Output);
-            Assert.Equal(before + 500, Money);
             Assert.False(RepeatMissionManager.inst.missionOn);
             Assert.True(Vector3.Distance(new Vector3(-50, 0, 30), PlayerManager.inst.player.transform.position) < 0.1f);
             Assert.Null(PlayerManager.inst.player.transform.parent);
@@ -168,9 +178,9 @@ namespace Tests
         public void WonSiteAndRangeRoomStayLocked120sAndNothingElse()
         {
             LoadCity();
-            GameObject range = CityScene.MissionSite(RepeatMissions.ShootingRange, 0, new Vector3(60, 0, -60), false, false, "Coach: Pick a room.");
+            GameObject range = GameObject.Find("SiteShootingRange3");
             MissionDialogManager.ShootingUI[] rooms = Find<MissionDialogManager>().rooms;
-            Run("wait 0.1", "call GameManager.OnMissions ShootingRange 1", "call GameManager.OnMissions ShootingRange 2", "call GameManager.OnMissions CarPoints 0");
+            Run("wait 0.1", "call GameManager.OnMissions ShootingRange 1", "call GameManager.OnMissions CarPoints 0");
             Assert.True(rooms[0].btn.interactable);
             Assert.False(rooms[1].btn.interactable);
             Run("call GameManager.OnMissions ShootingRange 0", "wait 1", "goto SiteCarPoints0", "wait 1");

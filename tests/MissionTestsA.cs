@@ -118,13 +118,14 @@ namespace Tests
 
         void EnterRange()
         {
-            Run("goto SiteShootingRange0", "wait 1");
+            Run("goto SiteShootingRange3", "wait 1");
             for (int i = 0; i < 4; i++) Run("call DialogeSystem.TouchScreen", "wait 1");
         }
 
         [Fact]
         public void ShootingRangePaysByTheShareOfBoardsHit()
         {
+            Run("call ScreenFader.Accept", "wait 10"); // ads set up, but offline: no doubling is offered
             LoadCity();
             EnterRange();
             Run("call MissionDialogManager.StartMission 1", "wait 5");

@@ -161,6 +161,15 @@ namespace Tests
             garage.timer = 0.5f; // instead of the 180 s wait
             Run("wait 1");
             Assert.True(garage.triggerGate.activeSelf);
+
+            // The parked taxi sells the same way.
+            Run("goto TaxiExit0", "wait 0.5", "call GameManager.GetInOut 0", "wait 3", "call Transform.LookAt GarageDoor @Taxi", "call GameManager.VehicleAccelForward 1");
+            int before = PlayerManager.inst.money;
+            for (int i = 0; i < 100 && PlayerManager.inst.money == before; i++) Run("wait 0.1");
+            Run("call GameManager.VehicleAccelForward 0", "wait 1.5");
+            Assert.Equal(before + 1500, PlayerManager.inst.money);
+            Assert.False(Active("Taxi"));
+            Assert.False(PlayerManager.inst.blackPanel.gameObject.activeSelf);
         }
 
         [Fact]
@@ -180,12 +189,15 @@ namespace Tests
         [Fact]
         public void AdTurnsCycleThroughTheNetworksAndInGameAdsMoveTheTurn()
         {
-            Run("call AdsManager.Init true");
             string shown = "";
-            foreach (Location place in new[] { Location.Loading, Location.Death, Location.MainMenu, Location.InGame, Location.Loading })
+            using (new LocalProxy())
             {
-                AdsManager.Instance.timeToShowAdsDelay = 0;
-                shown += Run("call AdsManager.ShowAds " + place, "wait 1.5");
+                Run("call AdsManager.Init true");
+                foreach (Location place in new[] { Location.Loading, Location.Death, Location.MainMenu, Location.InGame, Location.Loading })
+                {
+                    AdsManager.Instance.timeToShowAdsDelay = 0;
+                    shown += Run("call AdsManager.ShowAds " + place, "wait 1.5");
+                }
             }
             string[] order = shown.Split('\n').Where(l => l.Contains(" shown")).Select(l => l.Split(':')[0]).ToArray();
             Assert.Equal(new[] { "AdColony", "Chartboost", "UnityAds", "Chartboost", "Chartboost" }, order);

@@ -1,11 +1,44 @@
 // Stands in for the Unity engine: SceneManager over the scenes that the host registers, Analytics
 // events printed, the Social sign-in service (authentication fails), and WWW as a real HTTP GET
-// that goes only through the proxy on this machine that the setting UNITY_WWW_PROXY names.
+// that goes only through the proxy on this machine that the setting UNITY_WWW_PROXY names (Network).
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using StandIn;
+
+namespace StandIn
+{
+    // The internet as the game sees it: only through the proxy on this machine that UNITY_WWW_PROXY names.
+    public static class Network
+    {
+        public static bool Online { get { string error; return Proxy(out error) != null; } }
+
+        /// <summary>The proxy that requests go through, or null and the error a request reports.</summary>
+        public static Uri Proxy(out string error)
+        {
+            string proxy = Environment.GetEnvironmentVariable("UNITY_WWW_PROXY");
+            error = "Cannot resolve destination host";
+            if (string.IsNullOrEmpty(proxy)) return null;
+            Uri p;
+            if (!Uri.TryCreate(proxy.Contains("://") ? proxy : "http://" + proxy, UriKind.Absolute, out p)) return null;
+            error = "Proxy must be an address on this machine";
+            if (!IsLocal(p.Host)) return null;
+            error = null;
+            return p;
+        }
+
+        static bool IsLocal(string host)
+        {
+            if (host == "localhost") return true;
+            IPAddress a;
+            if (!IPAddress.TryParse(host, out a)) return false;
+            if (IPAddress.IsLoopback(a)) return true;
+            foreach (IPAddress own in Dns.GetHostAddresses(Dns.GetHostName())) if (own.Equals(a)) return true;
+            return false;
+        }
+    }
+}
 
 namespace UnityEngine.SceneManagement
 {
@@ -65,12 +98,10 @@ namespace UnityEngine
         string err;
         public WWW(string url)
         {
-            string proxy = Environment.GetEnvironmentVariable("UNITY_WWW_PROXY");
-            if (string.IsNullOrEmpty(proxy)) { err = "Cannot resolve destination host"; return; }
+            Uri p = Network.Proxy(out err);
+            if (p == null) return;
             try
             {
-                Uri p = new Uri(proxy.Contains("://") ? proxy : "http://" + proxy);
-                if (!IsLocal(p.Host)) { err = "Proxy must be an address on this machine"; return; }
                 using (HttpClientHandler h = new HttpClientHandler { Proxy = new WebProxy(p), UseProxy = true })
                 using (HttpClient c = new HttpClient(h) { Timeout = TimeSpan.FromSeconds(5) })
                 {
@@ -79,15 +110,6 @@ namespace UnityEngine
                 }
             }
             catch (Exception e) { err = e.GetBaseException().Message; }
-        }
-        static bool IsLocal(string host)
-        {
-            if (host == "localhost") return true;
-            IPAddress a;
-            if (!IPAddress.TryParse(host, out a)) return false;
-            if (IPAddress.IsLoopback(a)) return true;
-            foreach (IPAddress own in Dns.GetHostAddresses(Dns.GetHostName())) if (own.Equals(a)) return true;
-            return false;
         }
         public bool isDone { get { return true; } }
         public string error { get { return err; } }

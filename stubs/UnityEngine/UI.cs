@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: UI components hold their values; UnityEvent listeners run when a
-// control's value changes, and a button's onClick holds its listeners. Nothing is drawn.
+// control's value changes, and a tap on an active, interactable button runs its onClick. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -27,6 +27,7 @@ namespace UnityEngine.Events
     {
         readonly List<Action> listeners = new List<Action>();
         public void AddListener(Action a) { listeners.Add(a); }
+        public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
     }
 
     [Serializable]
@@ -77,10 +78,12 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, EventSystems.IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        // A tap runs the listeners only on an active, interactable button.
+        public void OnPointerClick(EventSystems.PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
     }
 
     public class Slider : Selectable

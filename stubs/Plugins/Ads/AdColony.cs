@@ -1,8 +1,8 @@
 /*
  * Stand-in for the AdColony SDK (ads are not rebuilt). Configure names the app's zones; when two or
  * more are given, the last is the rewarded (V4VC) zone. A requested ad of a configured zone becomes
- * ready through OnRequestInterstitial; a shown ad is watched to the end, then a rewarded zone grants
- * its reward and the ad closes.
+ * ready through OnRequestInterstitial while there is internet (StandIn.Network, the rule WWW
+ * follows); a shown ad is watched to the end, then a rewarded zone grants its reward and the ad closes.
  */
 using System;
 using System.Collections.Generic;
@@ -53,7 +53,7 @@ namespace AdColony
 
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
-            if (string.IsNullOrEmpty(zoneId) || !zones.Contains(zoneId)) return;
+            if (string.IsNullOrEmpty(zoneId) || !zones.Contains(zoneId) || !StandIn.Network.Online) return;
             if (OnRequestInterstitial != null) OnRequestInterstitial(new InterstitialAd { ZoneId = zoneId });
         }
 

@@ -1,6 +1,7 @@
 /*
- * Stand-in for the Unity Ads SDK (ads are not rebuilt). After Initialize every placement is ready;
- * a shown ad is watched to the end, then its result callback reports Finished.
+ * Stand-in for the Unity Ads SDK (ads are not rebuilt). After Initialize every placement is ready
+ * while there is internet (StandIn.Network, the rule WWW follows); a shown ad is watched to the end,
+ * then its result callback reports Finished.
  */
 using System;
 using System.Collections.Generic;
@@ -36,7 +37,7 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string id) { gameId = id; initialized = true; }
         public static void SetMetaData(MetaData metaData) { }
-        public static bool IsReady() { return initialized && !isShowing; }
+        public static bool IsReady() { return initialized && !isShowing && StandIn.Network.Online; }
         public static bool IsReady(string placementId) { return IsReady(); }
         public static void Show(string placementId) { Show(placementId, null); }
         public static void Show(string placementId, ShowOptions options)

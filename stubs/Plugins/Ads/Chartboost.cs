@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Chartboost SDK (ads are not rebuilt). A cached interstitial or rewarded video is
- * ready at once; a shown one is watched to the end, then the SDK's events fire and the ad caches
- * again, as the SDK's auto-cache does.
+ * ready at once while there is internet (StandIn.Network, the rule WWW follows); a shown one is
+ * watched to the end, then the SDK's events fire and the ad caches again, as the SDK's auto-cache does.
  */
 using System;
 
@@ -27,12 +27,12 @@ namespace ChartboostSDK
         public static void restrictDataCollection(bool limit) { }
         public static void cacheInterstitial(CBLocation location) { interstitial = true; }
         public static void cacheRewardedVideo(CBLocation location) { rewarded = true; }
-        public static bool hasInterstitial(CBLocation location) { return interstitial; }
-        public static bool hasRewardedVideo(CBLocation location) { return rewarded; }
+        public static bool hasInterstitial(CBLocation location) { return interstitial && StandIn.Network.Online; }
+        public static bool hasRewardedVideo(CBLocation location) { return rewarded && StandIn.Network.Online; }
 
         public static void showInterstitial(CBLocation location)
         {
-            if (!interstitial) return;
+            if (!hasInterstitial(location)) return;
             interstitial = false;
             UnityEngine.Debug.Log("Chartboost: interstitial shown");
             AdPlayback.After(() =>
@@ -45,7 +45,7 @@ namespace ChartboostSDK
 
         public static void showRewardedVideo(CBLocation location)
         {
-            if (!rewarded) return;
+            if (!hasRewardedVideo(location)) return;
             rewarded = false;
             UnityEngine.Debug.Log("Chartboost: rewarded video shown");
             AdPlayback.After(() =>
