@@ -54,5 +54,14 @@ namespace Tests
         }
 
         protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+        /// <summary>Turns the camera, and so the sights, straight onto a point.</summary>
+        protected static void AimCamera(Vector3 at)
+        {
+            MyTPS.CameraHandler cam = Find<MyTPS.CameraHandler>();
+            Vector3 d = at - cam.mainCamera.transform.position;
+            cam.LookAngle = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
+            cam.TiltAngle = -Mathf.Asin(d.y / d.magnitude) * Mathf.Rad2Deg;
+        }
     }
 }

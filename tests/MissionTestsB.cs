@@ -25,14 +25,6 @@ namespace Tests
             Run("wait 4");
         }
 
-        void Aim(Vector3 at)
-        {
-            CameraHandler cam = Find<CameraHandler>();
-            Vector3 d = at - cam.mainCamera.transform.position;
-            cam.LookAngle = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
-            cam.TiltAngle = -Mathf.Asin(d.y / d.magnitude) * Mathf.Rad2Deg;
-        }
-
         [Fact]
         public void SniperPaysAHundredForTheManShotAndNothingForThoseWhoGetAway()
         {
@@ -88,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CarmageddonCountsEachPersonRunDownAsASecondMoreAnd30Pay()
+        public void CarmageddonCountsEachPersonRunDownAsASecondMoreAnd30PayAndFailsCleanlyByDeath()
         {
             StartAt("Carmageddon0", true);
             Transform car = Player.transform.root;
@@ -118,6 +110,16 @@ namespace Tests
             Run("wait 8");
             Assert.Equal(30 * Missions.counter, Saved);
             Assert.False(Missions.arenaTimer.activeSelf);
+
+            // Failed by death just after a body went out of sight, then refused: no newcomer is
+            // spawned from the emptied arena.
+            Run("call RepeatMissionManager.StartMission Carmageddon 0", "wait 4");
+            victim = System.Array.Find(Object.FindObjectsOfType<ArenaPeople>(), a => a.gameObject.activeInHierarchy);
+            victim.GetComponent<StatesManager>().ExplosionHit(300, true);
+            victim.transform.position = Player.transform.root.position - Player.transform.root.forward * 30;
+            Run("wait 0.1", "call StatesManager.ExplosionHit 300 false true @Player", "wait 3", "call PlayerManager.StopDeath", "wait 4");
+            Assert.False(Missions.missionOn);
+            Assert.Equal(0, StandIn.Engine.ExceptionCount);
         }
 
         [Fact]
@@ -129,7 +131,7 @@ namespace Tests
             Assert.True(heli.canHit);
             Assert.True(Missions.heliBar.activeSelf);
             Run("button Fire down");
-            for (int i = 0; i < 8; i++) { Aim(heli.transform.position + Vector3.up * 1.5f); Run("wait 0.5"); }
+            for (int i = 0; i < 8; i++) { AimCamera(heli.transform.position + Vector3.up * 1.5f); Run("wait 0.5"); }
             Run("button Fire up", "wait 3");
             Assert.False(Missions.heliBar.activeSelf);
             Assert.True(heli == null);

@@ -71,15 +71,37 @@ namespace Tests
             Assert.Equal("9/0", Text("Ammo"));
         }
 
+        // A passer-by of the pool at a point, of the given temper.
+        static AIManager Man(Vector3 at, AIAgressive temper)
+        {
+            AIManager man = PoolerForAI.instance.TakeFromPool(PoolObjs.humans, at, Quaternion.identity).GetComponent<AIManager>();
+            man.Init(null);
+            man.aiAgressive = temper;
+            return man;
+        }
+
+        // Punched, a puncher fights back and hurts the player until the fists down him; the flame
+        // held on a passer-by burns him to death.
         [Fact]
-        public void FistsPunchAndTheFlamethrowerBurnsItsFuel()
+        public void FistsDownAPuncherWhoFightsBackAndTheFlameBurnsAPasserByToDeath()
         {
             LoadCity();
+            AIManager puncher = Man(new Vector3(0, 0, 1.2f), AIAgressive.puncher);
             Run("button Fire down", "wait 0.06");
             Assert.True(Player.anim.GetBool("punch"));
-            Run("button Fire up", "call PlayerManager.TakeWeapon 19 1 true", "wait 0.1", "call WeaponUIButton.Click @Weapon19", "wait 0.1",
-                "button Fire down", "wait 1", "button Fire up");
-            Assert.InRange(int.Parse(Text("Ammo").Split('/')[0]), 90, 99);
+            Assert.True(puncher.states.curHealth < puncher.states.maxHealth);
+            Run("wait 3");
+            Assert.Equal(AIStates.fight, puncher.aiState);
+            Assert.True(Player.curHealth < Player.maxHealth);
+            Run("wait 4");
+            Assert.True(puncher.states.states.isDead);
+
+            AIManager man = Man(new Vector3(0, 0, 5), AIAgressive.passive);
+            Run("button Fire up", "call PlayerManager.TakeWeapon 19 1 true", "wait 0.1", "call WeaponUIButton.Click @Weapon19", "wait 0.1", "button Fire down");
+            for (int i = 0; i < 40 && !man.states.states.isDead; i++) { AimCamera(man.transform.position + Vector3.up); Run("wait 0.1"); }
+            Run("button Fire up");
+            Assert.True(man.states.states.isDead);
+            Assert.InRange(int.Parse(Text("Ammo").Split('/')[0]), 60, 90);
         }
 
         [Fact]

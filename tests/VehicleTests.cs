@@ -71,6 +71,8 @@ namespace Tests
             Run("button FireTank down", "wait 0.02", "button FireTank up", "button SwitchGunTank down", "wait 0.02", "button SwitchGunTank up");
             Assert.NotNull(GameObject.Find("TankRocket(Clone)"));
             Assert.Equal(1, tank.CurrentWeapon);
+            Run("button SwitchGunTank down", "wait 0.2", "button SwitchGunTank up");
+            Assert.Equal(0, tank.CurrentWeapon);
             Run("call GameManager.GetInOut 5", "wait 1.5");
             Assert.Null(Player.parent);
             Assert.Equal(0, StandIn.Engine.ExceptionCount);

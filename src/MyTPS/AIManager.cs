@@ -823,6 +823,7 @@ namespace MyTPS
 					int r = Random.Range (0, 5);
 					states.anim.SetFloat (states.hashAnim.punchRandom, (float)r);
 					states.anim.SetBool (states.hashAnim.punch, true);
+					states.PunchHit ();
 					rr = Random.Range (2.5f, 3.5f);
 					p = 0;
 				} else {

@@ -1498,7 +1498,7 @@ namespace MyTPS
         private IEnumerator GPTA()
         {
             yield return new WaitForSeconds(.5f);
-            if (timer < 0)
+            if (timer < 0 || missionStop)
             {
                 yield break;
             }

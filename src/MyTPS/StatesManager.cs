@@ -550,6 +550,7 @@ namespace MyTPS
                 anim.SetFloat(hashAnim.punchRandom, ran);
                 anim.SetBool(hashAnim.punch, true);
                 a = 0;
+                PunchHit();
             }
             else
             {
@@ -562,6 +563,22 @@ namespace MyTPS
                     a += Time.deltaTime;
                 }
                 
+            }
+        }
+
+        // The blow lands on the person within the weapon's reach in front of the puncher.
+        public void PunchHit()
+        {
+            bool realHit = false;
+            RaycastHit hit = Ballistics.RaycastShoot(mTransform.position + Vector3.up * 1.2f, mTransform.forward, curWeapon.w_actual.range, ref realHit, ignoreLayers);
+            if (realHit && hit.transform.GetComponent<StatesManager>())
+            {
+                StatesManager pr = hit.transform.GetComponent<StatesManager>();
+                pr.GetHit(curWeapon, !isAI, 1);
+                if (pr.GetComponent<AIManager>())
+                {
+                    pr.GetComponent<AIManager>().Reaction(transform, null, false, true);
+                }
             }
         }
 
@@ -587,6 +604,13 @@ namespace MyTPS
                     fire = true;
 
                     c.PlayAudio();
+                    Vector3 r = a_hook.aimPivot.position + a_hook.aimPivot.forward * .5f;
+                    bool realHit = false;
+                    RaycastHit hit = Ballistics.RaycastShoot(r, inp.aimPosition - r, c.w_actual.range, ref realHit, ignoreLayers);
+                    if (realHit && hit.transform.GetComponent<StatesManager>())
+                    {
+                        hit.transform.GetComponent<StatesManager>().FlameHit();
+                    }
                 }
             }
             else

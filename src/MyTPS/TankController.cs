@@ -21,7 +21,7 @@ namespace MyTPS
             {
                 TargetTank.FireWeapon(300);
             }
-            if (CnInputManager.GetButton("SwitchGunTank"))
+            if (CnInputManager.GetButtonDown("SwitchGunTank"))
             {
                 TargetTank.SwitchWeapon();
             }
