@@ -53,6 +53,13 @@ namespace Tests
             Run("call LoadingManager.LoadScene 2", "wait 1");
         }
 
+        // Ads start as on a first launch: consent, the menu, then the city.
+        protected void CityWithAds()
+        {
+            Run("call ScreenFader.Accept", "wait 10");
+            LoadCity();
+        }
+
         protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
         /// <summary>Turns the camera, and so the sights, straight onto a point.</summary>

@@ -1,4 +1,3 @@
-using Host;
 using MyTPS;
 using UnityEngine;
 using UnityEngine.UI;

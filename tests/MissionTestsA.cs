@@ -125,8 +125,7 @@ namespace Tests
         [Fact]
         public void ShootingRangePaysByTheShareOfBoardsHit()
         {
-            Run("call ScreenFader.Accept", "wait 10"); // ads set up, but offline: no doubling is offered
-            LoadCity();
+            CityWithAds(); // offline: no doubling is offered
             EnterRange();
             Run("call MissionDialogManager.StartMission 1", "wait 5");
             Assert.Equal("Take AK-47 and get ready", Message);

@@ -18,13 +18,6 @@ namespace Tests
             return Run(ids.SelectMany(id => new[] { "call GunShop.OnItemShopClick " + id, "call GunShop.Buy" }).ToArray());
         }
 
-        // Ads start as on a first launch: consent, the menu, then the city.
-        void CityWithAds()
-        {
-            Run("call ScreenFader.Accept", "wait 10");
-            LoadCity();
-        }
-
         [Fact]
         public void D1_ShopSellsEachKindToTheLivePlayerAndRefusesWithoutMoney()
         {
