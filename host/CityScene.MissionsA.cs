@@ -37,11 +37,12 @@ namespace Host
         }
 
         // A mission car: a car of the vehicles part that stays until the mission clears it, and is
-        // destroyed, not pooled, when wrecked.
+        // destroyed with its drivers, not pooled, when wrecked or cleared.
         static GameObject MissionCar(string name, bool parked)
         {
             GameObject car = Car(name, 2, parked);
             car.GetComponent<DestroyGameObject>().clearDistance = Mathf.Infinity;
+            car.GetComponent<DestroyGameObject>().destroyObject = true;
             car.GetComponent<AIVehicle>().destroyAfterCrash = true;
             return car;
         }

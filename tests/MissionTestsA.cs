@@ -197,6 +197,14 @@ namespace Tests
             Assert.Equal(4, Missions.counter);
             Assert.InRange(Missions.hits, 1, 4);
             Assert.Equal(100 * Missions.hits, PlayerPrefs.GetInt("money"));
+
+            // Refused after a death: the convoy cleared with the city leaves nothing in the pools
+            // that the passers-by are spawned from.
+            Run("call RepeatMissionManager.StartMission RPG 0", "wait 5", "click Weapon18", "call WeaponUIButton.Click @Weapon18", "wait 2",
+                "call StatesManager.ExplosionHit 300 false true @Player", "wait 3", "call PlayerManager.StopDeath", "wait 10");
+            Assert.False(Missions.missionOn);
+            Assert.True(GameManager.instance.currentHumans > 0);
+            Assert.Equal(0, StandIn.Engine.ExceptionCount);
         }
     }
 }
