@@ -94,11 +94,13 @@ namespace Host
         }
 
         // A car of the vehicles part for a job or a mission, left where it is when out of sight.
+        // A clear of the city takes a job's car into the traffic pool; the mission's is destroyed.
         static GameObject JobCar(string name, VehicleType type)
         {
             GameObject car = Car(name, 2, true);
             car.GetComponent<AIVehicle>().vehicleType = type;
             car.GetComponent<DestroyGameObject>().clearDistance = Mathf.Infinity;
+            car.GetComponent<DestroyGameObject>().destroyObject = type == VehicleType.Traffic;
             return car;
         }
 

@@ -48,6 +48,14 @@ namespace Tests
             Run("wait 5");
             Assert.Null(passenger.transform.parent);
             Assert.Equal(AIStates.walkAway, passenger.GetComponent<AIManager>().aiState);
+
+            // After a death the taxi comes back in the traffic, and its door offers the job again.
+            Run("call GameManager.GetInOut 1", "wait 2", "call StatesManager.ExplosionHit 300 false true @Player", "wait 3", "call PlayerManager.StopDeath", "wait 15");
+            for (int i = 0; i < 60 && GameObject.Find("Taxi") == null; i++) Run("wait 1");
+            Assert.Equal(VehicleStatus.AI, GameObject.Find("Taxi").GetComponent<AIVehicle>().vehicleStatus);
+            Run("goto TaxiExit0", "wait 0.2", "call GameManager.GetInOut 0", "wait 4");
+            Assert.True(MissionController.inst.btnStartMission.activeSelf);
+            Assert.Contains("taxi_start", Run("call MissionController.StartMission"));
         }
 
         [Fact]
