@@ -93,14 +93,14 @@ namespace Host
             return container;
         }
 
-        // A car of the vehicles part for a job or a mission, left where it is when out of sight.
-        // A clear of the city takes a job's car into the traffic pool; the mission's is destroyed.
+        // A car of the vehicles part for a job, left where it is when out of sight; a clear of the
+        // city takes it into the traffic pool.
         static GameObject JobCar(string name, VehicleType type)
         {
             GameObject car = Car(name, 2, true);
             car.GetComponent<AIVehicle>().vehicleType = type;
             car.GetComponent<DestroyGameObject>().clearDistance = Mathf.Infinity;
-            car.GetComponent<DestroyGameObject>().destroyObject = type == VehicleType.Traffic;
+            car.GetComponent<DestroyGameObject>().destroyObject = false;
             return car;
         }
 
@@ -157,7 +157,7 @@ namespace Host
         static void CarPointsMission(RepeatMissionManager manager)
         {
             CarPoints cp = new CarPoints { ID = 0, money = 500 };
-            cp.carpoints_car = JobCar("CarPointsCar", VehicleType.Traffic);
+            cp.carpoints_car = MissionCar("CarPointsCar", true);
             cp.carpoints_car_pos = Kit.Obj("CarPoints0Car", world, new Vector3(-100, 0, 40)).transform;
             cp.carpoints_player_pos = Kit.Obj("CarPoints0End", world, new Vector3(-50, 0, 30)).transform;
             cp.carpoints_our_car_pos = Kit.Obj("CarPoints0OurCar", world, new Vector3(-50, 0, 36)).transform;
