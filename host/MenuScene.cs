@@ -224,7 +224,7 @@ namespace Host
             GameObject player = Kit.Obj("Player");
             RotatePlayer rotate = player.AddComponent<RotatePlayer>();
             rotate.anima = player.AddComponent<Animator>();
-            rotate.speedRotate = 3;
+            rotate.speedRotate = 150;
             menuManager.smr = Kit.Obj("Body", player.transform).AddComponent<SkinnedMeshRenderer>();
         }
 

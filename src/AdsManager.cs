@@ -159,13 +159,14 @@ public class AdsManager : MonoBehaviour
             {
                 if (ad.ZoneId == adcolonyZoneV4VC)
                 {
+                    _adReward = null;
                     AdColony.Ads.RequestInterstitialAd(adcolonyZoneV4VC, null);
                 }
                 else if (ad.ZoneId == adcolonyZone)
                 {
+                    _adRegular = null;
                     AdColony.Ads.RequestInterstitialAd(adcolonyZone, null);
                 }
-                TimeScale();
             };
 
             AdColony.Ads.OnClosed += (InterstitialAd ad) =>
@@ -341,6 +342,7 @@ public class AdsManager : MonoBehaviour
             }
             Debug.Log("AD");
             AdColony.Ads.ShowAd(_adRegular);
+            _adRegular = null;
             Time.timeScale = 0;
             death = d;
             curAdsId = Ads.Chartboost;
@@ -434,6 +436,7 @@ public class AdsManager : MonoBehaviour
         if (_adReward != null)
         {
             AdColony.Ads.ShowAd(_adReward);
+            _adReward = null;
             curAdsV4VCId = Ads.Chartboost;
             return true;
         }
@@ -444,7 +447,7 @@ public class AdsManager : MonoBehaviour
     }
     private bool ShowUnityReward()
     {
-        if (MarketUsingUnityAds() && Advertisement.IsReady())
+        if (MarketUsingUnityAds() && Advertisement.IsReady(unityadsZoneV4VC))
         {
             ShowOptions _opts = new ShowOptions();
             _opts.resultCallback = HandleShowResult;

@@ -71,8 +71,9 @@ public class AdsManager_2 : MonoBehaviour
     /// </summary>
     private int rewardType = -1;
     /// <summary>
-    /// Last loaded AdColony ad for each zone, filled by the OnRequestInterstitial handler; while
-    /// one is null, its Show method returns false and the chain moves on to the next network.
+    /// Last loaded AdColony ad for each zone, filled by the OnRequestInterstitial handler and
+    /// cleared once it is shown or expires; while one is null, its Show method returns false and
+    /// the chain moves on to the next network.
     /// </summary>
     private AdColony.InterstitialAd _adRegular;
     private AdColony.InterstitialAd _adReward;
@@ -181,9 +182,13 @@ public class AdsManager_2 : MonoBehaviour
             };
 
             // Expired and closed ads trigger a new request for the same zone, so the field is
-            // refilled after each use.
+            // refilled after each use; an expired ad is dropped at once.
             AdColony.Ads.OnExpiring += ad =>
             {
+                if (ad.ZoneId == adcolonyZoneV4VC)
+                    _adReward = null;
+                else if (ad.ZoneId == adcolonyZone)
+                    _adRegular = null;
                 RequestInterstitialAd(ad);
             };
 
@@ -296,6 +301,7 @@ public class AdsManager_2 : MonoBehaviour
         if (_adRegular != null)
         {
             AdColony.Ads.ShowAd(_adRegular);
+            _adRegular = null;
             curAdsId = Ads.Chartboost;
             timeToShowAdsDelay = delayBetweenAds;
             return true;
@@ -397,6 +403,7 @@ public class AdsManager_2 : MonoBehaviour
         if (_adReward != null)
         {
             AdColony.Ads.ShowAd(_adReward);
+            _adReward = null;
             curAdsV4VCId = Ads.Chartboost;
             return true;
         }

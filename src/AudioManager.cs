@@ -119,11 +119,8 @@ public class AudioManager : MonoBehaviour
         }
 
         source.volume = 0;
-        if (source.isPlaying)
-        {
-            source.UnPause();
-        }
-        else
+        source.UnPause();
+        if (!source.isPlaying)
         {
             source.Play();
         }

@@ -40,6 +40,7 @@ public class HelpPanel : MonoBehaviour, IPointerClickHandler {
 	}
 
 	void OnEnable () {
+		touch = false;
 		StartCoroutine ("Wait");
 	}
 

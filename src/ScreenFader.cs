@@ -107,14 +107,14 @@ public class ScreenFader : MonoBehaviour
 
         if (up)
         {
-            // t grows with time since startup, and Color32.Lerp clamps it at 1: with fadeSpeed
-            // 1.5, t is 0.3 at 0.2 s, and the color reaches its target from about 0.67 s on.
-            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+            // Each frame closes fadeSpeed * deltaTime of the gap to the target: with fadeSpeed 1.5
+            // at 50 frames a second, 3% a frame.
+            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
         }
         else
         {
 
-            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
 
             // An alpha of 0.01 matches a byte value of 2 or less; nextLevelName only gates
             // loading, and scene index 1 is always the one loaded.

@@ -48,5 +48,6 @@ public class StopPanelDis : MonoBehaviour
         {
             time = 6.0f;
         }
+        www.Dispose();
     }
 }

@@ -15,7 +15,7 @@ public class TitleLooking : MonoBehaviour
     void OnAnimatorMove()
     {
         float w = 0;
-        float f = Vector3.Angle(transform.forward, cam);
+        float f = Vector3.Angle(transform.forward, cam - transform.position);
 
         if (f > 130)
         {

@@ -194,6 +194,18 @@ namespace Tests
             }
             string[] order = shown.Split('\n').Where(l => l.Contains(" shown")).Select(l => l.Split(':')[0]).ToArray();
             Assert.Equal(new[] { "AdColony", "Chartboost", "UnityAds", "Chartboost", "Chartboost" }, order);
+
+            // An AdColony ad that closes offline is not replaced, and is not shown again.
+            using (new LocalProxy())
+            {
+                AdsManager.Instance.timeToShowAdsDelay = 0;
+                Run("call AdsManager.ShowAds Loading", "wait 6"); // Unity Ads, then AdColony's turn
+                AdsManager.Instance.timeToShowAdsDelay = 0;
+                Assert.Contains("AdColony: ad shown", Run("call AdsManager.ShowAds Loading"));
+            }
+            Run("wait 1.5");
+            AdsManager.Instance.timeToShowAdsDelay = 0;
+            Assert.Contains("No Ads, sorry", Run("call AdsManager.ShowAds Loading"));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using Host;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -12,7 +13,10 @@ namespace Tests
         public void FirstLaunchAcceptStoresConsentAndReachesMenu()
         {
             Assert.True(GameObject.Find("PanelPrivacy").activeSelf);
-            Run("call ScreenFader.Accept", "wait 10");
+            Run("call ScreenFader.Accept", "wait 5.2");
+            float alpha = Find<ScreenFader>().GetComponent<Image>().color.a;
+            Assert.InRange(alpha, 0.1f, 0.9f); // fading out after the logo's 5 s
+            Run("wait 5");
             Assert.Equal(1, PlayerPrefs.GetInt("PP"));
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         }

@@ -106,6 +106,7 @@ namespace MyTPS
             WWW www = new WWW("http://google.com");
             yield return www;
             bool er = (www.error != null) ? true : false;
+            www.Dispose();
             if (Time.timeScale == 0)
             {
                 PlayerManager.inst.freeMoneyFromMenu = true;

@@ -135,6 +135,7 @@ namespace MyTPS.MainMenu
             yield return www;
             bool er;
             er = www.error != null ? true : false;
+            www.Dispose();
             Click();
             if (!er && AdsManager.Instance && AdsManager.Instance.CheckVideo())
             {

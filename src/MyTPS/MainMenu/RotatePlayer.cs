@@ -26,7 +26,7 @@ namespace MyTPS.MainMenu {
 			// Eases toward the target at rate 5; at 60 fps each frame closes about 8% of the gap.
 			mRotate = Mathf.Lerp (mRotate, rotate, Time.deltaTime * 5);
 			anima.SetFloat ("rotate", mRotate);
-			transform.Rotate (Vector3.up * mRotate * speedRotate);
+			transform.Rotate (Vector3.up * mRotate * speedRotate * Time.deltaTime);
 		}
 
 		public void Anim () {
