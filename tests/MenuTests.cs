@@ -58,6 +58,7 @@ namespace Tests
             PlayerPrefs.SetInt("Ammo1", 24);
             PlayerPrefs.SetInt("healthMax", 150);
             PlayerPrefs.SetInt("Cloth2", 1);
+            PlayerPrefs.SetInt("Cloth3", 1);
             ToMenu();
             Run("call MenuManager.NewGame", "wait 1");
             Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
@@ -66,6 +67,7 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt("Ammo1"));
             Assert.Equal(100, PlayerPrefs.GetInt("healthMax"));
             Assert.Equal(0, PlayerPrefs.GetInt("Cloth2"));
+            Assert.Equal(0, PlayerPrefs.GetInt("Cloth3"));
         }
 
         [Fact]

@@ -99,6 +99,7 @@ namespace MyTPS.MainMenu
             PlayerPrefs.SetInt("Cloth", 0);
             PlayerPrefs.SetInt("Cloth1", 0);
             PlayerPrefs.SetInt("Cloth2", 0);
+            PlayerPrefs.SetInt("Cloth3", 0);
             //MissionCashes reset
             for (int i = 0; i < 3; i++)
             {
