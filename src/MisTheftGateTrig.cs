@@ -28,7 +28,7 @@ public class MisTheftGateTrig : MonoBehaviour
     }
     void OnTriggerStay(Collider other)
     {
-        if (other.transform.root == car && veh.vehicleStatus != MyTPS.VehicleStatus.Player)
+        if (other.transform.root == car && veh != null && veh.vehicleStatus != MyTPS.VehicleStatus.Player)
         {
             switch (MyTPS.RepeatMissionManager.inst.currentMission.repeatMission)
             {

@@ -111,11 +111,15 @@ namespace Tests
         static bool Talking { get { return DialogeSystem.inst.dialogeUI.gameObject.activeSelf; } }
         static Mission Site { get { return GameObject.Find("SiteCarPoints0").GetComponentInChildren<Mission>(); } }
 
-        // Walks into the CarPoints site and taps through its two pages.
+        // Drives into the CarPoints site, which takes no one on foot, and taps through its two pages.
         void TakeCarPoints()
         {
             LoadCity();
             Run("goto SiteCarPoints0", "wait 1");
+            Assert.False(Talking);
+            Run("goto OurCarExit0", "wait 0.2", "call GameManager.GetInOut 0", "wait 1.5");
+            PlayerManager.inst.player.transform.root.position = Site.transform.position;
+            Run("wait 1");
             Assert.True(Talking);
             for (int i = 0; i < 4; i++) Run("call DialogeSystem.TouchScreen", "wait 3");
             Assert.False(Talking);
@@ -177,6 +181,13 @@ namespace Tests
             Assert.True(Vector3.Distance(new Vector3(-300, 0, -125), PlayerManager.inst.player.transform.position) < 0.1f);
             Assert.Null(PlayerManager.inst.player.transform.parent);
             Assert.Equal(1, Time.timeScale);
+
+            // A site open to the wanted, with no talk, starts its mission as soon as it is entered.
+            Mission site = GameObject.Find("SiteCarTheftOnPoint0").GetComponentInChildren<Mission>();
+            site.withStars = true;
+            site.dialoge = null;
+            Run("goto SiteCarTheftOnPoint0", "wait 3");
+            Assert.True(RepeatMissionManager.inst.missionOn);
         }
 
         // A won site stays shut 120 s, whatever else is won meanwhile; the shooting range shuts the

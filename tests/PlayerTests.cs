@@ -69,6 +69,8 @@ namespace Tests
             Assert.Equal("12/9", Text("Ammo"));
             Run("button Fire down", "wait 4.5", "button Fire up", "wait 0.1");
             Assert.Equal("9/0", Text("Ammo"));
+            Run("wait 2", "button Change down", "wait 0.1", "button Change up", "wait 0.5");
+            Assert.NotEqual(1, PlayerManager.inst.player.curWeapon.w_actual.id);
         }
 
         // A passer-by of the pool at a point, of the given temper.

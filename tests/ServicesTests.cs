@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using MyTPS;
 using UnityEngine;
@@ -65,15 +66,24 @@ namespace Tests
         [Fact]
         public void D3_GiftTakenOnceADayThenTheNextDaysGift()
         {
-            LoadCity();
-            Assert.True(Active("PanelGifts"));
-            Run("call DailyGifts.GiftBtn", "wait 1");
-            Assert.Equal(200, PlayerManager.inst.money);
-            Assert.False(Active("PanelGifts"));
-            LoadCity();
-            Assert.False(Active("PanelGifts"));
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                LoadCity();
+                Assert.True(Active("PanelGifts"));
+                Run("call DailyGifts.GiftBtn", "wait 1");
+                Assert.Equal(200, PlayerManager.inst.money);
+                Assert.False(Active("PanelGifts"));
+                // The phone's language changes: the gift still counts as taken today.
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                LoadCity();
+                Assert.False(Active("PanelGifts"));
+                Assert.Equal(0, StandIn.Engine.ExceptionCount);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
 
-            PlayerPrefs.SetString("LastGiftDate", DateTime.Now.AddDays(-1).ToLongDateString());
+            PlayerPrefs.SetString("LastGiftDate", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture));
             LoadCity();
             Assert.True(GameObject.Find("Day2").transform.Find("Take").gameObject.activeSelf);
             Run("call DailyGifts.GiftBtn");
@@ -217,7 +227,7 @@ namespace Tests
         public void GiftDaysRunOneToFiveThenStartAgain()
         {
             PlayerPrefs.SetInt("Day", 5);
-            PlayerPrefs.SetString("LastGiftDate", DateTime.Now.AddDays(-1).ToLongDateString());
+            PlayerPrefs.SetString("LastGiftDate", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture));
             LoadCity();
             Assert.True(GameObject.Find("Day4").transform.Find("Received").gameObject.activeSelf);
             Assert.True(GameObject.Find("Day5").transform.Find("Take").gameObject.activeSelf);

@@ -12,8 +12,13 @@ namespace CoverShooter
         private void Awake()
         {
             _renderer = GetComponent<Renderer>();
-            _material = Instantiate(_renderer.material);
+            _material = Instantiate(_renderer.sharedMaterial);
             _renderer.material = _material;
+        }
+
+        private void OnDestroy()
+        {
+            DestroyImmediate(_material);
         }
 
         private void OnRenderObject()

@@ -23,6 +23,7 @@ namespace MyTPS
 
                 yield return null;
             }
+            gridBlood.alpha = 0;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,8 +19,10 @@ namespace MyTPS
             lastDay = PlayerPrefs.GetInt("Day", 1);
             string t = PlayerPrefs.GetString("LastGiftDate", string.Empty);
             DateTime lastTake = DateTime.Now.AddDays(-1);
+            // The date is kept in the invariant culture, so a change of the device's language still reads it;
+            // one that doesn't read (kept before in another culture) counts as no gift taken yet.
             if (t != string.Empty)
-                lastTake = DateTime.Parse(t);
+                DateTime.TryParse(t, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastTake);
             panelGifts.SetActive(true);
             foreach (DayGift gift in dayGifts)
             {
@@ -70,7 +73,7 @@ namespace MyTPS
                 {
                     PlayerManager.inst.TakeMoney(gift.money);
                     PlayerPrefs.SetInt("Day", gift.day + 1 == 6 ? 1 : gift.day + 1);
-                    PlayerPrefs.SetString("LastGiftDate", DateTime.Now.ToLongDateString());
+                    PlayerPrefs.SetString("LastGiftDate", DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
                     this.panelGifts.SetActive(false);
 

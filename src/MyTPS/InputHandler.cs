@@ -311,7 +311,7 @@ namespace MyTPS
 
             p_references.isAiming.value = states.states.isAiming;
 
-            if (!states.states.isInteracting && switchInput)
+            if (!states.states.isInteracting && (switchInput || changeInput))
             {
                 states.EquipNextRuntimeWeapon();
             }

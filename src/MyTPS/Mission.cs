@@ -40,10 +40,15 @@ namespace MyTPS {
 				Time.timeScale = 0;
 				endDial.Something();
 			}
-			if (other.CompareTag ("GG")) {
+			// An inCar zone starts only by the car path in OnTriggerStay, never on foot.
+			if (!inCar && other.CompareTag ("GG")) {
 				// withStars skips both the star check and the save.
 				if(withStars) {
-					DialogeSystem.inst.StartDialoge(dialoge);
+					if(dialoge) {
+						DialogeSystem.inst.StartDialoge(dialoge);
+					} else {
+						endDial.Something();
+					}
 				} else if(PoliceManager.inst.stars == 0) {
 					if(save) {
 						PlayerManager.inst.MissionSave();

@@ -93,7 +93,7 @@ namespace MyTPS
             {
                 cargoTaked = true;
 
-                stopPlace.transform.position = carSetPos;
+                stopPlace.transform.position = MissionController.CheckGround(carSetPos) + new Vector3(0, 1.3f, 0);
                 stopPlace.transform.rotation = carSetPoint.rotation;
                 stopPlace.SetActive(true);
                 cargo.SetActive(false);

@@ -59,7 +59,7 @@ namespace MyTPS
         }
         void GetCarSetPos()
         {
-            carSetPoint = carGetPoints[UnityEngine.Random.Range(0, carGetPoints.Count)];
+            carSetPoint = carGetPoints[(carGetPoints.IndexOf(carGetPoint) + UnityEngine.Random.Range(1, carGetPoints.Count)) % carGetPoints.Count];
             carSetPos = new Vector3(UnityEngine.Random.Range(carSetPoint.GetComponent<Collider>().bounds.min.x, carSetPoint.GetComponent<Collider>().bounds.max.x),
                                             carSetPoint.position.y, UnityEngine.Random.Range(carSetPoint.GetComponent<Collider>().bounds.min.z, carSetPoint.GetComponent<Collider>().bounds.max.z));
             distance = (carSetPos - carGetPos).magnitude;

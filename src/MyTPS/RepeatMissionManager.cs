@@ -771,9 +771,8 @@ namespace MyTPS
             {
                 yield return null;
             }
-            go = Instantiate(tr.trailer,
-                tr.trailer_pos_end[Random.Range(0, tr.trailer_pos_end.Length)].position,
-                tr.trailer_pos_end[Random.Range(0, tr.trailer_pos_end.Length)].rotation);
+            Transform end = tr.trailer_pos_end[Random.Range(0, tr.trailer_pos_end.Length)];
+            go = Instantiate(tr.trailer, end.position, end.rotation);
             Destroy(go.transform.Find("PointTrailer").gameObject);
             missionObjects.Add(go);
             Minimap.inst.AddObject(go.transform, 3);

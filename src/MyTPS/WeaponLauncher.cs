@@ -28,7 +28,7 @@ namespace MyTPS
 
         public void Shoot(float d) {
 
-            if (Time.time > nextFireTime + FireRate)
+            if (Time.time > nextFireTime)
             {
                 nextFireTime = Time.time;
 
