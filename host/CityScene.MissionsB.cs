@@ -286,17 +286,6 @@ namespace Host
             TankVsTanks tvt = new TankVsTanks { ID = 0, money = 1500 };
             tvt.tank = Tank("BattleTank");
             Tank tank = tvt.tank.GetComponent<Tank>();
-            // The gun's own axis runs back from the muzzle, as AITank's aiming (Tank.AimTarget) takes
-            // it: the gun turns about a mount facing the turret's rear, the launchers face forward.
-            Transform mount = Kit.Obj("GunMount", tank.Turret.transform, tank.MainGun.transform.localPosition).transform;
-            mount.localRotation = Quaternion.Euler(0, 180, 0);
-            tank.MainGun.transform.SetParent(mount, false);
-            foreach (WeaponLauncher launcher in tank.WeaponLists)
-            {
-                Vector3 muzzle = launcher.transform.localPosition;
-                launcher.transform.localPosition = new Vector3(-muzzle.x, muzzle.y, -muzzle.z);
-                launcher.transform.localRotation = Quaternion.Euler(0, 180, 0);
-            }
             // Armour on the turret, so shells fired level at the gun's height hit a tank.
             Hull("TurretArmour", tank.Turret.transform, new Vector3(2.2f, 1, 3), new Vector3(0, 0.4f, 0));
             TanksPos pos = new TanksPos { plTank = Mark("Tanks0Player", new Vector3(300, 0, 400)).gameObject };

@@ -166,7 +166,9 @@ namespace Tests
         public void EnemyTanksWreckAnIdleTankAndFailTheMission()
         {
             StartAt("Tanks0", true);
-            Run("wait 40");
+            Run("wait 3");
+            Assert.True(Find<AITank>().GetComponent<Tank>().AimTarget(GameManager.instance.player, 0));
+            Run("wait 37");
             Assert.Contains("death_in_car", Output);
             Assert.True(PlayerManager.inst.repeatPanel.activeSelf);
         }

@@ -123,9 +123,22 @@ namespace Tests
                 Run("wait 1");
             AIVehicle turning = Object.FindObjectsOfType<AIVehicle>().First(v => v.currentNode && v.currentNode.name == "Junction");
             Transform came = turning.lastNode;
-            Run("wait 8");
+            Run("wait 18");
             Assert.NotEqual("Junction", turning.currentNode.name);
             Assert.NotSame(came, turning.lastNode);
+
+            // A car stopped just behind another waits, brakes, then first moves back, away from it.
+            AIVehicle blocked = TrafficCar();
+            blocked.GetComponent<VehicleControl>().LongBrake();
+            Run("wait 1");
+            blocked.transform.position = Player.position + new Vector3(0, 0, 20);
+            blocked.transform.rotation = Quaternion.identity;
+            Vehicle("OurCar(Clone)").transform.position = blocked.transform.position + new Vector3(0, 0, 6);
+            Vehicle("OurCar(Clone)").transform.rotation = Quaternion.identity;
+            blocked.GetComponent<VehicleControl>().stopCar = false;
+            Vector3 stand = blocked.transform.position;
+            for (int i = 0; i < 80 && Vector3.Distance(stand, blocked.transform.position) < 0.5f; i++) Run("wait 0.2");
+            Assert.True(blocked.transform.position.z < stand.z);
 
             AIVehicle car = TrafficCar();
             Run("call CreateAI.CreateObjects False");

@@ -221,7 +221,11 @@ namespace MyTPS
             mHealth = health;
             smokeParticle.SetActive(false);
             hitting = false;
-            // Clears ray steering from the previous use so the car does not swerve on spawn.
+            // Clears the reverse routine and ray steering from the previous use so the car does not
+            // brake, back up or swerve on spawn.
+            RearGear = false;
+            stopTimer = 0;
+            waitingTime = 0;
             RightHitDistance = 0f;
             LeftHitDistance = 0f;
             wR = 0f;
@@ -250,6 +254,11 @@ namespace MyTPS
             /////////////////////rays//////control
             if (!missionMove && wR > 0.1f)
             {
+                // Each burst starts clear; a hit on any ray sets the hitting flag and its own
+                // stored distance, so a later miss keeps what an earlier ray found.
+                hitting = false;
+                RightHitDistance = 0;
+                LeftHitDistance = 0;
                 ///1.ray forward-5sqr 2:forwardleft-3sqr 3:back-5sqr 4:forwardRight-3sqr
                 for (int i = 0; i < 4; i++)
                 {
@@ -363,13 +372,6 @@ namespace MyTPS
                             }
                         }
                     }
-                    else
-                    {
-                        // A miss on any ray clears both stored distances and the hitting flag.
-                        hitting = false;
-                        RightHitDistance = 0;
-                        LeftHitDistance = 0;
-                    }
                 }
                 // Without a hit the burst ends and wR restarts, so the rays pause for another 0.1
                 // s; while something stays hit they run every step.
@@ -415,6 +417,7 @@ namespace MyTPS
                         if (hittingTimer >= 1f)
                         {
                             stopTimer = 0;
+                            waitingTime = 0;
                             RearGear = false;
                         }
                     }

@@ -138,7 +138,6 @@ namespace MyTPS
             }
             else
                 t = 3;
-            positionTemp = transform.position;
             transform.Rotate(new Vector3(0, moveVector.y * TurnSpeed * Time.fixedDeltaTime, 0));
             // Throttle eases toward the input by a fraction fixedDeltaTime each call: from 0 with
             // input 1 and a 0.02 step, speed becomes 0.02, then 0.0396.
@@ -149,9 +148,12 @@ namespace MyTPS
 
             if (audioSource)
             {
+                // positionTemp holds the position at the previous call, so the pitch follows the
+                // distance moved in one physics step.
                 audioSource.pitch = Mathf.Clamp((transform.position - positionTemp).magnitude * 100, 1f, 2f);
                 audioSource.spatialBlend = 1;
             }
+            positionTemp = transform.position;
         }
 
         float yH;
@@ -224,13 +226,14 @@ namespace MyTPS
 
             if (MainGun != null)
             {
-                // The gun's look rotation points from the target toward the gun; its local pitch
-                // is then clamped, and its yaw and roll are zeroed.
-                var rot = Quaternion.LookRotation(MainGun.transform.position - target.position, Vector3.up);
+                // The gun's look rotation points from the gun toward the target; its local pitch
+                // is then clamped to the same range as Aim gives (negative x raises the gun), and
+                // its yaw and roll are zeroed.
+                var rot = Quaternion.LookRotation(target.position - MainGun.transform.position, Vector3.up);
                 var s = Quaternion.Lerp(MainGun.transform.rotation, rot, Time.deltaTime * AITurretSpeed);
                 MainGun.transform.eulerAngles = s.eulerAngles;
                 MainGun.transform.localEulerAngles = 
-                    new Vector3(Mathf.Clamp(CheckAngle(MainGun.transform.localEulerAngles.x), MaingunMinTurnX, MaingunMaxTurnX),
+                    new Vector3(Mathf.Clamp(CheckAngle(MainGun.transform.localEulerAngles.x), -MaingunMaxTurnX, -MaingunMinTurnX),
                     0f, 0f);
                 // A quaternion dot is the cosine of half the angle between the rotations, so 0.995
                 // means within about 11.5 degrees, and Abs treats q and -q as equal. The test uses
