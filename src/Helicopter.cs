@@ -189,8 +189,11 @@ public class Helicopter : MonoBehaviour
                 {
                     nose.localRotation = Quaternion.Slerp(nose.localRotation, Quaternion.Euler(20, 0, 0), Time.fixedDeltaTime * speedRotNose);
                     Vector3 pos = currentWay.points[i].position - transform.position;
-                    rotateIE = SmoothRotate(currentWay.points[i]);
-                    StartCoroutine(rotateIE);
+                    if (!rotate)
+                    {
+                        rotateIE = SmoothRotate(currentWay.points[i]);
+                        StartCoroutine(rotateIE);
+                    }
 
                     transform.position = Vector3.MoveTowards(transform.position, transform.position + transform.forward, Time.fixedDeltaTime * speedMove);
 
@@ -243,11 +246,14 @@ public class Helicopter : MonoBehaviour
                         nums.Add(i);
                     }
                 }
-                curPoint = nums[Random.Range(0, nums.Count)];
+                curPoint = nums.Count > 0 ? nums[Random.Range(0, nums.Count)] : Random.Range(0, currentWay.points.Count);
                 Vector3 pointCos = currentWay.points[curPoint].position - transform.position;
                 float dis = pointCos.sqrMagnitude;
-                rotateIE = SmoothRotate(currentWay.points[curPoint]);
-                StartCoroutine(rotateIE);
+                if (!rotate)
+                {
+                    rotateIE = SmoothRotate(currentWay.points[curPoint]);
+                    StartCoroutine(rotateIE);
+                }
                 currentWay.nose = true;
                 while (dis > 100)
                 {

@@ -31,6 +31,8 @@ namespace Tests
         [Fact]
         public void TaxiPicksThePassengerUpAndPaysTheDistanceToTheDropOff()
         {
+            // Traffic set to more cars than the pool holds, so the taxi is surely taken out again.
+            PlayerPrefs.SetInt("TrV", 12);
             StartJob("Taxi");
             MissionTaxi job = Find<MissionTaxi>();
             GameObject passenger = job.passenger;

@@ -1252,7 +1252,7 @@ namespace MyTPS
 			ComponentsStatus (false);
 			TakeVehicleComponent (car, sit);
 
-			if (car.GetComponent<CarComponents> ()) {
+			if (car.root.GetComponent<CarComponents> ()) {
 				states.anim.SetFloat ("CarStatus", 4);
 				states.anim.SetBool ("DriveCar", true);
 				states.anim.CrossFade ("Drive Car", 0f, -1, 0.0f);
@@ -1261,7 +1261,7 @@ namespace MyTPS
 
 			}
 
-			if (car.GetComponent<BikeComponents> ()) {
+			if (car.root.GetComponent<BikeComponents> ()) {
 				states.anim.SetFloat ("BikeStatus", 2);
 				states.anim.SetBool ("DriveBike", true);
 				states.anim.CrossFade ("Drive Bike", 0f, -1, 0f);
@@ -1478,7 +1478,7 @@ namespace MyTPS
 			// outShooting characters start shooting.
 			case AICarStatus.CloseDoor:
 				if (states.anim.GetCurrentAnimatorStateInfo (4).normalizedTime > 0.5f) {
-					carComponents.doors[sitNumber].open = true;
+					carComponents.doors[sitNumber].open = false;
 					gettingOnCar = false;
 					transform.parent = null;
 					ComponentsStatus (true);

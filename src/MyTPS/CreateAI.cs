@@ -321,11 +321,12 @@ namespace MyTPS
                     }
                 }
                 // The probe is activated and moved to the spot so its bounds can be tested, and
-                // any spot inside the camera frustum is refused.
+                // any spot inside the camera frustum is refused; the probe is put away either way.
                 checkBound.gameObject.SetActive(true);
                 checkBound.transform.position = hit.position;
                 if (GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), checkBound.bounds)) // check visibility
                 {
+                    checkBound.gameObject.SetActive(false);
                     return false;
                 }
                 checkBound.gameObject.SetActive(false);

@@ -257,7 +257,8 @@ namespace MyTPS
                         {
                             PlusStar(1);
                         }
-                        if (vision || killing)
+                        // After a rise, PlusStar's two-star timeout stands.
+                        else if (vision || killing)
                         {
                             t = 15;
                             killing = false;

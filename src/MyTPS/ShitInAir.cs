@@ -25,6 +25,7 @@ namespace MyTPS
                 if (objs[n].flying == false)
                 {
                     StartMove(objs[n]);
+                    timer = 10;
                 }
                 else
                 {
