@@ -20,7 +20,7 @@ namespace Tests
         }
 
         [Fact]
-        public void D1_ShopSellsEachKindToTheLivePlayerAndRefusesWithoutMoney()
+        public void ShopSellsEachKindToTheLivePlayerAndRefusesWithoutMoney()
         {
             LoadCity();
             Run("call GunShop.OnOffGunShop true", "call GunShop.OnItemShopClick 0");
@@ -44,7 +44,7 @@ namespace Tests
         }
 
         [Fact]
-        public void D2_AtmPaysThenWaitsAndAWreckDropsCashAndTwoStars()
+        public void AtmPaysThenWaitsAndAWreckDropsCashAndTwoStars()
         {
             LoadCity();
             Run("goto ATMTrigger0", "wait 0.5");
@@ -64,7 +64,7 @@ namespace Tests
         }
 
         [Fact]
-        public void D3_GiftTakenOnceADayThenTheNextDaysGift()
+        public void GiftTakenOnceADayThenTheNextDaysGift()
         {
             CultureInfo culture = CultureInfo.CurrentCulture;
             try
@@ -92,7 +92,7 @@ namespace Tests
         }
 
         [Fact]
-        public void D4_PauseMenuSavesKeepsSettingsPaysForAdsAndLeaves()
+        public void PauseMenuSavesKeepsSettingsPaysForAdsAndLeaves()
         {
             using (new LocalProxy())
             {
@@ -123,7 +123,7 @@ namespace Tests
         }
 
         [Fact]
-        public void D5_InterstitialsAtEachPlaceTakeTurns()
+        public void InterstitialsAtEachPlaceTakeTurns()
         {
             using (new LocalProxy())
             {
@@ -147,7 +147,7 @@ namespace Tests
         }
 
         [Fact]
-        public void D6_CarBackedIntoTheGarageSellsFor1500AndLocksIt()
+        public void CarBackedIntoTheGarageSellsFor1500AndLocksIt()
         {
             LoadCity();
             TheftTimer garage = Find<TheftTimer>();
