@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class MissionTestsA : GameTest
+    public class WestMissionTests : GameTest
     {
         static StatesManager Player { get { return PlayerManager.inst.player; } }
         static RepeatMissionManager Missions { get { return RepeatMissionManager.inst; } }

@@ -5,9 +5,9 @@ using Xunit;
 
 namespace Tests
 {
-    // Missions E10 to E15 started at their sites: each run to its pay, then the rules and failures
-    // they rest on.
-    public class MissionTestsB : GameTest
+    // The missions east of the city started at their sites: each run to its pay, then the rules and
+    // failures they rest on.
+    public class EastMissionTests : GameTest
     {
         static StatesManager Player { get { return PlayerManager.inst.player; } }
         static RepeatMissionManager Missions { get { return RepeatMissionManager.inst; } }
