@@ -44,8 +44,8 @@ namespace Host
             Traffic();
             Services();
             Missions();
-            MissionsA();
-            MissionsB();
+            WestMissions();
+            EastMissions();
         }
 
         static void World()

@@ -1,4 +1,4 @@
-// Scene 2's repeat missions, first half: CarTheftOnPoint, CarTheftUnderway, ShootingRange,
+// Scene 2's repeat missions west of the city: CarTheftOnPoint, CarTheftUnderway, ShootingRange,
 // KillingBandits, RPG (CarPoints 0 comes with the mission framework). Each adds its definition to
 // RepeatMissionManager's lists with the prefabs it instantiates and a site built with MissionSite.
 // The sites stand in a row at x -140; the missions play out west of the city.
@@ -11,7 +11,7 @@ namespace Host
 {
     public static partial class CityScene
     {
-        static void MissionsA()
+        static void WestMissions()
         {
             RepeatMissionManager manager = GameObject.Find("RepeatMissionManager").GetComponent<RepeatMissionManager>();
             ControllerStats stats = ScriptableObject.CreateInstance<ControllerStats>();

@@ -1,4 +1,4 @@
-// Scene 2's repeat missions, second half: Sniper, HeliPoints, Trailer, Carmageddon, BattleHelic,
+// Scene 2's repeat missions east of the city: Sniper, HeliPoints, Trailer, Carmageddon, BattleHelic,
 // Tanks. Each adds its definition to RepeatMissionManager's lists with the prefabs it instantiates
 // and a site built with MissionSite; the arena timer and the helicopter's health bar hang on the
 // canvas. The missions play far out east of the city, their sites stand in a row at x 120.
@@ -12,7 +12,7 @@ namespace Host
 {
     public static partial class CityScene
     {
-        static void MissionsB()
+        static void EastMissions()
         {
             RepeatMissionManager manager = GameObject.Find("RepeatMissionManager").GetComponent<RepeatMissionManager>();
             ControllerStats stats = ScriptableObject.CreateInstance<ControllerStats>();
