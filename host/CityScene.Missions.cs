@@ -25,7 +25,7 @@ namespace Host
 
         // Taxi and cargo: MissionController with its buttons and timer, the two mission objects under
         // it (they report to their parent), the stop place they share, and a taxi and a cargo van
-        // (cars of the vehicles part) parked near the start.
+        // (cars built by Car) parked near the start.
         static void SideJobs()
         {
             Transform group = playerManager.groupUI.transform;
@@ -67,10 +67,10 @@ namespace Host
             cargo.containerCarSetPoints = JobPoints("CargoSetPoints", 1.3f, new Vector3(-28, 0, 190), new Vector3(-28, 0, 260));
             cargo.passengerGetPoint = pavement;
             cargo.stopPlace = stop;
-            GameObject box0 = StandIn.Engine.Prefab("CargoBox");
-            box0.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
-            box0.AddComponent<Box>().crash = Kit.Clip("box crash");
-            cargo.cargoPrefabs = new[] { box0 };
+            GameObject cargoBox = StandIn.Engine.Prefab("CargoBox");
+            cargoBox.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+            cargoBox.AddComponent<Box>().crash = Kit.Clip("box crash");
+            cargo.cargoPrefabs = new[] { cargoBox };
             controller.missionCargo = cargoObj;
 
             Place(JobCar("Taxi", VehicleType.Taxi), new Vector3(-12, 0, -8), 0);
@@ -93,7 +93,7 @@ namespace Host
             return container;
         }
 
-        // A car of the vehicles part for a job, left where it is when out of sight; a clear of the
+        // A car built by Car for a job, left where it is when out of sight; a clear of the
         // city takes it into the traffic pool.
         static GameObject JobCar(string name, VehicleType type)
         {

@@ -2,7 +2,7 @@
 // joysticks, the player's own car, a bike, a helicopter and the tank prefab, deep water, and props,
 // a tree and a box that cars break; and PoolerForAI with its traffic and police vehicles and the
 // road network under CreateAI.paths, which Traffic() fills with people. Car, Bike, Tank and
-// Helicopter build vehicle prefabs that other parts may use too.
+// Helicopter build vehicle prefabs that the jobs and missions use too.
 using CnControls;
 using MyTPS;
 using UnityEngine;

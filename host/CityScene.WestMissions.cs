@@ -36,7 +36,7 @@ namespace Host
             return l;
         }
 
-        // A mission car: a car of the vehicles part that stays until the mission clears it, and is
+        // A mission car: a car built by Car that stays until the mission clears it, and is
         // destroyed with its drivers, not pooled, when wrecked or cleared.
         static GameObject MissionCar(string name, bool parked)
         {
