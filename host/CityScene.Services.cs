@@ -59,8 +59,7 @@ namespace Host
                 Transform content = Kit.UI(tabs[t], contents).transform;
                 foreach (int id in tabItems[t])
                 {
-                    int item = id;
-                    items[id] = Kit.Button("Item" + id, content, () => shop.OnItemShopClick(item)).gameObject;
+                    items[id] = Kit.Button("Item" + id, content, () => shop.OnItemShopClick(id)).gameObject;
                 }
             }
             shop.firstItem_a = items[0];
