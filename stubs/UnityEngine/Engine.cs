@@ -286,7 +286,7 @@ namespace StandIn
             {
                 MonoBehaviour mb = behaviours[i];
                 if (!mb.started || mb.destroyed || !mb.enabled || mb.go.asset || !mb.go.activeInHierarchy) continue;
-                System.Reflection.MethodInfo m = Messages.Loop(mb.GetType())[message];
+                MethodInfo m = Messages.Loop(mb.GetType())[message];
                 if (m == null) continue;
                 try { m.Invoke(mb, null); }
                 catch (Exception e) { LogException(e); }
