@@ -1,32 +1,33 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class ArenaPeople : MonoBehaviour
 {
     private int currentPoint;
-    public System.Collections.Generic.List<Transform> points = new System.Collections.Generic.List<Transform>();
+    public List<Transform> points = new List<Transform>();
 
     private MyTPS.AIManager ai;
 
     private void Start()
     {
-        this.ai = base.GetComponent<MyTPS.AIManager>();
-        this.ai.states.inp.moveAmount = UnityEngine.Random.Range(1f, 1.2f);
+        ai = GetComponent<MyTPS.AIManager>();
+        ai.states.inp.moveAmount = Random.Range(1f, 1.2f);
     }
 
     private void OnEnable()
     {
-        base.GetComponent<MyTPS.StatesManager>().deathEvent += (this.OnDead);
+        GetComponent<MyTPS.StatesManager>().deathEvent += OnDead;
     }
 
     private void OnDisable()
     {
-        base.GetComponent<MyTPS.StatesManager>().deathEvent -= (this.OnDead);
+        GetComponent<MyTPS.StatesManager>().deathEvent -= OnDead;
     }
 
     private void OnDead(bool fromGG)
     {
-        this.currentPoint = 0;
-        this.points.Clear();
+        currentPoint = 0;
+        points.Clear();
         if (fromGG)
         {
             MyTPS.RepeatMissionManager.inst.timer++;
@@ -36,14 +37,14 @@ public class ArenaPeople : MonoBehaviour
 
     private void OnPoint()
     {
-        this.points.Clear();
-        this.points.AddRange(MyTPS.RepeatMissionManager.inst.GetArenaPoints());
-        this.currentPoint = 0;
+        points.Clear();
+        points.AddRange(MyTPS.RepeatMissionManager.inst.GetArenaPoints());
+        currentPoint = 0;
     }
 
     private void Update()
     {
-        if (this.points.Count == 0)
+        if (points.Count == 0)
             return;
         if ((transform.position - points[currentPoint].position).sqrMagnitude > 1)
         {

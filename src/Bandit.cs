@@ -17,19 +17,19 @@ public class Bandit : MonoBehaviour
 
     private void Start()
     {
-        this.ai = base.GetComponent<MyTPS.AIManager>();
-        base.GetComponent<MyTPS.StatesManager>().deathEvent += (this.OnDead);
+        ai = GetComponent<MyTPS.AIManager>();
+        GetComponent<MyTPS.StatesManager>().deathEvent += OnDead;
     }
 
-    private void OnDead(bool f)
+    private void OnDead(bool fromGG)
     {
-        if (this.dead)
+        if (dead)
             return;
-        this.dead = true;
-        base.GetComponent<MyTPS.StatesManager>().deathEvent -= (this.OnDead);
+        dead = true;
+        GetComponent<MyTPS.StatesManager>().deathEvent -= OnDead;
         MyTPS.RepeatMissionManager.inst.trig = true;
         MyTPS.RepeatMissionManager.inst.hits++;
-        MyTPS.Minimap.inst.RemoveObject(base.transform);
+        MyTPS.Minimap.inst.RemoveObject(transform);
         Destroy(this);
     }
 }

@@ -19,7 +19,7 @@ public class DropKey : MonoBehaviour
         Destroy(this);
     }
 
-    private void Dead(bool f)
+    private void Dead(bool fromGG)
     {
         Vector2 vec = Random.onUnitSphere * 2;
         var key = Instantiate(MyTPS.RepeatMissionManager.inst.cartheft_key, new Vector3(transform.position.x + vec.x, transform.position.y, transform.position.z + vec.y), Quaternion.identity, null);

@@ -14,7 +14,7 @@ public class Passenger : MonoBehaviour
         GetComponent<StatesManager>().deathEvent += Death;
         aim = GetComponent<AIManager>();
     }
-    void Death(bool f)
+    void Death(bool fromGG)
     {
         MissionController.inst.MissionFailed(30);
         GetComponent<StatesManager>().deathEvent -= Death;
