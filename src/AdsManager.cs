@@ -69,17 +69,17 @@ public class AdsManager : MonoBehaviour
         Chartboost.didCompleteRewardedVideo += didCompleteRewardedVideo;
         Chartboost.didDismissInterstitial += didDismissInterstitial;
         Chartboost.didDismissRewardedVideo += didDismissRewardedVideo;
-        Chartboost.didCloseInterstitial += didCloseCharboost;
+        Chartboost.didCloseInterstitial += didCloseChartboost;
     }
     private void OnDisable()
     {
         Chartboost.didCompleteRewardedVideo -= didCompleteRewardedVideo;
         Chartboost.didDismissInterstitial -= didDismissInterstitial;
         Chartboost.didDismissRewardedVideo -= didDismissRewardedVideo;
-        Chartboost.didCloseInterstitial -= didCloseCharboost;
+        Chartboost.didCloseInterstitial -= didCloseChartboost;
     }
 
-    public void Init(bool g = true)
+    public void Init(bool consent = true)
     {
         if (market == Market.GooglePlay)
         {
@@ -103,7 +103,7 @@ public class AdsManager : MonoBehaviour
                 adcolonyZoneV4VC = adcolonyZoneV4VC_AppStore;
                 break;
         }
-        if (g && MarketUsingUnityAds())
+        if (consent && MarketUsingUnityAds())
         {
             MetaData gdprConsentMetaData = new MetaData("gdpr");
             gdprConsentMetaData.Set("consent", "true");
@@ -112,7 +112,7 @@ public class AdsManager : MonoBehaviour
         }
         if (adcolonyAppId != null && !adcolonyAppId.Equals(string.Empty))
         {
-            if (g)
+            if (consent)
             {
                 AppOptions _app = new AppOptions();
                 _app.GdprRequired = true;
@@ -183,7 +183,7 @@ public class AdsManager : MonoBehaviour
             };
         }
         timeToShowAdsDelay = 9;
-        if (g)
+        if (consent)
         {
             Chartboost.restrictDataCollection(false);
         }
@@ -260,12 +260,12 @@ public class AdsManager : MonoBehaviour
         }
     }
 
-    private void ShowThreeAdsType(bool d = false)
+    private void ShowThreeAdsType(bool afterDeath = false)
     {
         switch (curAdsId)
         {
             case Ads.AdColony:
-                if (!ShowADColony(d))
+                if (!ShowADColony(afterDeath))
                 {
                     if (!ShowChartboost())
                     {
@@ -279,7 +279,7 @@ public class AdsManager : MonoBehaviour
             case Ads.UnityAds:
                 if (!ShowUnityAd())
                 {
-                    if (!ShowADColony(d))
+                    if (!ShowADColony(afterDeath))
                     {
                         if (!ShowChartboost())
                         {
@@ -293,7 +293,7 @@ public class AdsManager : MonoBehaviour
                 {
                     if (!ShowUnityAd())
                     {
-                        if (!ShowADColony(d))
+                        if (!ShowADColony(afterDeath))
                         {
                             Debug.Log("No Ads, sorry");
                         }
@@ -327,7 +327,7 @@ public class AdsManager : MonoBehaviour
             return false;
         }
     }
-    public bool ShowADColony(bool d)
+    public bool ShowADColony(bool afterDeath)
     {
         Debug.Log("AD_REQUEST");
         if (_adRegular != null)
@@ -344,7 +344,7 @@ public class AdsManager : MonoBehaviour
             AdColony.Ads.ShowAd(_adRegular);
             _adRegular = null;
             Time.timeScale = 0;
-            death = d;
+            death = afterDeath;
             curAdsId = Ads.Chartboost;
             timeToShowAdsDelay = delayBetweenAds;
             return true;
@@ -653,7 +653,7 @@ public class AdsManager : MonoBehaviour
         }
     }
 
-    private void didCloseCharboost(CBLocation location)
+    private void didCloseChartboost(CBLocation location)
     {
         Debug.Log("CH_DOWN");
         Time.timeScale = 1;
