@@ -238,17 +238,17 @@ public class Helicopter : MonoBehaviour
             {
                 StopAttack(!changePosition);
                 changePosition = false;
-                List<int> nums = new List<int>();
+                List<int> farPoints = new List<int>();
                 for (int i = 0; i < currentWay.points.Count; i++)
                 {
                     if((player.position - currentWay.points[i].position).sqrMagnitude > radiusReact * radiusReact * 1.4f)
                     {
-                        nums.Add(i);
+                        farPoints.Add(i);
                     }
                 }
-                curPoint = nums.Count > 0 ? nums[Random.Range(0, nums.Count)] : Random.Range(0, currentWay.points.Count);
-                Vector3 pointCos = currentWay.points[curPoint].position - transform.position;
-                float dis = pointCos.sqrMagnitude;
+                curPoint = farPoints.Count > 0 ? farPoints[Random.Range(0, farPoints.Count)] : Random.Range(0, currentWay.points.Count);
+                Vector3 toPoint = currentWay.points[curPoint].position - transform.position;
+                float dis = toPoint.sqrMagnitude;
                 if (!rotate)
                 {
                     rotateIE = SmoothRotate(currentWay.points[curPoint]);
@@ -288,9 +288,8 @@ public class Helicopter : MonoBehaviour
 
         while (Time.time < EndTime)
         {
-            Vector3 pointCos = tr.position - transform.position;
-            float dis = pointCos.sqrMagnitude;
-            Quaternion pointRot = Quaternion.LookRotation(pointCos);
+            Vector3 toPoint = tr.position - transform.position;
+            Quaternion pointRot = Quaternion.LookRotation(toPoint);
             float timeProgressed = (Time.time - StartTime) / (LerpTime);
             transform.rotation = Quaternion.Slerp(startRot, pointRot, timeProgressed);
             
@@ -387,7 +386,7 @@ public class Helicopter : MonoBehaviour
                     timerGun = 2;
 
                     yield return new WaitForSeconds(1f);
-                    changePosition = Random.Range(0, 2) == 0 ? true : false;
+                    changePosition = Random.Range(0, 2) == 0;
                 }
                 else
                 {
@@ -408,14 +407,14 @@ public class Helicopter : MonoBehaviour
         }
     }
 
-    public void StopAttack(bool d)
+    public void StopAttack(bool destroyExplosion)
     {
         if (shooting != null)
             StopCoroutine(shooting);
 
         source.Stop();
 
-        if(d)
+        if(destroyExplosion)
             DestroyExplosionPrefab();
         gun1.SetActive(false);
         gun2.SetActive(false);
@@ -431,8 +430,8 @@ public class Helicopter : MonoBehaviour
 
     void RotateGun(Transform gun)
     {
-        Vector3 pointCos = player.position + Vector3.up * 0.6f - gun.position;
-        Quaternion pointRot = Quaternion.LookRotation(pointCos);
+        Vector3 toPlayer = player.position + Vector3.up * 0.6f - gun.position;
+        Quaternion pointRot = Quaternion.LookRotation(toPlayer);
         gun.rotation = Quaternion.Slerp(gun.rotation, pointRot, Time.fixedDeltaTime * speedRotNose * 2);
     }
 
