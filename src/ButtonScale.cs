@@ -12,7 +12,7 @@ public class ButtonScale : MonoBehaviour
     public float speedSpark;
     private bool down;
     private bool init;
-    private float t;
+    private float sparkWait;
 
     void Start()
     {
@@ -62,13 +62,13 @@ public class ButtonScale : MonoBehaviour
             }
             else
             {
-                if(this.t < 2)
+                if(sparkWait < 2)
                 {
-                    this.t += Time.unscaledDeltaTime;
+                    sparkWait += Time.unscaledDeltaTime;
                 }
                 else
                 {
-                    this.t = 0;
+                    sparkWait = 0;
                     spark.localPosition = new Vector3(-point, -point, 0);
                 }
             }

@@ -20,11 +20,11 @@ public class HelpPanel : MonoBehaviour, IPointerClickHandler {
 	}
 
 	void Update () {
-		float waitTime = Time.unscaledDeltaTime;
+		float step = Time.unscaledDeltaTime;
 		// Caps the step at 0.017 s, so one long frame can't push the scale far past either bound.
 		// At 0.5 per second, one swing from 1 to 1.15 takes about 0.3 s.
-		if (waitTime > 0.017f) {
-			waitTime = 0.017f;
+		if (step > 0.017f) {
+			step = 0.017f;
 		}
 		if (rt.localScale.x < 1) {
 			down = false;
@@ -33,9 +33,9 @@ public class HelpPanel : MonoBehaviour, IPointerClickHandler {
 			down = true;
 		}
 		if (!down) {
-			rt.localScale = rt.localScale + Vector3.one * waitTime * 0.5f;
+			rt.localScale = rt.localScale + Vector3.one * step * 0.5f;
 		} else {
-			rt.localScale = rt.localScale - Vector3.one * waitTime * 0.5f;
+			rt.localScale = rt.localScale - Vector3.one * step * 0.5f;
 		}
 	}
 

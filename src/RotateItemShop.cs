@@ -30,8 +30,7 @@ public class RotateItemShop : MonoBehaviour {
 		lookAngle = lookAngle + mouseX;
 		if (lastLook != lookAngle) {
 			lastLook = lookAngle;
-			Quaternion rota = Quaternion.Euler (0, lookAngle, 0);
-			transform.rotation = rota;
+			transform.rotation = Quaternion.Euler (0, lookAngle, 0);
 		}
 	}
 }

@@ -14,19 +14,19 @@ public class TitleLooking : MonoBehaviour
 
     void OnAnimatorMove()
     {
-        float w = 0;
-        float f = Vector3.Angle(transform.forward, cam - transform.position);
+        float targetWeight = 0;
+        float angle = Vector3.Angle(transform.forward, cam - transform.position);
 
-        if (f > 130)
+        if (angle > 130)
         {
-            w = 1;
+            targetWeight = 1;
         }
         else
         {
-            w = 0;
+            targetWeight = 0;
         }
 
-        weight = Mathf.Lerp(weight, w, Time.deltaTime * 3);
+        weight = Mathf.Lerp(weight, targetWeight, Time.deltaTime * 3);
     }
 
     void OnAnimatorIK(int layerIndex)
