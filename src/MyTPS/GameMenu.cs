@@ -105,7 +105,7 @@ namespace MyTPS
         {
             WWW www = new WWW("http://google.com");
             yield return www;
-            bool er = (www.error != null) ? true : false;
+            bool offline = www.error != null;
             www.Dispose();
             if (Time.timeScale == 0)
             {
@@ -117,7 +117,7 @@ namespace MyTPS
                 Time.timeScale = 0;
             }
             AudioManager.inst.Click();
-            if (!er && AdsManager.Instance && AdsManager.Instance.CheckVideo())
+            if (!offline && AdsManager.Instance && AdsManager.Instance.CheckVideo())
             {
                 textAD.text = "Watch AD\nfor money!";
                 watchBtn.SetActive(true);

@@ -1,5 +1,6 @@
 namespace MyTPS
 {
+    using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
     using UnityEngine.Audio;
@@ -12,7 +13,7 @@ namespace MyTPS
         public AudioMixer mixer;
         public Light sun;
         public WeldeRo.PerLayerCulling cam;
-        System.Collections.Generic.List<MeshRenderer> renderCity;
+        List<MeshRenderer> renderCity;
         public GameObject city;
         [Space(10)]
         public Dropdown graph;
@@ -25,7 +26,7 @@ namespace MyTPS
 
         public void Init()
         {
-            renderCity = new System.Collections.Generic.List<MeshRenderer>();
+            renderCity = new List<MeshRenderer>();
             foreach (var r in city.GetComponentsInChildren<MeshRenderer>())
             {
                 renderCity.Add(r);
@@ -37,10 +38,10 @@ namespace MyTPS
             GameManager.instance.maxHumans = PlayerPrefs.GetInt("TrP", 20);
             humTraf.value = GameManager.instance.maxHumans;
             rend.value = PlayerPrefs.GetFloat("Rend", 500);
-            foreach (var rside in cam.layerCullInfos)
+            foreach (var layer in cam.layerCullInfos)
             {
-                if (rside.layerName != "Back")
-                    rside.cullDistance = rend.value;
+                if (layer.layerName != "Back")
+                    layer.cullDistance = rend.value;
             }
             QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("Graph", 0), true);
             graph.value = PlayerPrefs.GetInt("Graph", 0);
@@ -119,32 +120,32 @@ namespace MyTPS
 
         public void RenderDistance(float f)
         {
-            foreach (var rside in cam.layerCullInfos)
+            foreach (var layer in cam.layerCullInfos)
             {
-                if (rside.layerName != "Back")
-                    rside.cullDistance = f;
+                if (layer.layerName != "Back")
+                    layer.cullDistance = f;
             }
             PlayerPrefs.SetFloat("Rend", f);
         }
 
-        public void TrafficVehicleBtn(float i)
+        public void TrafficVehicleBtn(float value)
         {
         }
 
-        public void TrafficVehicle(float i)
+        public void TrafficVehicle(float value)
         {
-            GameManager.instance.maxVehicles = (int)i;
-            PlayerPrefs.SetInt("TrV", (int)i);
+            GameManager.instance.maxVehicles = (int)value;
+            PlayerPrefs.SetInt("TrV", (int)value);
         }
 
-        public void TrafficPeopleBtn(float i)
+        public void TrafficPeopleBtn(float value)
         {
         }
 
-        public void TrafficPeople(float i)
+        public void TrafficPeople(float value)
         {
-            GameManager.instance.maxHumans = (int)i;
-            PlayerPrefs.SetInt("TrP", (int)i);
+            GameManager.instance.maxHumans = (int)value;
+            PlayerPrefs.SetInt("TrP", (int)value);
         }
 
         public void SFXVolume(float f)

@@ -134,11 +134,10 @@ namespace MyTPS.MainMenu
         {
             WWW www = new WWW("http://google.com");
             yield return www;
-            bool er;
-            er = www.error != null ? true : false;
+            bool offline = www.error != null;
             www.Dispose();
             Click();
-            if (!er && AdsManager.Instance && AdsManager.Instance.CheckVideo())
+            if (!offline && AdsManager.Instance && AdsManager.Instance.CheckVideo())
             {
                 textAD.text = "Watch AD\nfor money!";
                 watchBtn.SetActive(true);
@@ -217,7 +216,7 @@ namespace MyTPS.MainMenu
         public void OpenAchiv()
         {
             Click();
-            if ((bool)SocialInstance.Instance)
+            if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.ShowAchievements();
             }
@@ -225,7 +224,7 @@ namespace MyTPS.MainMenu
         public void OpenLeadBoard()
         {
             Click();
-            if ((bool)SocialInstance.Instance)
+            if (SocialInstance.Instance)
             {
                 SocialInstance.Instance.ShowLeaderboards();
             }

@@ -52,13 +52,13 @@ namespace MyTPS.MainMenu {
 			PlayerPrefs.SetFloat ("Rend", f);
 		}
 
-		public void TrafficVehicle (float i) {
+		public void TrafficVehicle (float value) {
 			// The slider's float is truncated when stored; for example, 7.9 is saved as 7.
-			PlayerPrefs.SetInt ("TrV", (int)i);
+			PlayerPrefs.SetInt ("TrV", (int)value);
 		}
 
-		public void TrafficPeople (float i) {
-			PlayerPrefs.SetInt ("TrP", (int)i);
+		public void TrafficPeople (float value) {
+			PlayerPrefs.SetInt ("TrP", (int)value);
 		}
 		 
 		/// <summary>
