@@ -11,11 +11,11 @@ public class CarKey : MonoBehaviour
         if (!other.transform.root.CompareTag("GG"))
             return;
         AudioManager.inst.InstSource(clip, transform.position);
-        var comp = car.GetComponent<CarComponents>();
-        comp.block = false;
-        foreach (var item in comp.doors)
+        var carComponents = car.GetComponent<CarComponents>();
+        carComponents.block = false;
+        foreach (var door in carComponents.doors)
         {
-            item.exit.gameObject.SetActive(true);
+            door.exit.gameObject.SetActive(true);
         }
         Destroy(gameObject);
     }

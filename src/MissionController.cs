@@ -70,13 +70,13 @@ public class MissionController : MonoBehaviour {
         currentMission = null;
     }
 
-    public void ShowStartMission (bool show, AIVehicle aIVehicle) {
+    public void ShowStartMission (bool show, AIVehicle vehicle) {
 
-        if (aIVehicle.vehicleType == VehicleType.Taxi || aIVehicle.vehicleType == VehicleType.Cargo) {
+        if (vehicle.vehicleType == VehicleType.Taxi || vehicle.vehicleType == VehicleType.Cargo) {
             // Ignored while a repeat mission is on.
             if ( !RepeatMissionManager.inst.missionOn) {
                 if (!missionInProgress) {
-                    vehicleType = aIVehicle.vehicleType;
+                    vehicleType = vehicle.vehicleType;
                     if (timer > 0) {
                         timerObj.SetActive(show);
                         // Shows minutes and zero-padded seconds: a timer of 75.4 gives 1:15, and

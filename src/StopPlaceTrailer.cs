@@ -54,14 +54,14 @@ public class StopPlaceTrailer : MonoBehaviour
         conf.angularXMotion = ConfigurableJointMotion.Limited;
         conf.angularYMotion = ConfigurableJointMotion.Limited;
         conf.angularZMotion = ConfigurableJointMotion.Limited;
-        var joint = new SoftJointLimit();
-        joint.limit = -60;
-        conf.lowAngularXLimit = joint;
-        joint.limit = 60;
-        conf.highAngularXLimit = joint;
-        joint.limit = 10;
-        conf.angularYLimit = joint;
-        conf.angularZLimit = joint;
+        var limit = new SoftJointLimit();
+        limit.limit = -60;
+        conf.lowAngularXLimit = limit;
+        limit.limit = 60;
+        conf.highAngularXLimit = limit;
+        limit.limit = 10;
+        conf.angularYLimit = limit;
+        conf.angularZLimit = limit;
         conf.connectedBody = pointAttach.root.GetComponent<Rigidbody>();
         conf.GetComponent<Rigidbody>().mass = 400;
     }
