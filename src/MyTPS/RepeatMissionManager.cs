@@ -61,7 +61,7 @@ namespace MyTPS
         [HideInInspector] public int hits, counter;
 
         [HideInInspector] public float timer;
-        private float tKit;
+        private float kitTimer;
         private bool timerOnDeath, timerOnSpawn, timerArenaSpawn;
 
 
@@ -91,9 +91,9 @@ namespace MyTPS
                     break;
                 case RepeatMissions.CarPoints:
                 {
-                    foreach (var missions_user in missions_CarPoints)
+                    foreach (var mission in missions_CarPoints)
                     {
-                        foreach (var points in missions_user.carpoints_points)
+                        foreach (var points in mission.carpoints_points)
                         {
                             points.SetActive(false);
                         }
@@ -102,15 +102,15 @@ namespace MyTPS
                     break;
                 }
                 case RepeatMissions.CarTheftOnPoint:
-                    foreach (var missions_user in missions_CarTheft)
+                    foreach (var mission in missions_CarTheft)
                     {
-                        missions_user.cartheft_trig.SetActive(false);
+                        mission.cartheft_trig.SetActive(false);
                     }
                     break;
                 case RepeatMissions.CarTheftUnderway:
-                    foreach (var missions_user in missions_CarTheft_Way)
+                    foreach (var mission in missions_CarTheft_Way)
                     {
-                        missions_user.cartheft_trig.SetActive(false);
+                        mission.cartheft_trig.SetActive(false);
                     }
                     break;
                 case RepeatMissions.ShootingRange:
@@ -122,9 +122,9 @@ namespace MyTPS
                 case RepeatMissions.Sniper:
                     break;
                 case RepeatMissions.HeliPoints:
-                    foreach (var missions_user in missions_HeliPoints)
+                    foreach (var mission in missions_HeliPoints)
                     {
-                        foreach (var points in missions_user.helic_points)
+                        foreach (var points in mission.helic_points)
                         {
                             points.SetActive(false);
                         }
@@ -176,25 +176,25 @@ namespace MyTPS
                     }
                     break;
                 case RepeatMissions.CarTheftOnPoint:
-                    foreach (var carpoints in missions_CarTheft)
+                    foreach (var cartheft in missions_CarTheft)
                     {
-                        if (carpoints.ID == ID)
+                        if (cartheft.ID == ID)
                         {
-                            currentMission.carPos = carpoints.cartheft_our_car_pos;
-                            currentMission.playerPos = carpoints.cartheft_player_pos;
-                            curMission = CarTheftOnPoint(carpoints);
+                            currentMission.carPos = cartheft.cartheft_our_car_pos;
+                            currentMission.playerPos = cartheft.cartheft_player_pos;
+                            curMission = CarTheftOnPoint(cartheft);
                             StartCoroutine(curMission);
                         }
                     }
                     break;
                 case RepeatMissions.CarTheftUnderway:
-                    foreach (var carpoints in missions_CarTheft_Way)
+                    foreach (var cartheft in missions_CarTheft_Way)
                     {
-                        if (carpoints.ID == ID)
+                        if (cartheft.ID == ID)
                         {
-                            currentMission.carPos = carpoints.cartheft_our_car_pos;
-                            currentMission.playerPos = carpoints.cartheft_player_pos;
-                            curMission = CarTheftUnderway(carpoints);
+                            currentMission.carPos = cartheft.cartheft_our_car_pos;
+                            currentMission.playerPos = cartheft.cartheft_player_pos;
+                            curMission = CarTheftUnderway(cartheft);
                             StartCoroutine(curMission);
                         }
                     }
@@ -212,13 +212,13 @@ namespace MyTPS
                     }
                     break;
                 case RepeatMissions.KillingBandits:
-                    foreach (var killers in missions_Bands)
+                    foreach (var bandits in missions_Bands)
                     {
-                        if (killers.ID == ID)
+                        if (bandits.ID == ID)
                         {
-                            currentMission.carPos = killers.bands_end_car_pos;
-                            currentMission.playerPos = killers.bands_end_player_pos;
-                            curMission = KillingBandits(killers);
+                            currentMission.carPos = bandits.bands_end_car_pos;
+                            currentMission.playerPos = bandits.bands_end_player_pos;
+                            curMission = KillingBandits(bandits);
                             StartCoroutine(curMission);
                         }
                     }
@@ -653,7 +653,7 @@ namespace MyTPS
             Transform car = go.transform;
             car.GetComponent<CarSafe>().ID = ct.ID;
             ct.cartheft_trig.GetComponent<MisTheftGateTrig>().car = car;
-            int r = Random.Range(0, ct.cartheft_target_pos[rPos].bouncers_pos.Count);
+            int keyHolder = Random.Range(0, ct.cartheft_target_pos[rPos].bouncers_pos.Count);
             for (int i = 0; i < ct.cartheft_target_pos[rPos].bouncers_pos.Count; i++)
             {
                 go = Instantiate(ct.cartheft_bouncers[Random.Range(0, ct.cartheft_bouncers.Count)],
@@ -662,7 +662,7 @@ namespace MyTPS
                 missionObjects.Add(go);
                 go.GetComponent<AIManager>().InitMission(false, null, 0);
                 Minimap.inst.AddObject(go.transform, 0);
-                if (r == i)
+                if (keyHolder == i)
                 {
                     go.AddComponent<DropKey>();
                     go.GetComponent<DropKey>().car = car;
@@ -942,8 +942,7 @@ namespace MyTPS
                         }
                         else
                         {
-                            var r1 = Random.Range(0, 4);
-                            if (r1 > 0)
+                            if (Random.Range(0, 4) > 0)
                             {
                                 go = Instantiate(kb.bands_drivers[beforeValueTarget],
                                     kb.bands_ways[beforeValueWay].pos_enemies[goPosCounter].transform.position,
@@ -1020,8 +1019,7 @@ namespace MyTPS
                         }
                         else
                         {
-                            var r1 = Random.Range(0, 4);
-                            if (r1 > 0)
+                            if (Random.Range(0, 4) > 0)
                             {
                                 go = Instantiate(kb.bands_drivers[beforeValueTarget],
                                     kb.bands_ways[beforeValueWay].pos_enemies[goPosCounter].transform.position,
@@ -1151,7 +1149,7 @@ namespace MyTPS
             yield return new WaitForSecondsRealtime(1f);
             PlayerManager.inst.TextMessage(5, "Start your engine!", true);
             timer = 120;
-            tKit = 30;
+            kitTimer = 30;
             timerOnSpawn = true;
             timerArenaSpawn = true;
             counter = 0;
@@ -1170,9 +1168,9 @@ namespace MyTPS
                 {
                     arenaTime.color = normal;
                 }
-                if (tKit < 0)
+                if (kitTimer < 0)
                 {
-                    tKit = 30;
+                    kitTimer = 30;
                     go = Instantiate(CarHeal, c.points[Random.Range(0, c.points.Count)].transform.position, Quaternion.identity);
                     missionObjects.Add(go);
                 }
@@ -1319,7 +1317,7 @@ namespace MyTPS
                 timer -= Time.deltaTime;
                 if (timerArenaSpawn)
                 {
-                    tKit -= Time.deltaTime;
+                    kitTimer -= Time.deltaTime;
                 }
             }
         }
@@ -1354,7 +1352,7 @@ namespace MyTPS
         
         private GameObject CreateMissionCarWithDriver(GameObject car, GameObject driver)
         {
-            var node = NodeDis(40000, 250000);
+            var node = NodeDistance(40000, 250000);
             GameObject vehicle = Instantiate(car, node.transform.position, Quaternion.identity);
             GameObject driv = Instantiate(driver);
             missionObjects.Add(vehicle);
@@ -1376,8 +1374,7 @@ namespace MyTPS
             AIVehicle ai = vehicle.GetComponent<AIVehicle>();
             if (node.mode == "TwoWay")
             {
-                int r = Random.Range(1, 3);
-                if (r == 1)
+                if (Random.Range(1, 3) == 1)
                 {
                     ai.wayMove = WayMove.Left;
                     ai.myStatue = "NextPoint";
@@ -1415,13 +1412,13 @@ namespace MyTPS
             return vehicle;
         }
 
-        private Node NodeDis(float minD, float maxD)
+        private Node NodeDistance(float minD, float maxD)
         {
             var list = new List<Node>();
             foreach (var node in CreateAI.inst.nodes)
             {
-                var a = (GameManager.instance.player.position - node.transform.position).sqrMagnitude;
-                if (a > minD && a < maxD)
+                var sqrDistance = (GameManager.instance.player.position - node.transform.position).sqrMagnitude;
+                if (sqrDistance > minD && sqrDistance < maxD)
                 {
                     list.Add(node);
                 }
@@ -1434,12 +1431,12 @@ namespace MyTPS
             return CreateAI.inst.nodes[(Random.Range(0, CreateAI.inst.nodes.Count))];
         }
 
-        private void CreateMissionCarWithBandits(GameObject car, List<GameObject> driver, List<GameObject> pos, bool agr, float speed)
+        private void CreateMissionCarWithBandits(GameObject car, List<GameObject> drivers, List<GameObject> pos, bool agr, float speed)
         {
-            GameObject ebalovo = Instantiate(car, pos[0].transform.position + Vector3.up, Quaternion.identity);
-                    ebalovo.transform.LookAt(pos[1].transform);
-                    ebalovo.transform.eulerAngles = new Vector3(0, ebalovo.transform.eulerAngles.y, 0);
-                    AIVehicle aiv = ebalovo.GetComponent<AIVehicle>();
+            GameObject vehicle = Instantiate(car, pos[0].transform.position + Vector3.up, Quaternion.identity);
+                    vehicle.transform.LookAt(pos[1].transform);
+                    vehicle.transform.eulerAngles = new Vector3(0, vehicle.transform.eulerAngles.y, 0);
+                    AIVehicle aiv = vehicle.GetComponent<AIVehicle>();
                     aiv.Init();
                     aiv.misForSpeed = speed;
                     aiv.currentPoint = 1;
@@ -1451,27 +1448,27 @@ namespace MyTPS
                     }
                     if (agr)
                     {
-                        Minimap.inst.AddObject(ebalovo.transform, 0);
+                        Minimap.inst.AddObject(vehicle.transform, 0);
                     }
                     aiv.agression = agr;
-                    missionObjects.Add(ebalovo);
+                    missionObjects.Add(vehicle);
                     int driverInt = 0;
-                    foreach (var sp in ebalovo.GetComponent<CarComponents>().sitPoint)
+                    foreach (var seat in vehicle.GetComponent<CarComponents>().sitPoint)
                     {                                                                       
-                        GameObject driver2 = Instantiate(driver[Random.Range(0, driver.Count)]);
-                        driver2.transform.parent = sp;
-                        driver2.transform.localPosition = Vector3.zero;
-                        driver2.transform.localRotation = Quaternion.Euler(Vector3.zero);
-                        driver2.GetComponent<AIManager>().InitMission(false, ebalovo.transform, driverInt++);
-                        missionObjects.Add(driver2);
-                        if (driver2.GetComponent<MissionEnemy>())
+                        GameObject driver = Instantiate(drivers[Random.Range(0, drivers.Count)]);
+                        driver.transform.parent = seat;
+                        driver.transform.localPosition = Vector3.zero;
+                        driver.transform.localRotation = Quaternion.Euler(Vector3.zero);
+                        driver.GetComponent<AIManager>().InitMission(false, vehicle.transform, driverInt++);
+                        missionObjects.Add(driver);
+                        if (driver.GetComponent<MissionEnemy>())
                         {
-                            Destroy(driver2.GetComponent<MissionEnemy>());
+                            Destroy(driver.GetComponent<MissionEnemy>());
                         }
                     }
-                    if (ebalovo.GetComponent<CarComponents>())
+                    if (vehicle.GetComponent<CarComponents>())
                     {
-                        foreach (var door in ebalovo.GetComponent<CarComponents>().doors)
+                        foreach (var door in vehicle.GetComponent<CarComponents>().doors)
                         {
                             door.exit.gameObject.SetActive(true);
                         }                                          
@@ -1491,10 +1488,10 @@ namespace MyTPS
 
         public void GivePeopleToArena()
         {
-            StartCoroutine(GPTA());
+            StartCoroutine(GivePeopleToArenaIE());
         }
 
-        private IEnumerator GPTA()
+        private IEnumerator GivePeopleToArenaIE()
         {
             yield return new WaitForSeconds(.5f);
             if (timer < 0 || missionStop)
@@ -1514,10 +1511,10 @@ namespace MyTPS
 
         public void GiveCarToArena()
         {
-            StartCoroutine(GCTA());
+            StartCoroutine(GiveCarToArenaIE());
         }
 
-        private IEnumerator GCTA()
+        private IEnumerator GiveCarToArenaIE()
         {
             yield return new WaitForSeconds(5f);
             if (timer < 0)
