@@ -52,10 +52,10 @@ namespace MyTPS {
         float pastArmor = -1;
 
         //stamina
-        float alphazxc;
-        float minAlphaZ = 0.1f;
-        float maxAlphaZ = 1;
-        bool timertr = true;
+        float staminaAlpha;
+        float minAlpha = 0.1f;
+        float maxAlpha = 1;
+        bool fadingOut = true;
 
         [HideInInspector]
         public int uiMoney;
@@ -64,7 +64,7 @@ namespace MyTPS {
         IEnumerator textCor;
         float blackTime;
         Color black;
-        IEnumerator bp;
+        IEnumerator blackPanelCor;
 
         IEnumerator deathIE;
 
@@ -144,7 +144,7 @@ namespace MyTPS {
             UITick();
 
             if (start) {
-                GameObject gO = Instantiate(ourCar, respOurCar.position, respOurCar.transform.rotation);
+                Instantiate(ourCar, respOurCar.position, respOurCar.rotation);
 
                 ATM[] atms = FindObjectsOfType<ATM>();
                 foreach (var item in atms) {
@@ -182,8 +182,7 @@ namespace MyTPS {
         public void MinimapIcons() {
             Minimap.inst.RemoveAll();
 
-            DailyGifts dG = FindObjectOfType<DailyGifts>();
-            dG.Init();
+            FindObjectOfType<DailyGifts>().Init();
         }
 
         private void Update() {
@@ -235,23 +234,23 @@ namespace MyTPS {
             }
 
             if (!sprintUI.canSp) {
-                if (!timertr) {
-                    minAlphaZ += Time.deltaTime * 2;
-                    alphazxc = minAlphaZ;
-                    if (minAlphaZ >= 0.9f) {
-                        timertr = true;
-                        minAlphaZ = 0.1f;
+                if (!fadingOut) {
+                    minAlpha += Time.deltaTime * 2;
+                    staminaAlpha = minAlpha;
+                    if (minAlpha >= 0.9f) {
+                        fadingOut = true;
+                        minAlpha = 0.1f;
                     }
                 }
-                if (timertr) {
-                    maxAlphaZ -= Time.deltaTime * 2;
-                    alphazxc = maxAlphaZ;
-                    if (maxAlphaZ <= 0.2f) {
-                        timertr = false;
-                        maxAlphaZ = 1;
+                if (fadingOut) {
+                    maxAlpha -= Time.deltaTime * 2;
+                    staminaAlpha = maxAlpha;
+                    if (maxAlpha <= 0.2f) {
+                        fadingOut = false;
+                        maxAlpha = 1;
                     }
                 }
-                sprintUI.canvasSp.alpha = alphazxc;
+                sprintUI.canvasSp.alpha = staminaAlpha;
             }
             else {
                 sprintUI.canvasSp.alpha = 1;
@@ -368,11 +367,11 @@ namespace MyTPS {
         }
 
         public void BlackPanel(bool up) {
-            if (bp != null) {
-                StopCoroutine(bp);
+            if (blackPanelCor != null) {
+                StopCoroutine(blackPanelCor);
             }
-            bp = BlackPanelIE(up);
-            StartCoroutine(bp);
+            blackPanelCor = BlackPanelIE(up);
+            StartCoroutine(blackPanelCor);
         }
 
         IEnumerator BlackPanelIE(bool up) {
@@ -433,7 +432,7 @@ namespace MyTPS {
             blackPanel.gameObject.SetActive(false);
         }
 
-        public void Save(bool massage = true) {
+        public void Save(bool showMessage = true) {
             PlayerPrefs.SetInt("healthMax", player.maxHealth);
             PlayerPrefs.SetInt("health", player.curHealth);
             PlayerPrefs.SetInt("armor", player.curArmor);
@@ -450,7 +449,7 @@ namespace MyTPS {
                 PlayerPrefs.SetInt("Ammo" + weapons[i].ID, weapons[i].ammo);
             }
             PlayerPrefs.SetInt("SaveID", saveID);
-            if (massage) {
+            if (showMessage) {
                 TextMessage(2, "Save complete", false);
             }
         }
@@ -818,8 +817,7 @@ namespace MyTPS {
         }
 
         public void DestroingObjects(bool all = true) {
-            DestroyGameObject[] dGO = FindObjectsOfType<DestroyGameObject>();
-            foreach (var item in dGO) {
+            foreach (var item in FindObjectsOfType<DestroyGameObject>()) {
                 if (all) {
                     if (item.enabled)
                         item.Pooling();
@@ -830,8 +828,7 @@ namespace MyTPS {
                 }
             }
 
-            Item[] iS = FindObjectsOfType<Item>();
-            foreach (var item in iS) {
+            foreach (var item in FindObjectsOfType<Item>()) {
                 item.NeedDestroy();
             }
         }
