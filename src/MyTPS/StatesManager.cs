@@ -71,7 +71,6 @@ namespace MyTPS
         private bool crouch;
         private float m_height;
         private Vector3 m_center;
-        private CapsuleCollider cc;
 
         private BloodScreen blood;
         [Header("Audio")]
@@ -82,13 +81,13 @@ namespace MyTPS
         public AudioClip[] deathAudio;
         public AudioClip[] flameAudio;
 
-        private float rT;
+        private float interactionTimer;
         [HideInInspector]
         public float timeInteraction;
-        private float a;
-        private float e;
+        private float punchTimer;
+        private float emptyTimer;
         private bool flame;
-        private int fl;
+        private int flameTicks;
 
         private bool isFalling;
         private float fallPos;
@@ -96,7 +95,7 @@ namespace MyTPS
 
         public void Init()
         {
-            fl = 0;
+            flameTicks = 0;
             flame = false;
             states.isDead = false;
             states.isAiming = false;
@@ -200,7 +199,7 @@ namespace MyTPS
             shadow.SetActive(true);
         }
 
-        #region seup
+        #region setup
 
         void SetupAnimator()
         {
@@ -408,11 +407,11 @@ namespace MyTPS
 
                     if (states.isInteracting)
                     {
-                        rT += delta;
-                        if (rT > timeInteraction)
+                        interactionTimer += delta;
+                        if (interactionTimer > timeInteraction)
                         {
                             states.isInteracting = false;
-                            rT = 0;
+                            interactionTimer = 0;
                         }
                     }
                     break;
@@ -443,16 +442,13 @@ namespace MyTPS
 
         void HandleAnimationsNormal()
         {
-            float v = inp.moveAmount;
-            anim.SetFloat(hashAnim.vertical, v, 0.15f, delta);
+            anim.SetFloat(hashAnim.vertical, inp.moveAmount, 0.15f, delta);
         }
 
         void HandleAnimationsAiming()
         {
-            float v = inp.vertical;
-            float h = inp.horizontal;
-            anim.SetFloat(hashAnim.horizontal, h, 0.2f, delta);
-            anim.SetFloat(hashAnim.vertical, v, 0.2f, delta);
+            anim.SetFloat(hashAnim.horizontal, inp.horizontal, 0.2f, delta);
+            anim.SetFloat(hashAnim.vertical, inp.vertical, 0.2f, delta);
         }
 
         #region weapons
@@ -475,11 +471,11 @@ namespace MyTPS
             for (int i = 0; i < r_manager.all_weapons.Length; i++)
             {
                 Weapon w = r_manager.all_weapons[i];
-                GameObject m = Instantiate(w.modelPrefab) as GameObject;
-                runtime.WeaponToRuntimeWeapon(w, m, anim);
+                GameObject model = Instantiate(w.modelPrefab);
+                runtime.WeaponToRuntimeWeapon(w, model, anim);
                 if (isAI)
                 {
-                    GetComponent<ChangeParent>().AddObject(m);
+                    GetComponent<ChangeParent>().AddObject(model);
                 }
             }
         }
@@ -546,21 +542,20 @@ namespace MyTPS
             if (t - c.lastFired > c.w_actual.fireRate)
             {
                 c.lastFired = t;
-                int ran = UnityEngine.Random.Range(0, 5);
-                anim.SetFloat(hashAnim.punchRandom, ran);
+                anim.SetFloat(hashAnim.punchRandom, UnityEngine.Random.Range(0, 5));
                 anim.SetBool(hashAnim.punch, true);
-                a = 0;
+                punchTimer = 0;
                 PunchHit();
             }
             else
             {
-                if (a > 0.1f)
+                if (punchTimer > 0.1f)
                 {
                     anim.SetBool(hashAnim.punch, false);
                 }
                 else
                 {
-                    a += Time.deltaTime;
+                    punchTimer += Time.deltaTime;
                 }
                 
             }
@@ -573,11 +568,11 @@ namespace MyTPS
             RaycastHit hit = Ballistics.RaycastShoot(mTransform.position + Vector3.up * 1.2f, mTransform.forward, curWeapon.w_actual.range, ref realHit, ignoreLayers);
             if (realHit && hit.transform.GetComponent<StatesManager>())
             {
-                StatesManager pr = hit.transform.GetComponent<StatesManager>();
-                pr.GetHit(curWeapon, !isAI, 1);
-                if (pr.GetComponent<AIManager>())
+                StatesManager victim = hit.transform.GetComponent<StatesManager>();
+                victim.GetHit(curWeapon, !isAI, 1);
+                if (victim.GetComponent<AIManager>())
                 {
-                    pr.GetComponent<AIManager>().Reaction(transform, null, false, true);
+                    victim.GetComponent<AIManager>().Reaction(transform, null, false, true);
                 }
             }
         }
@@ -604,9 +599,9 @@ namespace MyTPS
                     fire = true;
 
                     c.PlayAudio();
-                    Vector3 r = a_hook.aimPivot.position + a_hook.aimPivot.forward * .5f;
+                    Vector3 origin = a_hook.aimPivot.position + a_hook.aimPivot.forward * .5f;
                     bool realHit = false;
-                    RaycastHit hit = Ballistics.RaycastShoot(r, inp.aimPosition - r, c.w_actual.range, ref realHit, ignoreLayers);
+                    RaycastHit hit = Ballistics.RaycastShoot(origin, inp.aimPosition - origin, c.w_actual.range, ref realHit, ignoreLayers);
                     if (realHit && hit.transform.GetComponent<StatesManager>())
                     {
                         hit.transform.GetComponent<StatesManager>().FlameHit();
@@ -685,11 +680,11 @@ namespace MyTPS
                     states.isInteracting = true;
                 } else
                 {
-                    e += delta;
-                    if (e > 0.8f)
+                    emptyTimer += delta;
+                    if (emptyTimer > 0.8f)
                     {
                         curWeapon.w_hook.PlayAudio(curWeapon.w_actual.audio.empty, 1);
-                        e = 0;
+                        emptyTimer = 0;
                     }
                 }
             }
@@ -697,34 +692,34 @@ namespace MyTPS
 
         private void HandleShootingLogic(RuntimeWeapon c)
         {
-           Vector3 r = a_hook.aimPivot.position;
-            r += a_hook.aimPivot.forward * .5f;
+           Vector3 origin = a_hook.aimPivot.position;
+            origin += a_hook.aimPivot.forward * .5f;
 
            for (int i = 0; i < c.w_actual.bulletAmount; i++)
             {
 
-                Vector3 t = inp.aimPosition;
-                Vector3 n = Vector3.one;
-                float s = c.w_actual.spread;
-                s *= 0.03f;
+                Vector3 target = inp.aimPosition;
+                Vector3 deviation = Vector3.one;
+                float spread = c.w_actual.spread;
+                spread *= 0.03f;
 
                 if (inp.targetSpread < 0.1f)
                 {
                     inp.targetSpread = 1;
                 }
 
-                float ray = (t - r).magnitude / c.w_actual.range;
-                s *= inp.targetSpread;
+                float distanceFraction = (target - origin).magnitude / c.w_actual.range;
+                spread *= inp.targetSpread;
 
-                n.x *= UnityEngine.Random.Range(-s, s);
-                n.y *= UnityEngine.Random.Range(-s, s);
-                n.z *= UnityEngine.Random.Range(-s, s);
+                deviation.x *= UnityEngine.Random.Range(-spread, spread);
+                deviation.y *= UnityEngine.Random.Range(-spread, spread);
+                deviation.z *= UnityEngine.Random.Range(-spread, spread);
 
-                t += (n * ray);
+                target += (deviation * distanceFraction);
 
-                Vector3 direction = (t - r);
+                Vector3 direction = (target - origin);
                 bool realHit = false;
-                RaycastHit hit = Ballistics.RaycastShoot(r, direction, c.w_actual.range, ref realHit, ignoreLayers);
+                RaycastHit hit = Ballistics.RaycastShoot(origin, direction, c.w_actual.range, ref realHit, ignoreLayers);
 
                 if (realHit)
                 {
@@ -741,11 +736,11 @@ namespace MyTPS
                 GameObject blood = ObjectPooler.instance.SpawnFromPool("Blood", h.point, Quaternion.LookRotation(h.normal, Vector3.up));
                 blood.GetComponent<ParticleSystem>().Play();
 
-                StatesManager pr = h.transform.GetComponent<StatesManager>();
-                pr.GetHit(c, !isAI, 1);
-                if (pr.GetComponent<AIManager>())
+                StatesManager victim = h.transform.GetComponent<StatesManager>();
+                victim.GetHit(c, !isAI, 1);
+                if (victim.GetComponent<AIManager>())
                 {
-                    pr.GetComponent<AIManager>().Reaction(transform, null, true, true);
+                    victim.GetComponent<AIManager>().Reaction(transform, null, true, true);
                 }
             }
             else if (h.transform.root.GetComponent<VehicleHit>()) {
@@ -810,8 +805,7 @@ namespace MyTPS
 
                 if (UnityEngine.Random.Range(0, 5) > 2) PlayAudioShot(hitAudio);
 
-                int ran = UnityEngine.Random.Range(0, 3);
-                anim.SetFloat(hashAnim.damageRandom, ran);
+                anim.SetFloat(hashAnim.damageRandom, UnityEngine.Random.Range(0, 3));
                 anim.SetTrigger(hashAnim.damage);
             }     
         }
@@ -856,8 +850,7 @@ namespace MyTPS
 
             if (UnityEngine.Random.Range(0, 5) > 2) PlayAudioShot(hitAudio);
 
-            int ran = UnityEngine.Random.Range(0, 3);
-            anim.SetFloat(hashAnim.damageRandom, ran);
+            anim.SetFloat(hashAnim.damageRandom, UnityEngine.Random.Range(0, 3));
             anim.SetTrigger(hashAnim.damage);
         }
 
@@ -866,7 +859,7 @@ namespace MyTPS
         public void FlameHit()
         {
             if (godMod) return;
-            fl++;
+            flameTicks++;
             if (!flame)
             {
                 StartCoroutine(Flame());
@@ -878,7 +871,7 @@ namespace MyTPS
         {
             flame = true;
             flameParticle.Play();
-            while (fl!= 0)
+            while (flameTicks!= 0)
             {
                 if (!states.isDead)
                 {
@@ -894,7 +887,7 @@ namespace MyTPS
                 timeInteraction = 0.2f;
                 anim.SetBool(hashAnim.flame, true);
 
-                fl--;
+                flameTicks--;
                 yield return new WaitForSeconds(0.2f);
             }
 
@@ -1088,8 +1081,7 @@ namespace MyTPS
 
         void Footstep()
         {
-            AnimatorStateInfo _info = anim.GetCurrentAnimatorStateInfo(0);
-            float timeFloor = Mathf.Repeat(_info.normalizedTime, 1);
+            float timeFloor = Mathf.Repeat(anim.GetCurrentAnimatorStateInfo(0).normalizedTime, 1);
 
             if (timeFloor > 0.6f)
             {
