@@ -61,13 +61,13 @@ namespace MyTPS {
         /// Remaining real seconds of the slow-motion target shot; while it is above zero, the shot
         /// takes over the rig.
         /// </summary>
-        private float t;
+        private float shotTime;
         Transform anotherTarget;
         /// <summary>
         /// Set while the target shot runs, so that time scale is restored exactly once after the
         /// shot ends.
         /// </summary>
-        bool re;
+        bool shotRunning;
         /// <summary>
         /// Let other code overwrite the accumulated angles, so the next rotation step continues
         /// from the given yaw or tilt instead of snapping back.
@@ -85,7 +85,7 @@ namespace MyTPS {
         {
             mTransform = transform;
             target = inp.states.mTransform;
-            re = false;
+            shotRunning = false;
             RenderSettings.fog = false;
 
         }
@@ -118,28 +118,28 @@ namespace MyTPS {
             }
             // The target shot counts down in unscaled time because time scale is 0.3; the rig
             // circles slowly and chases anotherTarget while FixedUpdate stands aside.
-            if (t > 0f)
+            if (shotTime > 0f)
             {
                 mTransform.Rotate(Vector3.up, -Time.unscaledDeltaTime * 9.0f);
                 mTransform.position = Vector3.Lerp(mTransform.position, anotherTarget.position, Time.unscaledDeltaTime * 30);
 
-                t -= Time.unscaledDeltaTime * 1f;
-                re = true;
+                shotTime -= Time.unscaledDeltaTime;
+                shotRunning = true;
             }
-            else if (re)
+            else if (shotRunning)
             {
                 // On the first frame after the shot, obstacle checks are set to resume 0.5 s later
                 // through CheckAgain, time scale returns to 1, and the camera tilt set by
                 // TargetCamera is cleared.
                 StartCoroutine(CheckAgain());
-                t = 0;
+                shotTime = 0;
                 Time.timeScale = 1f;
                 camTrans.localRotation = Quaternion.Euler(0, 0, 0);
-                re = false;
+                shotRunning = false;
             }
-            SetColor();
+            UpdateFog();
         }
-        void SetColor()
+        void UpdateFog()
         {
             // Fog is written only when the camera crosses waterLevel, not every frame.
             if ((mainCamera.transform.position.y < waterLevel) != isUnderwater)
@@ -171,8 +171,8 @@ namespace MyTPS {
                 mTransform.Rotate(Vector3.up, Time.unscaledDeltaTime * 3.0f);
                 return;
             }
-            // The target shot owns the rig while t is above zero.
-            if (t > 0f) return;
+            // The target shot owns the rig while shotTime is above zero.
+            if (shotTime > 0f) return;
 
             HandlePosition();
             HandleRotation();
@@ -234,12 +234,12 @@ namespace MyTPS {
             Vector3 newCamera = camTrans.localPosition;
             newCamera.z = targetZ;
 
-            // This local t shadows the shot timer field and is only the blend factor for this
-            // step.
-            float t = delta * values.adaptSpeed;
-            mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, targetFOV, t);
-            pivot.localPosition = Vector3.Lerp(pivot.localPosition, newPivot, t);
-            camTrans.localPosition = Vector3.Lerp(camTrans.localPosition, newCamera, t);
+            // The blend factor of this step, the same for field of view, pivot and camera
+            // distance.
+            float blend = delta * values.adaptSpeed;
+            mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, targetFOV, blend);
+            pivot.localPosition = Vector3.Lerp(pivot.localPosition, newPivot, blend);
+            camTrans.localPosition = Vector3.Lerp(camTrans.localPosition, newCamera, blend);
             // The scope UI switches on only once the field of view has narrowed to within 2
             // degrees of the scope target, so the overlay appears at the end of the zoom rather
             // than at its start.
@@ -319,7 +319,7 @@ namespace MyTPS {
             // there without a jump.
             if (timeOffset > 2f)
             {
-                mTransform.localRotation = Quaternion.Slerp(mTransform.localRotation, GameManager.instance.player.localRotation, Time.fixedDeltaTime * offsetSpeed); ;
+                mTransform.localRotation = Quaternion.Slerp(mTransform.localRotation, GameManager.instance.player.localRotation, Time.fixedDeltaTime * offsetSpeed);
                 pivot.localRotation = Quaternion.Slerp(pivot.localRotation, Quaternion.identity, Time.fixedDeltaTime * offsetSpeed);
                 lookAngle = mTransform.localEulerAngles.y;
                 tiltAngle = CloseTo180(pivot.localEulerAngles.x);
@@ -394,7 +394,7 @@ namespace MyTPS {
         {
             GameManager.instance.canCheckObstcl = false;
             Time.timeScale = 0.3f;
-            this.t = t;
+            shotTime = t;
             anotherTarget = point;
             pivot.localPosition = new Vector3(0, 2.5f, 0);
             pivot.localRotation = Quaternion.Euler(0, 0, 0);
@@ -431,8 +431,8 @@ namespace MyTPS {
             float z = 0f;
             float currDist;
             RaycastHit hit;
-            int reqInCameraCast = Physics.SphereCastNonAlloc(ray, radius, _hits, distance, 16897, QueryTriggerInteraction.Ignore);
-            for (int i = 0; i < reqInCameraCast; i++)
+            int hitCount = Physics.SphereCastNonAlloc(ray, radius, _hits, distance, 16897, QueryTriggerInteraction.Ignore);
+            for (int i = 0; i < hitCount; i++)
             {
 
                 hit = _hits[i];
@@ -479,12 +479,12 @@ namespace MyTPS {
             GameManager.instance.canCheckObstcl = true;
         }
 
-        [SpaceAttribute(5f)]
-        [HeaderAttribute("Underwater")]
+        [Space(5f)]
+        [Header("Underwater")]
         public float waterLevel; //y position of the water
 
         /// <summary>
-        /// Tracks the fog state last applied, so SetColor acts only on a change.
+        /// Tracks the fog state last applied, so UpdateFog acts only on a change.
         /// </summary>
         private bool isUnderwater = false;
 

@@ -1,6 +1,4 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityEngine.Scripting.APIUpdating;
 
 namespace MyTPS
 {
@@ -114,10 +112,8 @@ namespace MyTPS
 
         bool idle;
 
-        private readonly float _horizontal;
-
-        private float t;
-        private float r;
+        private float raiseTime;
+        private float spinUpTime;
 
         [HideInInspector]
         public bool oneShot;
@@ -230,8 +226,8 @@ namespace MyTPS
                 {
                     states.anim.SetBool(states.hashAnim.punch, false);
                     idle = false;
-                    t = 0;
-                    r = 0;
+                    raiseTime = 0;
+                    spinUpTime = 0;
                 }
                 else
                 {
@@ -244,10 +240,10 @@ namespace MyTPS
 
                     states.states.isAiming = states.curWeapon.curAmmo > 0;
 
-                    if (idle && t <= 0.3f && states.states.isAiming &&
+                    if (idle && raiseTime <= 0.3f && states.states.isAiming &&
                          states.curWeapon.w_actual.weaponType != WeaponType.melee)
                     {
-                        t += delta;
+                        raiseTime += delta;
                     }
                     else
                     {
@@ -259,9 +255,9 @@ namespace MyTPS
                                 states.Punch(Time.realtimeSinceStartup);
                                 break;
                             case WeaponType.minigun:
-                                if (r <= 0.6f)
+                                if (spinUpTime <= 0.6f)
                                 {
-                                    r += delta;
+                                    spinUpTime += delta;
                                 }
                                 else
                                 {
@@ -296,8 +292,8 @@ namespace MyTPS
             {
                 states.anim.SetBool(states.hashAnim.punch, false);
                 idle = false;
-                t = 0;
-                r = 0;
+                raiseTime = 0;
+                spinUpTime = 0;
             }
 
             if (states.curWeapon.w_actual.scope)

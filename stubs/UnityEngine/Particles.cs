@@ -57,10 +57,3 @@ namespace UnityEngine
         }
     }
 }
-
-// The namespace is named by a using directive of InputHandler; nothing in it is used.
-namespace UnityEngine.Scripting.APIUpdating
-{
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public sealed class MovedFromAttribute : System.Attribute { }
-}
