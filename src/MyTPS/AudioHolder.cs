@@ -15,8 +15,7 @@ namespace MyTPS
         public float maxPitch = 1;
         public AudioClip GetClip()
         {
-            int idx = UnityEngine.Random.Range(0, clips.Length);
-            return clips[idx];
+            return clips[UnityEngine.Random.Range(0, clips.Length)];
         }
         public float GetPitch()
         {

@@ -1,5 +1,5 @@
 /*
- * Casts a shot ray that ignores triggers, sets s to true on a hit and returns the hit, which is
+ * Casts a shot ray that ignores triggers, sets isHit to true on a hit and returns the hit, which is
  * default on a miss.
  */
 using UnityEngine;
@@ -8,14 +8,14 @@ namespace MyTPS
 {
     public static class Ballistics
     {
-        public static RaycastHit RaycastShoot(Vector3 o, Vector3 d, float r, ref bool s, LayerMask lm)
+        public static RaycastHit RaycastShoot(Vector3 origin, Vector3 direction, float range, ref bool isHit, LayerMask mask)
         {
-            // r serves as both the ray length and the debug draw duration.
-            Debug.DrawRay(o, d, Color.red, r);
+            // range serves as both the ray length and the debug draw duration.
+            Debug.DrawRay(origin, direction, Color.red, range);
             RaycastHit hit;
-            if (Physics.Raycast(o, d, out hit, r, lm, QueryTriggerInteraction.Ignore))
+            if (Physics.Raycast(origin, direction, out hit, range, mask, QueryTriggerInteraction.Ignore))
             {
-                s = true;
+                isHit = true;
             }
             return hit;
         }

@@ -58,18 +58,18 @@ namespace MyTPS
                 StatesManager tps_manager = col.GetComponent<StatesManager>();
                 if (tps_manager != null)
                 {
-                    float distant = (transform.position - col.transform.position).magnitude;
-                    float adjustedSpeed = bulDamage * (1 - distant / (DamageRadius * 2));
+                    float distance = (transform.position - col.transform.position).magnitude;
+                    float adjustedDamage = bulDamage * (1 - distance / (DamageRadius * 2));
 
-                    tps_manager.ExplosionHit(adjustedSpeed, true, true);
+                    tps_manager.ExplosionHit(adjustedDamage, true, true);
 
-                    int ii = 0;
-                    foreach (Rigidbody rb in tps_manager.GetComponentsInChildren<Rigidbody>(false))
+                    int bodyIndex = 0;
+                    foreach (Rigidbody body in tps_manager.GetComponentsInChildren<Rigidbody>(false))
                     {
-                        if (ii == 1)
-                            rb.AddForceAtPosition((tps_manager.transform.position + Vector3.up - transform.position).normalized * 10000f, transform.position);
-                        ii++;
-                        if (ii > 1)
+                        if (bodyIndex == 1)
+                            body.AddForceAtPosition((tps_manager.transform.position + Vector3.up - transform.position).normalized * 10000f, transform.position);
+                        bodyIndex++;
+                        if (bodyIndex > 1)
                             break;
                     }
                 }

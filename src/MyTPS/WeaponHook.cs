@@ -63,13 +63,13 @@ namespace MyTPS
         }
 
         /// <summary>
-        /// The blend s stays on the shared source after this call and replaces the fully 3D value
+        /// The spatial blend stays on the shared source after this call and replaces the fully 3D value
         /// that Init set.
         /// </summary>
-        public void PlayAudio (AudioHolder holder, float s)
+        public void PlayAudio (AudioHolder holder, float spatialBlend)
         {
             source.pitch = holder.GetPitch();
-            source.spatialBlend = s;
+            source.spatialBlend = spatialBlend;
             source.PlayOneShot(holder.GetClip());
         }
     }

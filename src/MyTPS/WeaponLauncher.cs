@@ -26,7 +26,7 @@ namespace MyTPS
             audioSource = GetComponent<AudioSource>();
         }
 
-        public void Shoot(float d) {
+        public void Shoot(float damage) {
 
             if (Time.time > nextFireTime)
             {
@@ -46,12 +46,12 @@ namespace MyTPS
                 Vector3 randDir = new Vector3(UnityEngine.Random.Range(-Spread, Spread), 
                                               UnityEngine.Random.Range(-Spread, Spread), 
                                               UnityEngine.Random.Range(-Spread, Spread)) / 100;
-                Vector3 dir = transform.forward + (d == 300f ? Vector3.zero : randDir) ;
+                Vector3 dir = transform.forward + (damage == 300f ? Vector3.zero : randDir) ;
                 rotation = Quaternion.LookRotation(dir);
                 GameObject bullet = ObjectPooler.instance.SpawnFromPool("TankRocket", startPosition, rotation);
                 var bulletMover = bullet.GetComponent<MoverBullet>();
                 bulletMover.vh = GetComponentInParent<VehicleHit>();
-                bulletMover.bulDamage = d;
+                bulletMover.bulDamage = damage;
                 bullet.GetComponent<Rigidbody>().AddForce(dir * ForceShoot);
                 audioSource.PlayOneShot(SoundGun[Random.Range(0, SoundGun.Length)]);
 
