@@ -75,7 +75,7 @@ namespace MyTPS
                     PlayerPrefs.SetInt("Day", gift.day + 1 == 6 ? 1 : gift.day + 1);
                     PlayerPrefs.SetString("LastGiftDate", DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
-                    this.panelGifts.SetActive(false);
+                    panelGifts.SetActive(false);
 
                     PlayerManager.inst.Save(true);
                 }

@@ -15,7 +15,7 @@ namespace MyTPS
 
         private GameObject warningPanel;
 
-        private bool openP;
+        private bool panelOpen;
 
         private RepeatMissions warnMis;
 
@@ -23,66 +23,66 @@ namespace MyTPS
 
         private void Start()
         {
-            this.shootPanel = this.missionPanel.transform.Find("ShootRange").gameObject;
-            this.warningPanel = this.missionPanel.transform.Find("Warning").gameObject;
+            shootPanel = missionPanel.transform.Find("ShootRange").gameObject;
+            warningPanel = missionPanel.transform.Find("Warning").gameObject;
         }
 
         public void StartMission(int id)
         {
-            this.missionPanel.SetActive(false);
-            this.openP = false;
+            missionPanel.SetActive(false);
+            panelOpen = false;
             RepeatMissionManager.inst.StartMission(RepeatMissions.ShootingRange, id);
             AudioManager.inst.Click();
         }
 
         public void OpenPanel()
         {
-            this.shootPanel.SetActive(true);
-            this.warningPanel.SetActive(false);
-            this.missionPanel.SetActive(true);
-            this.openP = true;
+            shootPanel.SetActive(true);
+            warningPanel.SetActive(false);
+            missionPanel.SetActive(true);
+            panelOpen = true;
             AudioManager.inst.Click();
         }
 
         public void ClosePanel()
         {
-            this.missionPanel.SetActive(false);
-            this.openP = false;
+            missionPanel.SetActive(false);
+            panelOpen = false;
             AudioManager.inst.Click();
         }
 
         public void WarningPanel(RepeatMissions mis, int ID)
         {
-            this.warnMis = mis;
-            this.warnID = ID;
-            this.shootPanel.SetActive(false);
-            this.warningPanel.SetActive(true);
-            this.missionPanel.SetActive(true);
+            warnMis = mis;
+            warnID = ID;
+            shootPanel.SetActive(false);
+            warningPanel.SetActive(true);
+            missionPanel.SetActive(true);
             AudioManager.inst.Click();
         }
 
         public void StartWarningMission()
         {
-            this.missionPanel.SetActive(false);
-            RepeatMissionManager.inst.StartMission(this.warnMis, this.warnID);
+            missionPanel.SetActive(false);
+            RepeatMissionManager.inst.StartMission(warnMis, warnID);
             AudioManager.inst.Click();
         }
 
         public float MissionTimer(int id)
         {
             var result = 120f;
-            foreach (var item in this.rooms)
+            foreach (var room in rooms)
             {
-                if (item.ID == id)
+                if (room.ID == id)
                 {
-                    item.lockImage.SetActive(true);
-                    item.timerUI.gameObject.SetActive(true);
-                    item.btn.interactable = false;
-                    item.timer = 120;
+                    room.lockImage.SetActive(true);
+                    room.timerUI.gameObject.SetActive(true);
+                    room.btn.interactable = false;
+                    room.timer = 120;
                 }
-                if (result > item.timer)
+                if (result > room.timer)
                 {
-                    result = item.timer;
+                    result = room.timer;
                 }
             }
             return result;
@@ -90,22 +90,22 @@ namespace MyTPS
 
         private void Update()
         {
-            foreach (var item in this.rooms)
+            foreach (var room in rooms)
             {
-                if (item.lockImage.activeSelf)
+                if (room.lockImage.activeSelf)
                 {
-                    if (item.timer < 0)
+                    if (room.timer < 0)
                     {
-                        item.lockImage.SetActive(false);
-                        item.timerUI.gameObject.SetActive(false);
-                        item.btn.interactable = true;
+                        room.lockImage.SetActive(false);
+                        room.timerUI.gameObject.SetActive(false);
+                        room.btn.interactable = true;
                     }
                     else
                     {
-                        item.timer -= Time.deltaTime;
+                        room.timer -= Time.deltaTime;
 
-                        if (openP)
-                            item.timerUI.text = ((int)item.timer / 60).ToString() + ":" + (((item.timer % 60) < 10) ? "0" + ((int)(item.timer % 60)).ToString() : ((int)(item.timer % 60)).ToString());
+                        if (panelOpen)
+                            room.timerUI.text = ((int)room.timer / 60).ToString() + ":" + (((room.timer % 60) < 10) ? "0" + ((int)(room.timer % 60)).ToString() : ((int)(room.timer % 60)).ToString());
                     }
                 }
             }

@@ -93,7 +93,7 @@ namespace MyTPS
         private void OnDrawGizmos()
         {
             Gizmos.color = Color.blue;
-            Gizmos.DrawWireSphere(this.transform.position, react);
+            Gizmos.DrawWireSphere(transform.position, react);
         }
     }
 }

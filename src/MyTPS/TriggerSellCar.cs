@@ -15,11 +15,11 @@ namespace MyTPS
                     {
                         if (other.transform.root.GetComponent<CarComponents>())
                         {
-                            this.tt.SellCar(true, other.transform.root.gameObject);
+                            tt.SellCar(true, other.transform.root.gameObject);
                         }
                         if (other.transform.root.GetComponent<BikeComponents>())
                         {
-                            this.tt.SellCar(false, other.transform.root.gameObject);
+                            tt.SellCar(false, other.transform.root.gameObject);
                         }
 
                     }

@@ -36,9 +36,9 @@ namespace MyTPS
             // Placed one unit ahead along the weapon's local forward axis, so the sound comes from
             // in front of the weapon.
             audioHolder.transform.localPosition = Vector3.forward;
-            this.source = audioHolder.AddComponent<AudioSource> ();
-            this.source.spatialBlend = 1;
-            this.source.outputAudioMixerGroup = this.mixer;
+            source = audioHolder.AddComponent<AudioSource> ();
+            source.spatialBlend = 1;
+            source.outputAudioMixerGroup = mixer;
 
             path = GetComponent<BulletPath> ();
             particles = GetComponentsInChildren<ParticleSystem> ();

@@ -23,14 +23,14 @@ namespace MyTPS.Missions
 
         public void DoorUp()
         {
-            this.cartheft_door.SetBool("up", true);
-            this.cartheft_boxGate.SetActive(false);
+            cartheft_door.SetBool("up", true);
+            cartheft_boxGate.SetActive(false);
         }
 
         public void DoorDown()
         {
-            this.cartheft_door.SetBool("up", false);
-            this.cartheft_boxGate.SetActive(true);
+            cartheft_door.SetBool("up", false);
+            cartheft_boxGate.SetActive(true);
         }
     }
 }
