@@ -17,12 +17,12 @@ namespace MyTPS
         public void Init()
         {
             lastDay = PlayerPrefs.GetInt("Day", 1);
-            string t = PlayerPrefs.GetString("LastGiftDate", string.Empty);
+            string savedDate = PlayerPrefs.GetString("LastGiftDate", string.Empty);
             DateTime lastTake = DateTime.Now.AddDays(-1);
             // The date is kept in the invariant culture, so a change of the device's language still reads it;
             // one that doesn't read (kept before in another culture) counts as no gift taken yet.
-            if (t != string.Empty)
-                DateTime.TryParse(t, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastTake);
+            if (savedDate != string.Empty)
+                DateTime.TryParse(savedDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastTake);
             panelGifts.SetActive(true);
             foreach (DayGift gift in dayGifts)
             {

@@ -10,7 +10,7 @@ namespace MyTPS
         public int valueEffect;
         public AudioClip clip;
         public bool destroy;
-        float t;
+        float aliveTime;
         StatesManager sm;
         private void OnTriggerEnter(Collider other)
         {
@@ -50,8 +50,7 @@ namespace MyTPS
                         break;
 
                     case Items.money:
-                        int random = Random.Range(valueEffect - 5, valueEffect + 5);
-                        PlayerManager.inst.TakeMoney(random);
+                        PlayerManager.inst.TakeMoney(Random.Range(valueEffect - 5, valueEffect + 5));
                         break;
 
                     case Items.save:
@@ -73,11 +72,11 @@ namespace MyTPS
         {
             if (destroy)
             {
-                if (t > 60)
+                if (aliveTime > 60)
                 {
                     Destroy(gameObject);
                 }
-                t += Time.deltaTime;
+                aliveTime += Time.deltaTime;
             }
         }
 

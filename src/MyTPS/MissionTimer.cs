@@ -25,16 +25,15 @@ namespace MyTPS {
 		public void OnMission (RepeatMissions mis, int id) {
 			// The minimap index is the enum value minus 1; for example, enum value 3 gives index
 			// 2.
-			int idMis = (int)missionName - 1;
-            Minimap.inst.AddMisObject(mission.transform, idMis);
+            Minimap.inst.AddMisObject(mission.transform, (int)missionName - 1);
 			mission.GetComponent<Mission>().InitTrig();
 			mission.SetActive (true);
 			// For the shooting range just finished, its own timer locks that room; a nonzero result
 			// starts Timer with timer at 0. The loop exits at once, and the mission is free again
 			// after 0.01 s.
 			if(missionName == RepeatMissions.ShootingRange && mis == missionName) {
-				float testTimer = FindObjectOfType<MissionDialogManager> ().MissionTimer (id);
-				if (testTimer != 0) {
+				float shortestTimer = FindObjectOfType<MissionDialogManager> ().MissionTimer (id);
+				if (shortestTimer != 0) {
 					timer = 0;
 					StartCoroutine ("Timer");
 					return;

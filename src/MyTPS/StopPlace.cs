@@ -26,22 +26,22 @@ namespace MyTPS
         }
         void Reset()
         {
-            foreach (BoxCollider _bc in boxCollider)
+            foreach (BoxCollider box in boxCollider)
             {
-                _bc.GetComponent<TriggerPlace>().Reset();
+                box.GetComponent<TriggerPlace>().Reset();
             }
         }
-        void Triggered(bool _triggered)
+        void Triggered(bool triggered)
         {
-            int _triggeredCount = 0;
-            foreach (BoxCollider _bc in boxCollider)
+            int triggeredCount = 0;
+            foreach (BoxCollider box in boxCollider)
             {
-                if (_bc.GetComponent<TriggerPlace>().triggered)
+                if (box.GetComponent<TriggerPlace>().triggered)
                 {
-                    _triggeredCount++;
+                    triggeredCount++;
                 }
             }
-            if (_triggeredCount == boxCollider.Length)
+            if (triggeredCount == boxCollider.Length)
                 missionController.PlayerCarInPlace(playerCar);
             else
                 missionController.PlayerOutOfPlace();

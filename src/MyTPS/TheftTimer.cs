@@ -24,7 +24,7 @@ namespace MyTPS
             {
                 int kms = PlayerPrefs.GetInt("KMs", 0);
                 kms++;
-                SocialInstance.Instance.ReportScore("LEADERBOARD_ID_PLACEHOLDER", (long)kms);
+                SocialInstance.Instance.ReportScore("LEADERBOARD_ID_PLACEHOLDER", kms);
                 PlayerPrefs.SetInt("KMs", kms);
                 SocialInstance.Instance.UnlockAchievement("ACHIEVEMENT_ID_PLACEHOLDER");
             }
