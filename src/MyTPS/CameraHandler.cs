@@ -95,7 +95,7 @@ namespace MyTPS {
             {
                 // Casts from head height (1.8 above the player) back toward the camera; the result
                 // is then capped at 4, so the camera slides in by no more than 4 units.
-                float d = checkObstacles(camTrans.transform.position, GameManager.instance.player.position + Vector3.up * 1.8f, 0.1f);
+                float d = checkObstacles(camTrans.position, GameManager.instance.player.position + Vector3.up * 1.8f, 0.1f);
                 d = Mathf.Min(d, 4f);
                 // A nonzero d means something blocks the view, so the obstacle transform eases
                 // toward d on z with a small side and up shift. For example, a hit 1 unit from the
@@ -103,18 +103,18 @@ namespace MyTPS {
                 // the origin.
                 if (d != 0)
                 {
-                    camObst.transform.localPosition = Vector3.Lerp(camObst.transform.localPosition, new Vector3(-0.7f, 0.5f, d), Time.deltaTime * 8);
+                    camObst.localPosition = Vector3.Lerp(camObst.localPosition, new Vector3(-0.7f, 0.5f, d), Time.deltaTime * 8);
                 }
                 else
                 {
-                    camObst.transform.localPosition = Vector3.Lerp(camObst.transform.localPosition, new Vector3(0f, 0f, d), Time.deltaTime * 8);
+                    camObst.localPosition = Vector3.Lerp(camObst.localPosition, new Vector3(0f, 0f, d), Time.deltaTime * 8);
                 }
             }
             else
             {
                 // While checks are off (during the target shot and 0.5 s after it), the offset is
                 // removed at double speed.
-                camObst.transform.localPosition = Vector3.Lerp(camObst.transform.localPosition, new Vector3(0f, 0f, 0f), Time.deltaTime * 16);
+                camObst.localPosition = Vector3.Lerp(camObst.localPosition, new Vector3(0f, 0f, 0f), Time.deltaTime * 16);
             }
             // The target shot counts down in unscaled time because time scale is 0.3; the rig
             // circles slowly and chases anotherTarget while FixedUpdate stands aside.
@@ -262,8 +262,8 @@ namespace MyTPS {
             }
             // Publishes the camera's aim angles for grenade aiming; the vertical one is the
             // arcsine of forward.y in degrees, so forward.y 0.5 gives 30.
-            grenadeHorizontalAngleInput.value = GrenadePath.AngleOfVector(camTrans.transform.forward);
-            grenadeVerticalAngleInput.value = Mathf.Asin(camTrans.transform.forward.y) * 180.0f / Mathf.PI;
+            grenadeHorizontalAngleInput.value = GrenadePath.AngleOfVector(camTrans.forward);
+            grenadeVerticalAngleInput.value = Mathf.Asin(camTrans.forward.y) * 180.0f / Mathf.PI;
         }
 
         void HandleRotation()

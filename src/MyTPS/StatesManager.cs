@@ -960,7 +960,7 @@ namespace MyTPS
                 anim.enabled = false;
 
                 shadow.SetActive(false);
-                flameParticle.transform.parent = pelColPos.transform;
+                flameParticle.transform.parent = pelColPos;
                 EnableRagdoolActual();
 
                 if (isAI)

@@ -31,9 +31,7 @@ namespace MyTPS
             //parent the object
 
             go.SetActive(false);
-            Transform parent = anim.GetBoneTransform(HumanBodyBones.RightHand);
-
-            go.transform.parent = parent;
+            go.transform.parent = anim.GetBoneTransform(HumanBodyBones.RightHand);
             go.transform.localPosition = Vector3.zero;
             go.transform.localEulerAngles = Vector3.zero;
             go.transform.localScale = Vector3.one;
