@@ -36,9 +36,9 @@ namespace MyTPS
             // Placed one unit ahead along the weapon's local forward axis, so the sound comes from
             // in front of the weapon.
             audioHolder.transform.localPosition = Vector3.forward;
-            this.source = audioHolder.AddComponent<AudioSource> ();
-            this.source.spatialBlend = 1;
-            this.source.outputAudioMixerGroup = this.mixer;
+            source = audioHolder.AddComponent<AudioSource> ();
+            source.spatialBlend = 1;
+            source.outputAudioMixerGroup = mixer;
 
             path = GetComponent<BulletPath> ();
             particles = GetComponentsInChildren<ParticleSystem> ();
@@ -63,13 +63,13 @@ namespace MyTPS
         }
 
         /// <summary>
-        /// The blend s stays on the shared source after this call and replaces the fully 3D value
+        /// The spatial blend stays on the shared source after this call and replaces the fully 3D value
         /// that Init set.
         /// </summary>
-        public void PlayAudio (AudioHolder holder, float s)
+        public void PlayAudio (AudioHolder holder, float spatialBlend)
         {
             source.pitch = holder.GetPitch();
-            source.spatialBlend = s;
+            source.spatialBlend = spatialBlend;
             source.PlayOneShot(holder.GetClip());
         }
     }
