@@ -62,196 +62,188 @@ namespace MyTPS
 		private void Awake()
 		{
 			instance = this;
-			GameObject[] array = citizens;
-			foreach (GameObject original in array)
+			foreach (GameObject citizen in citizens)
 			{
-				for (int j = 0; j < amountH; j++)
+				for (int i = 0; i < amountH; i++)
 				{
-					GameObject gameObject = Object.Instantiate(original, navmeshPoint.position, Quaternion.identity);
-					gameObject.transform.parent = base.transform;
-					gameObject.SetActive(false);
-					poolCitizens.Add(gameObject);
+					GameObject copy = Object.Instantiate(citizen, navmeshPoint.position, Quaternion.identity);
+					copy.transform.parent = transform;
+					copy.SetActive(false);
+					poolCitizens.Add(copy);
 				}
 			}
-			array = vehicles;
-			foreach (GameObject original2 in array)
+			foreach (GameObject vehicle in vehicles)
 			{
-				for (int k = 0; k < amountV; k++)
+				for (int i = 0; i < amountV; i++)
 				{
-					GameObject gameObject2 = Object.Instantiate(original2);
-					gameObject2.transform.parent = base.transform;
-					gameObject2.SetActive(false);
-					poolVehicles.Add(gameObject2);
+					GameObject copy = Object.Instantiate(vehicle);
+					copy.transform.parent = transform;
+					copy.SetActive(false);
+					poolVehicles.Add(copy);
 				}
 			}
-			array = polices;
-			foreach (GameObject original3 in array)
+			foreach (GameObject police in polices)
 			{
-				for (int l = 0; l < amountPol; l++)
+				for (int i = 0; i < amountPol; i++)
 				{
-					GameObject gameObject3 = Object.Instantiate(original3, navmeshPoint.position, Quaternion.identity);
-					gameObject3.transform.parent = base.transform;
-					gameObject3.SetActive(false);
-					poolPolices.Add(gameObject3);
+					GameObject copy = Object.Instantiate(police, navmeshPoint.position, Quaternion.identity);
+					copy.transform.parent = transform;
+					copy.SetActive(false);
+					poolPolices.Add(copy);
 				}
 			}
-			array = swats;
-			foreach (GameObject original4 in array)
+			foreach (GameObject swat in swats)
 			{
-				for (int m = 0; m < amountSWAT; m++)
+				for (int i = 0; i < amountSWAT; i++)
 				{
-					GameObject gameObject4 = Object.Instantiate(original4, navmeshPoint.position, Quaternion.identity);
-					gameObject4.transform.parent = base.transform;
-					gameObject4.SetActive(false);
-					poolSWATs.Add(gameObject4);
+					GameObject copy = Object.Instantiate(swat, navmeshPoint.position, Quaternion.identity);
+					copy.transform.parent = transform;
+					copy.SetActive(false);
+					poolSWATs.Add(copy);
 				}
 			}
-			array = soldiers;
-			foreach (GameObject original5 in array)
+			foreach (GameObject soldier in soldiers)
 			{
-				for (int n = 0; n < amountSold; n++)
+				for (int i = 0; i < amountSold; i++)
 				{
-					GameObject gameObject5 = Object.Instantiate(original5, navmeshPoint.position, Quaternion.identity);
-					gameObject5.transform.parent = base.transform;
-					gameObject5.SetActive(false);
-					poolSoldiers.Add(gameObject5);
+					GameObject copy = Object.Instantiate(soldier, navmeshPoint.position, Quaternion.identity);
+					copy.transform.parent = transform;
+					copy.SetActive(false);
+					poolSoldiers.Add(copy);
 				}
 			}
-			array = polVeh;
-			foreach (GameObject original6 in array)
+			foreach (GameObject prefab in polVeh)
 			{
-				for (int num = 0; num < amountPolVeh; num++)
+				for (int i = 0; i < amountPolVeh; i++)
 				{
-					GameObject gameObject6 = Object.Instantiate(original6);
-					gameObject6.transform.parent = base.transform;
-					gameObject6.SetActive(false);
-					poolPolVehicles.Add(gameObject6);
+					GameObject copy = Object.Instantiate(prefab);
+					copy.transform.parent = transform;
+					copy.SetActive(false);
+					poolPolVehicles.Add(copy);
 				}
 			}
-			array = swatVeh;
-			foreach (GameObject original7 in array)
+			foreach (GameObject prefab in swatVeh)
 			{
-				for (int num2 = 0; num2 < amountSWATVeh; num2++)
+				for (int i = 0; i < amountSWATVeh; i++)
 				{
-					GameObject gameObject7 = Object.Instantiate(original7);
-					gameObject7.transform.parent = base.transform;
-					gameObject7.SetActive(false);
-					poolSWATVehicles.Add(gameObject7);
+					GameObject copy = Object.Instantiate(prefab);
+					copy.transform.parent = transform;
+					copy.SetActive(false);
+					poolSWATVehicles.Add(copy);
 				}
 			}
-			array = soldVeh;
-			foreach (GameObject original8 in array)
+			foreach (GameObject prefab in soldVeh)
 			{
-				for (int num3 = 0; num3 < amountSoldVeh; num3++)
+				for (int i = 0; i < amountSoldVeh; i++)
 				{
-					GameObject gameObject8 = Object.Instantiate(original8);
-					gameObject8.transform.parent = base.transform;
-					gameObject8.SetActive(false);
-					poolSoldVehicles.Add(gameObject8);
+					GameObject copy = Object.Instantiate(prefab);
+					copy.transform.parent = transform;
+					copy.SetActive(false);
+					poolSoldVehicles.Add(copy);
 				}
 			}
 		}
 
 		public GameObject TakeFromPool(PoolObjs obj, Vector3 position, Quaternion rotation)
 		{
-			GameObject gameObject = null;
+			GameObject pooled = null;
 			int index;
 			switch (obj)
 			{
 				case PoolObjs.humans:
 					if (poolCitizens.Count == 0)
 					{
-						GameObject gameObject6 = Object.Instantiate(citizens[Random.Range(0, citizens.Length)], navmeshPoint.position, Quaternion.identity);
-						gameObject6.transform.parent = base.transform;
-						gameObject6.SetActive(false);
-						poolCitizens.Add(gameObject6);
+						GameObject copy = Object.Instantiate(citizens[Random.Range(0, citizens.Length)], navmeshPoint.position, Quaternion.identity);
+						copy.transform.parent = transform;
+						copy.SetActive(false);
+						poolCitizens.Add(copy);
 					}
 					index = Random.Range(0, poolCitizens.Count);
-					gameObject = poolCitizens[index];
+					pooled = poolCitizens[index];
 					poolCitizens.RemoveAt(index);
 					break;
 				case PoolObjs.polices:
 					if (poolPolices.Count == 0)
 					{
-						GameObject gameObject3 = Object.Instantiate(polices[Random.Range(0, polices.Length)], navmeshPoint.position, Quaternion.identity);
-						gameObject3.transform.parent = base.transform;
-						gameObject3.SetActive(false);
-						poolPolices.Add(gameObject3);
+						GameObject copy = Object.Instantiate(polices[Random.Range(0, polices.Length)], navmeshPoint.position, Quaternion.identity);
+						copy.transform.parent = transform;
+						copy.SetActive(false);
+						poolPolices.Add(copy);
 					}
 					index = Random.Range(0, poolPolices.Count);
-					gameObject = poolPolices[index];
+					pooled = poolPolices[index];
 					poolPolices.RemoveAt(index);
 					break;
 				case PoolObjs.swats:
 					if (poolSWATs.Count == 0)
 					{
-						GameObject gameObject4 = Object.Instantiate(swats[Random.Range(0, swats.Length)], navmeshPoint.position, Quaternion.identity);
-						gameObject4.transform.parent = base.transform;
-						gameObject4.SetActive(false);
-						poolSWATs.Add(gameObject4);
+						GameObject copy = Object.Instantiate(swats[Random.Range(0, swats.Length)], navmeshPoint.position, Quaternion.identity);
+						copy.transform.parent = transform;
+						copy.SetActive(false);
+						poolSWATs.Add(copy);
 					}
 					index = Random.Range(0, poolSWATs.Count);
-					gameObject = poolSWATs[index];
+					pooled = poolSWATs[index];
 					poolSWATs.RemoveAt(index);
 					break;
 				case PoolObjs.soldiers:
 					if (poolSoldiers.Count == 0)
 					{
-						GameObject gameObject5 = Object.Instantiate(soldiers[Random.Range(0, soldiers.Length)], navmeshPoint.position, Quaternion.identity);
-						gameObject5.transform.parent = base.transform;
-						gameObject5.SetActive(false);
-						poolSoldiers.Add(gameObject5);
+						GameObject copy = Object.Instantiate(soldiers[Random.Range(0, soldiers.Length)], navmeshPoint.position, Quaternion.identity);
+						copy.transform.parent = transform;
+						copy.SetActive(false);
+						poolSoldiers.Add(copy);
 					}
 					index = Random.Range(0, poolSoldiers.Count);
-					gameObject = poolSoldiers[index];
+					pooled = poolSoldiers[index];
 					poolSoldiers.RemoveAt(index);
 					break;
 				case PoolObjs.vehicles:
 					if (poolVehicles.Count == 0)
 					{
-						GameObject gameObject2 = Object.Instantiate(vehicles[Random.Range(0, vehicles.Length)]);
-						gameObject2.transform.parent = base.transform;
-						gameObject2.SetActive(false);
-						poolVehicles.Add(gameObject2);
+						GameObject copy = Object.Instantiate(vehicles[Random.Range(0, vehicles.Length)]);
+						copy.transform.parent = transform;
+						copy.SetActive(false);
+						poolVehicles.Add(copy);
 					}
 					index = Random.Range(0, poolVehicles.Count);
-					gameObject = poolVehicles[index];
+					pooled = poolVehicles[index];
 					poolVehicles.RemoveAt(index);
 					break;
 				case PoolObjs.polVeh:
 					if (poolPolVehicles.Count == 0)
 					{
-						GameObject gameObject7 = Object.Instantiate(polVeh[Random.Range(0, polVeh.Length)]);
-						gameObject7.transform.parent = base.transform;
-						gameObject7.SetActive(false);
-						poolPolVehicles.Add(gameObject7);
+						GameObject copy = Object.Instantiate(polVeh[Random.Range(0, polVeh.Length)]);
+						copy.transform.parent = transform;
+						copy.SetActive(false);
+						poolPolVehicles.Add(copy);
 					}
 					index = Random.Range(0, poolPolVehicles.Count);
-					gameObject = poolPolVehicles[index];
+					pooled = poolPolVehicles[index];
 					poolPolVehicles.RemoveAt(index);
 					break;
 				case PoolObjs.swatVeh:
 					if (poolSWATVehicles.Count == 0)
 					{
-						GameObject gameObject8 = Object.Instantiate(swatVeh[Random.Range(0, swatVeh.Length)]);
-						gameObject8.transform.parent = base.transform;
-						gameObject8.SetActive(false);
-						poolSWATVehicles.Add(gameObject8);
+						GameObject copy = Object.Instantiate(swatVeh[Random.Range(0, swatVeh.Length)]);
+						copy.transform.parent = transform;
+						copy.SetActive(false);
+						poolSWATVehicles.Add(copy);
 					}
 					index = Random.Range(0, poolSWATVehicles.Count);
-					gameObject = poolSWATVehicles[index];
+					pooled = poolSWATVehicles[index];
 					poolSWATVehicles.RemoveAt(index);
 					break;
 				case PoolObjs.soldVeh:
 					if (poolSoldVehicles.Count == 0)
 					{
-						GameObject gameObject9 = Object.Instantiate(soldVeh[Random.Range(0, soldVeh.Length)]);
-						gameObject9.transform.parent = base.transform;
-						gameObject9.SetActive(false);
-						poolSoldVehicles.Add(gameObject9);
+						GameObject copy = Object.Instantiate(soldVeh[Random.Range(0, soldVeh.Length)]);
+						copy.transform.parent = transform;
+						copy.SetActive(false);
+						poolSoldVehicles.Add(copy);
 					}
 					index = Random.Range(0, poolSoldVehicles.Count);
-					gameObject = poolSoldVehicles[index];
+					pooled = poolSoldVehicles[index];
 					poolSoldVehicles.RemoveAt(index);
 					break;
 				case PoolObjs.arena:
@@ -260,21 +252,21 @@ namespace MyTPS
 						return null;
 					}
 					index = Random.Range(0, poolArenaPeople.Count);
-					gameObject = poolArenaPeople[index];
+					pooled = poolArenaPeople[index];
 					poolArenaPeople.RemoveAt(index);
 					break;
 			}
-			gameObject.SetActive(true);
-			gameObject.transform.parent = null;
-			gameObject.transform.position = position;
-			gameObject.transform.rotation = rotation;
-			return gameObject;
+			pooled.SetActive(true);
+			pooled.transform.parent = null;
+			pooled.transform.position = position;
+			pooled.transform.rotation = rotation;
+			return pooled;
 		}
 
 		public void ReturnInPool(PoolObjs obj, GameObject go)
 		{
 			go.SetActive(false);
-			go.transform.parent = base.transform;
+			go.transform.parent = transform;
 			switch (obj)
 			{
 				case PoolObjs.humans:
@@ -312,14 +304,14 @@ namespace MyTPS
 			poolArenaPeople = new List<GameObject>();
 			for (int i = 0; i < count; i++)
 			{
-				GameObject gameObject = Object.Instantiate(people[Random.Range(0, people.Count)], navmeshPoint.position, Quaternion.identity);
-				gameObject.AddComponent<ArenaPeople>();
-				gameObject.GetComponent<DestroyGameObject>().human = false;
-				gameObject.GetComponent<DestroyGameObject>().arena = true;
-				gameObject.GetComponent<AIManager>().notDrop = true;
-				gameObject.transform.parent = base.transform;
-				gameObject.SetActive(false);
-				poolArenaPeople.Add(gameObject);
+				GameObject person = Object.Instantiate(people[Random.Range(0, people.Count)], navmeshPoint.position, Quaternion.identity);
+				person.AddComponent<ArenaPeople>();
+				person.GetComponent<DestroyGameObject>().human = false;
+				person.GetComponent<DestroyGameObject>().arena = true;
+				person.GetComponent<AIManager>().notDrop = true;
+				person.transform.parent = transform;
+				person.SetActive(false);
+				poolArenaPeople.Add(person);
 			}
 		}
 
