@@ -106,7 +106,7 @@ namespace MyTPS
 		/// values while target is null.
 		/// </summary>
 		private Vector3 dir;
-		private float mag;
+		private float sqrDistance;
 		private bool mission;
 
 		/// <summary>
@@ -139,7 +139,7 @@ namespace MyTPS
 		/// <summary>
 		/// Seconds between punches. It starts at 1, then AIPunch rerolls it between 2.5 and 3.5.
 		/// </summary>
-		private float rr = 1f;
+		private float punchInterval = 1f;
 		/// <summary>
 		/// Seat index into carComponents.sitPoint and carComponents.doors.
 		/// </summary>
@@ -161,15 +161,14 @@ namespace MyTPS
 		/// </summary>
 		private StatesManager pl;
 		/// <summary>
-		/// Punch timer, compared with rr.
+		/// Punch timer, compared with punchInterval.
 		/// </summary>
-		private float p;
+		private float punchTimer;
 		/// <summary>
 		/// Seconds the reacting vehicle has been slow, used by Stopping.
 		/// </summary>
-		private float ts;
+		private float slowTimer;
 		private Vector3 getOutPoint;
-		private float t;
 		/// <summary>
 		/// While true, Update checks through CheckVehicle whether the vehicle has died under the
 		/// character.
@@ -463,9 +462,9 @@ namespace MyTPS
 
 			if (target != null) 
 			{
-				Vector3 h = target.position - transform.position;
-				mag = h.sqrMagnitude;
-				dir = h.normalized;
+				Vector3 toTarget = target.position - transform.position;
+				sqrDistance = toTarget.sqrMagnitude;
+				dir = toTarget.normalized;
 			}
 			delta = Time.deltaTime;
 
@@ -811,24 +810,24 @@ namespace MyTPS
 		}
 
 		/// <summary>
-		/// A punch is possible within sqrt(2.6) ≈ 1.61 m. p counts time in range, and once it
-		/// passes rr a random punch variant 0–4 plays. Example: the first punch comes 1 s after
+		/// A punch is possible within sqrt(2.6) ≈ 1.61 m. punchTimer counts time in range, and once it
+		/// passes punchInterval a random punch variant 0–4 plays. Example: the first punch comes 1 s after
 		/// closing in, later ones every 2.5–3.5 s.
 		/// </summary>
 		void AIPunch (float delta)
 		{
-			if (target != null && mag < 2.6f) {
+			if (target != null && sqrDistance < 2.6f) {
 				states.states.isAiming = true;
-				if (p > rr) {
-					int r = Random.Range (0, 5);
-					states.anim.SetFloat (states.hashAnim.punchRandom, (float)r);
+				if (punchTimer > punchInterval) {
+					int punchVariant = Random.Range (0, 5);
+					states.anim.SetFloat (states.hashAnim.punchRandom, punchVariant);
 					states.anim.SetBool (states.hashAnim.punch, true);
 					states.PunchHit ();
-					rr = Random.Range (2.5f, 3.5f);
-					p = 0;
+					punchInterval = Random.Range (2.5f, 3.5f);
+					punchTimer = 0;
 				} else {
 					states.anim.SetBool (states.hashAnim.punch, false);
-					p += delta;
+					punchTimer += delta;
 				}
 			} else {
 				states.states.isAiming = false;
@@ -846,17 +845,17 @@ namespace MyTPS
 			RaycastHit hitInfo;
 			if (!waitSit && Physics.Raycast (transform.position + heightHead, dir, out hitInfo,50,-167937, QueryTriggerInteraction.Ignore)) {
 				if (!hitInfo.transform.root.CompareTag("GG")) {
-					AIVehicle vh = hitInfo.transform.root.GetComponent<AIVehicle> ();
-					Tank tan = hitInfo.transform.root.GetComponent<Tank> ();
-					if (vh != null) {
-						if (vh.vehicleStatus != VehicleStatus.Player) {
+					AIVehicle vehicle = hitInfo.transform.root.GetComponent<AIVehicle> ();
+					Tank tank = hitInfo.transform.root.GetComponent<Tank> ();
+					if (vehicle != null) {
+						if (vehicle.vehicleStatus != VehicleStatus.Player) {
 							states.states.isAiming = false;
 							states.states.isCrouching = false;
 							obst = true;
 							return;
 						}
-					} else if (tan != null) {
-						if (tan.sitPoint.childCount == 0) {
+					} else if (tank != null) {
+						if (tank.sitPoint.childCount == 0) {
 							states.states.isAiming = false;
 							states.states.isCrouching = false;
 							obst = true;
@@ -875,7 +874,7 @@ namespace MyTPS
 			// Example with shootDistanceNormal 20: a target at 19 m starts firing and widens the
 			// range to 23. Firing then continues until the target is beyond 23 m, when the range
 			// drops back to 20.
-			if (target != null && mag < shootDis*shootDis) {
+			if (target != null && sqrDistance < shootDis*shootDis) {
 
                 if (policeAI) {
 					if (shootDis == policeShootDis) {
@@ -941,33 +940,33 @@ namespace MyTPS
 					break;
 				Vector3 targetPos = target.position + heightHead;
 				Vector3 randomVector = Vector3.one;
-				float disV = weapon.w_actual.spread;
+				float scatter = weapon.w_actual.spread;
 				if (policeAI) {
-					disV *= 0.1f;
+					scatter *= 0.1f;
 				} else {
-					disV *= 0.2f;
+					scatter *= 0.2f;
 				}
 				float dis = ((targetPos - pos).magnitude) / weapon.w_actual.range;
-				randomVector.x *= Random.Range (-disV, disV);
-				randomVector.y *= Random.Range (-disV, disV);
-				randomVector.z *= Random.Range (-disV, disV);
+				randomVector.x *= Random.Range (-scatter, scatter);
+				randomVector.y *= Random.Range (-scatter, scatter);
+				randomVector.z *= Random.Range (-scatter, scatter);
 				targetPos += randomVector * dis;
                 
 				Vector3 shootDir = targetPos - pos;
-				bool hited = false;
-				RaycastHit hit = Ballistics.RaycastShoot (pos, shootDir, weapon.w_actual.range, ref hited, states.ignoreEnemiesLayers);
-				if (hited) {
+				bool hasHit = false;
+				RaycastHit hit = Ballistics.RaycastShoot (pos, shootDir, weapon.w_actual.range, ref hasHit, states.ignoreEnemiesLayers);
+				if (hasHit) {
                     StatesManager enemyManager = hit.transform.GetComponent<StatesManager>();
 					if (enemyManager != null && enemyManager != this) {
 						enemyManager.GetHit(weapon, false, policeAI ? 0 : 1);
 					}
 					// Vehicles under the hit take the weapon damage and get a pooled hit effect at
 					// the impact point.
-					VehicleHit hVeh = hit.transform.root.GetComponent<VehicleHit>();
-                    if (hVeh != null) {
-						hVeh.HitVehicle(weapon.w_actual.damage, null, false, false);
-						GameObject p = ObjectPooler.instance.SpawnFromPool ("Hit", hit.point, Quaternion.LookRotation (hit.normal, Vector3.up));
-						p.GetComponent<ParticleSystem> ().Play ();
+					VehicleHit vehicleHit = hit.transform.root.GetComponent<VehicleHit>();
+                    if (vehicleHit != null) {
+						vehicleHit.HitVehicle(weapon.w_actual.damage, null, false, false);
+						GameObject hitEffect = ObjectPooler.instance.SpawnFromPool ("Hit", hit.point, Quaternion.LookRotation (hit.normal, Vector3.up));
+						hitEffect.GetComponent<ParticleSystem> ().Play ();
 					}
 				}
 			}
@@ -979,7 +978,7 @@ namespace MyTPS
 		/// </summary>
 		void Vision ()
 		{
-			if ((mag < 400f) && !obst) {
+			if ((sqrDistance < 400f) && !obst) {
 				vision = true;
 			} else {
 				vision = false;
@@ -993,7 +992,7 @@ namespace MyTPS
 		void CarVision()
 		{
 			RaycastHit hit;
-			if ((mag < 400f) && Physics.Raycast (transform.position + heightHead, dir, out hit, 50,1)) {
+			if ((sqrDistance < 400f) && Physics.Raycast (transform.position + heightHead, dir, out hit, 50,1)) {
 				vision = true;
 			} else {
 				vision = false;
@@ -1006,7 +1005,7 @@ namespace MyTPS
 		/// </summary>
 		void Distance()
 		{	if (!shortDistance) {
-				if (mag < 350f) {
+				if (sqrDistance < 350f) {
 					m_AIVehicle.stop = true;
 				}
 				if(m_AIVehicle.stop && m_AIVehicle.vehicleSpeed <= 3f){
@@ -1016,20 +1015,20 @@ namespace MyTPS
 		}
 
 		/// <summary>
-		/// Below a squared speed of 10 (about 3.16 m/s), ts accumulates. After 5 s fearGetOut is
+		/// Below a squared speed of 10 (about 3.16 m/s), slowTimer accumulates. After 5 s fearGetOut is
 		/// set, and any faster movement resets the count.
 		/// </summary>
 		void Stopping()
 		{
 			if (m_AIVehicle.rb.velocity.sqrMagnitude < 10)
 			{
-				if (ts >= 5){
+				if (slowTimer >= 5){
 					fearGetOut = true;
 				} else {
-					ts += Time.deltaTime;
+					slowTimer += Time.deltaTime;
 				}
 			} else {
-				ts = 0;
+				slowTimer = 0;
 			}
 		}
 
@@ -1163,14 +1162,14 @@ namespace MyTPS
 		/// </summary>
 		public void DropItem ()
 		{
-			bool w = false;
+			bool droppedWeapon = false;
 			if (aiAgressive == AIAgressive.shooter) {
 				int dropWeapon = Random.Range (0, 2);
 				if (dropWeapon == 0) {
 					foreach (Item i in states.r_manager.all_items) {
 						if (i.item == Items.weapon && i.weapon.id == hashWeapon) {
 							Instantiate (i, transform.position, Quaternion.identity);
-							w = true;
+							droppedWeapon = true;
 						}
 					}
 				}
@@ -1178,11 +1177,11 @@ namespace MyTPS
 			if (!policeAI) {
 				foreach (Item i in states.r_manager.all_items) {
 					if (i.item == Items.money) {
-						if (w) {
+						if (droppedWeapon) {
 							// Only the x and y of a random point at radius 2 are kept, and they
 							// are used as x and z offsets, so the distance is at most 2.
-							Vector2 d = Random.onUnitSphere * 2;
-							Instantiate (i, new Vector3 (transform.position.x + d.x, transform.position.y, transform.position.z + d.y), Quaternion.identity);
+							Vector2 offset = Random.onUnitSphere * 2;
+							Instantiate (i, new Vector3 (transform.position.x + offset.x, transform.position.y, transform.position.z + offset.y), Quaternion.identity);
 						} else {
 							Instantiate (i, transform.position, Quaternion.identity);
 						}
@@ -1829,9 +1828,9 @@ namespace MyTPS
 			Vector3 randPos = new Vector3 (Random.Range (minBoundsPoint.x, maxBoundsPoint.x), 
 								Random.Range (minBoundsPoint.y, maxBoundsPoint.y), 
 								Random.Range (minBoundsPoint.z, maxBoundsPoint.z));
-			NavMeshHit withRandPos;
-			NavMesh.SamplePosition (randPos, out withRandPos, boundsSize/100, 1);
-			return withRandPos.position;
+			NavMeshHit hit;
+			NavMesh.SamplePosition (randPos, out hit, boundsSize/100, 1);
+			return hit.position;
 		}
 
 		/// <summary>
@@ -1844,7 +1843,7 @@ namespace MyTPS
 		{	
 			float dist = 0;
 			float side = 0;
-			Vector3 dir = Vector3.zero;
+			Vector3 push = Vector3.zero;
 			RaycastHit hit; 
 			bool fwd = false;
 			bool left = false;
@@ -1876,22 +1875,22 @@ namespace MyTPS
 				}
 			}
 			if (fwd) {
-				dir -= transform.right;
+				push -= transform.right;
 				if (left) {
-					dir += transform.right*2;
+					push += transform.right*2;
 					if (right) {
-						dir += transform.right;
+						push += transform.right;
 					}
 				}
 			} else {
 				if (left) {
-					dir += transform.right;
+					push += transform.right;
 				}
 				if (right) {
-					dir -= transform.right;
+					push -= transform.right;
 				}
 			}
-			states.inp.moveDirection += dir;
+			states.inp.moveDirection += push;
 		}
 
 		/// <summary>
