@@ -139,7 +139,7 @@ namespace MyTPS
         private bool waysActive;
         bool RearGear;
         private Transform player;
-        private Node nodeComponenet;
+        private Node nodeComponent;
         [HideInInspector] public float mHealth;
         /// <summary>
         /// Seconds in reverse without a ray hit; one full second ends the reverse routine.
@@ -149,11 +149,11 @@ namespace MyTPS
 
         /// <summary>
         /// Left hits store positive values and right hits negative ones, so their sum pushes
-        /// steering away from the closer side; wR holds the time gathered between ray bursts.
+        /// steering away from the closer side; rayTimer holds the time gathered between ray bursts.
         /// </summary>
         float RightHitDistance;
         float LeftHitDistance;
-        float wR;
+        float rayTimer;
 
         /// <summary>
         /// Cruise speed copied into forwardSpeed on every step while following mission points.
@@ -228,7 +228,7 @@ namespace MyTPS
             waitingTime = 0;
             RightHitDistance = 0f;
             LeftHitDistance = 0f;
-            wR = 0f;
+            rayTimer = 0f;
         }
 
         void FixedUpdate()
@@ -252,7 +252,7 @@ namespace MyTPS
             float rate = 0f;
 
             /////////////////////rays//////control
-            if (!missionMove && wR > 0.1f)
+            if (!missionMove && rayTimer > 0.1f)
             {
                 // Each burst starts clear; a hit on any ray sets the hitting flag and its own
                 // stored distance, so a later miss keeps what an earlier ray found.
@@ -373,17 +373,17 @@ namespace MyTPS
                         }
                     }
                 }
-                // Without a hit the burst ends and wR restarts, so the rays pause for another 0.1
+                // Without a hit the burst ends and rayTimer restarts, so the rays pause for another 0.1
                 // s; while something stays hit they run every step.
                 if (!hitting)
                 {
-                    wR = 0;
+                    rayTimer = 0;
                 }
             }
             else
             {
-                // Mission cars never cast rays, so for them wR only keeps growing.
-                wR += Time.deltaTime;
+                // Mission cars never cast rays, so for them rayTimer only keeps growing.
+                rayTimer += Time.deltaTime;
             }
 
             // Within 5 units of the player (25 squared), an undamaged non-mission car brakes;
@@ -564,15 +564,15 @@ namespace MyTPS
                 }
                 else
                 {
-                    nodeComponenet = currentNode.GetComponent<Node>();
+                    nodeComponent = currentNode.GetComponent<Node>();
                     widthDistanceRefrash(currentNode.GetComponent<Node>());
-                    if (nodeComponenet)
+                    if (nodeComponent)
                     {
                         // The signal applies only when the node state and myStatue are the
                         // opposite pair of NextPoint and PreviousPoint.
-                        if ((nodeComponenet.nodeState == "NextPoint" && myStatue == "PreviousPoint") || (nodeComponenet.nodeState == "PreviousPoint" && myStatue == "NextPoint"))
+                        if ((nodeComponent.nodeState == "NextPoint" && myStatue == "PreviousPoint") || (nodeComponent.nodeState == "PreviousPoint" && myStatue == "NextPoint"))
                         {
-                            if (nodeComponenet.trafficMode != TrafficMode.Go)
+                            if (nodeComponent.trafficMode != TrafficMode.Go)
                             {
                                 trafficStop = true;
                                 AIBrake = true;
@@ -588,12 +588,12 @@ namespace MyTPS
                     if (wayMove == WayMove.Right)
                     {
                         lastNode = currentNode;
-                        nextNode = nodeComponenet.previousNode;
+                        nextNode = nodeComponent.previousNode;
                     }
                     else if (wayMove == WayMove.Left)
                     {
                         lastNode = currentNode;
-                        nextNode = nodeComponenet.nextNode;
+                        nextNode = nodeComponent.nextNode;
                     }
                     waysActive = false;
                 }
@@ -601,12 +601,12 @@ namespace MyTPS
         }
 
         /// <summary>
-        /// ts is the braking time when nearing each mission point, 1 s for the first point and 0.5
-        /// s after each arrival; tss is the delay before occupants leave a car whose route has
+        /// pointBrakeTime is the braking time when nearing each mission point, 1 s for the first point and 0.5
+        /// s after each arrival; exitDelay is the delay before occupants leave a car whose route has
         /// ended.
         /// </summary>
-        float ts = 1f;
-        float tss = 3f;
+        float pointBrakeTime = 1f;
+        float exitDelay = 3f;
         void MissionControl()
         {
             if (nextNode)
@@ -620,20 +620,20 @@ namespace MyTPS
                 forwardSpeed = misForSpeed;
 
                 // Squared distances, so 5 times the squared radius means about 2.24 radii: with
-                // nextNodeDistance 10 the car crawls from about 22.4 units and brakes while ts
+                // nextNodeDistance 10 the car crawls from about 22.4 units and brakes while pointBrakeTime
                 // lasts.
                 if (dist < nextNodeDistance * nextNodeDistance * 5)
                 {
                     forwardSpeed = 1;
-                    if (ts > 0)
+                    if (pointBrakeTime > 0)
                     {
                         AIBrake = true;
-                        ts -= Time.deltaTime;
+                        pointBrakeTime -= Time.deltaTime;
                     }
                 }
                 if (dist < nextNodeDistance * nextNodeDistance && currentNode != nextNode)
                 {
-                    ts = 0.5f;
+                    pointBrakeTime = 0.5f;
                     currentPoint++;
                     // Arena cars load fresh points and loop, CarRPGMove cars get OnPoint, and any
                     // other car stops for good with nextNode null.
@@ -666,10 +666,10 @@ namespace MyTPS
             else
             {
                 // Reached when nextNode is null, either at the route's end or after HitVehicle
-                // clears it; once tss runs out the occupants are released a single time.
-                if (tss > 0)
+                // clears it; once exitDelay runs out the occupants are released a single time.
+                if (exitDelay > 0)
                 {
-                    tss -= Time.deltaTime;
+                    exitDelay -= Time.deltaTime;
                 }
                 else
                 {
@@ -682,13 +682,13 @@ namespace MyTPS
                         {
                             if (child.childCount > 0)
                             {
-                                AIManager _aiMng = child.GetComponentInChildren<AIManager>();
+                                AIManager occupant = child.GetComponentInChildren<AIManager>();
                                 // Each occupant is set to shoot the player at short range and is
                                 // added to the minimap, while the car itself is taken off it.
-                                _aiMng.shortDistance = true;
-                                _aiMng.outShooting = true;
-                                _aiMng.target = GameManager.instance.player;
-                                Minimap.inst.AddObject(_aiMng.transform, 0);
+                                occupant.shortDistance = true;
+                                occupant.outShooting = true;
+                                occupant.target = GameManager.instance.player;
+                                Minimap.inst.AddObject(occupant.transform, 0);
                             }
                         }
                     }
@@ -712,7 +712,7 @@ namespace MyTPS
                     randomWays = 1;
 
                     // A way mode of 0 marks a one-way exit.
-                    oneWay = (WayCtr.way1Mode == 0) ? true : false;
+                    oneWay = WayCtr.way1Mode == 0;
 
                     // An exit named "1", or a one-way exit, is followed through nextNode links
                     // (Left), otherwise through previousNode links (Right); way names must parse
@@ -744,7 +744,7 @@ namespace MyTPS
                         case 1:
                             if (WayCtr.way1 != lastNode)
                             {
-                                oneWay = (WayCtr.way1Mode == 0) ? true : false;
+                                oneWay = WayCtr.way1Mode == 0;
 
                                 if (int.Parse(WayCtr.way1.name) == 1 || oneWay)
                                 {
@@ -765,7 +765,7 @@ namespace MyTPS
                         case 2:
                             if (WayCtr.way2 != lastNode)
                             {
-                                oneWay = (WayCtr.way2Mode == 0) ? true : false;
+                                oneWay = WayCtr.way2Mode == 0;
 
                                 if (int.Parse(WayCtr.way2.name) == 1 || oneWay)
                                 {
@@ -786,7 +786,7 @@ namespace MyTPS
                         case 3:
                             if (WayCtr.way3 != lastNode)
                             {
-                                oneWay = (WayCtr.way3Mode == 0) ? true : false;
+                                oneWay = WayCtr.way3Mode == 0;
 
                                 if (int.Parse(WayCtr.way3.name) == 1 || oneWay)
                                 {
@@ -807,7 +807,7 @@ namespace MyTPS
                         case 4:
                             if (WayCtr.way4 != lastNode)
                             {
-                                oneWay = (WayCtr.way4Mode == 0) ? true : false;
+                                oneWay = WayCtr.way4Mode == 0;
 
                                 if (int.Parse(WayCtr.way4.name) == 1 || oneWay)
                                 {
@@ -925,45 +925,45 @@ namespace MyTPS
             }
             // Mask for layers 9 and 10; only colliders there that carry StatesManager take blast
             // damage.
-            int floorMask = (1 << 9) | (1 << 10);
+            int mask = (1 << 9) | (1 << 10);
 
-            Collider[] colliders2 = Physics.OverlapSphere(transform.position, explsRadius, floorMask);
-            foreach (Collider nearbyCollider in colliders2)
+            Collider[] characterColliders = Physics.OverlapSphere(transform.position, explsRadius, mask);
+            foreach (Collider nearbyCollider in characterColliders)
             {
-                StatesManager rb = nearbyCollider.GetComponent<StatesManager>();
-                if (rb != null)
+                StatesManager character = nearbyCollider.GetComponent<StatesManager>();
+                if (character != null)
                 {
                     float dist = (transform.position - nearbyCollider.transform.position).magnitude;
                     if (dist < explsRadius)
                     {
                         // Damage falls off linearly over twice the radius, so it ranges from 200
                         // to 100: radius 15 and distance 6 give 200·(1−0.2) = 160.
-                        float damageP = 200f * (1f - (dist / (explsRadius * 2)));
-                        rb.ExplosionHit(damageP, fromGG, true);
+                        float damage = 200f * (1f - (dist / (explsRadius * 2)));
+                        character.ExplosionHit(damage, fromGG, true);
                     }
                 }
             }
             /////////////////explosion hit
-            floorMask = 1 << 12;
-            Collider[] colliders = Physics.OverlapSphere(transform.position, explsRadius, floorMask);
+            mask = 1 << 12;
+            Collider[] colliders = Physics.OverlapSphere(transform.position, explsRadius, mask);
             foreach (Collider nearbyCollider in colliders)
             {
-                Rigidbody rb = nearbyCollider.GetComponent<Rigidbody>();
-                if (rb != null && !rb.isKinematic)
+                Rigidbody body = nearbyCollider.GetComponent<Rigidbody>();
+                if (body != null && !body.isKinematic)
                 {
                     // The impulse is 30 times the offset, applied at the blast centre, so a body
                     // 10 units away gets an impulse of 300.
-                    Vector3 direction = rb.transform.position - transform.position;
-                    rb.AddForceAtPosition(direction * 30, transform.position, ForceMode.Impulse);
+                    Vector3 direction = body.transform.position - transform.position;
+                    body.AddForceAtPosition(direction * 30, transform.position, ForceMode.Impulse);
                 }
             }
 
             // The wreck copies destrBody's pose and has no parent, so it stays after the car is
             // pooled or destroyed.
-            GameObject destBody = Instantiate(destrBody, destrBody.transform.position, destrBody.transform.rotation, null);
+            GameObject wreck = Instantiate(destrBody, destrBody.transform.position, destrBody.transform.rotation, null);
 
             ObjectPooler.instance.SpawnFromPool("BigExpl", transform.position + Vector3.up, Quaternion.identity);
-            destBody.SetActive(true);
+            wreck.SetActive(true);
 
             CarComponents carComponent = GetComponent<CarComponents>();
             if (carComponent != null)
@@ -977,16 +977,16 @@ namespace MyTPS
                     {
                         Transform man = sPoint.GetChild(0);
                         man.parent = null;
-                        StatesManager trueMan = man.GetComponent<StatesManager>();
-                        if (!trueMan.isAI)
+                        StatesManager manStates = man.GetComponent<StatesManager>();
+                        if (!manStates.isAI)
                         {
-                            trueMan.DeathInVehicle(false);
+                            manStates.DeathInVehicle(false);
                             GameManager.instance.vehicleCamera.enabled = false;
                             GameManager.instance.playerCamera.enabled = true;
                         }
                         else
                         {
-                            trueMan.DeathInVehicle(fromGG);
+                            manStates.DeathInVehicle(fromGG);
                         }
                     }
                 }
@@ -998,24 +998,24 @@ namespace MyTPS
                 {
                     Transform man = bikeComponents.sitPoint.GetChild(0);
                     // A bike rider is instead parented to the wreck.
-                    man.parent = destBody.transform;
-                    StatesManager trueMan = man.GetComponent<StatesManager>();
-                    if (!trueMan.isAI)
+                    man.parent = wreck.transform;
+                    StatesManager manStates = man.GetComponent<StatesManager>();
+                    if (!manStates.isAI)
                     {
-                        trueMan.DeathInVehicle(false);
+                        manStates.DeathInVehicle(false);
                         GameManager.instance.vehicleCamera.enabled = false;
                         GameManager.instance.playerCamera.enabled = true;
                     }
                     else
                     {
-                        trueMan.DeathInVehicle(fromGG);
+                        manStates.DeathInVehicle(fromGG);
                     }
                 }
             }
-            GameObject smoke = Instantiate(smokeParticle, destBody.transform);
+            Instantiate(smokeParticle, wreck.transform);
             // A single call with the default ForceMode.Force gives the wreck one strong upward
             // push.
-            destBody.GetComponent<Rigidbody>().AddForce(Vector3.up * 15000);
+            wreck.GetComponent<Rigidbody>().AddForce(Vector3.up * 15000);
             GameManager.instance.getInVehicle.SetActive(false);
 
             // Otherwise the car is deactivated into its pool, and Init must run before it is used
