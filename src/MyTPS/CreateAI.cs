@@ -76,12 +76,12 @@ namespace MyTPS
         /// Seat index passed to InitPolice, reset to 0 for each police vehicle and raised once per
         /// occupant.
         /// </summary>
-        int n;
+        int seatIndex;
         /// <summary>
         /// Cooldown shared by every call to ChangeVehicleTransform, so one successful relocation
         /// delays the next relocation of any vehicle.
         /// </summary>
-        float tvt;
+        float relocationCooldown;
 
         private void Awake()
         {
@@ -214,7 +214,7 @@ namespace MyTPS
             // above that hit, but the vehicle is then moved back onto the node position itself.
             if (Physics.Raycast(node.position, -Vector3.up, out RaycastHit hit))
             {
-                n = 0;
+                seatIndex = 0;
                 pm.curPoliceCars++;
                 // Star levels 1 and 2 send police at tier 1, level 3 sends SWAT at tier 2 and
                 // level 4 sends soldiers at tier 3, each level with its own vehicle pool.
@@ -229,17 +229,17 @@ namespace MyTPS
                         // anotherDist is given in squared form, 160 * 160 = 25600.
                         AiVehicleCreated.GetComponent<DestroyGameObject>().anotherDist = 160 * 160;
 
-                        // One officer per seat, each counted in curPolice and given seat index n.
+                        // One officer per seat, each counted in curPolice and given the next seatIndex.
                         // Filling stops once curPolice reaches maxPolice, so with maxPolice 4,
                         // curPolice 2 and four seats, only two seats are filled.
-                        foreach (Transform seats in AiVehicleCreated.GetComponent<CarComponents>().sitPoint)
+                        foreach (Transform seat in AiVehicleCreated.GetComponent<CarComponents>().sitPoint)
                         {
                             humanInCar = PoolerForAI.instance.TakeFromPool(PoolObjs.polices, Vector3.zero, Quaternion.identity);
                             pm.curPolice++;
-                            humanInCar.transform.parent = seats;
+                            humanInCar.transform.parent = seat;
                             humanInCar.transform.localPosition = Vector3.zero;
                             humanInCar.transform.localRotation = Quaternion.Euler(Vector3.zero);
-                            humanInCar.GetComponent<AIManager>().InitPolice(AiVehicleCreated.transform, 1, n++);
+                            humanInCar.GetComponent<AIManager>().InitPolice(AiVehicleCreated.transform, 1, seatIndex++);
                             if (pm.curPolice >= pm.maxPolice)
                                 break;
                         }
@@ -252,14 +252,14 @@ namespace MyTPS
                         AiVehicleCreated.GetComponent<DestroyGameObject>().anotherDist = 160 * 160;
 
                         // Same seat filling as the police case, with SWAT officers at tier 2.
-                        foreach (Transform seats in AiVehicleCreated.GetComponent<CarComponents>().sitPoint)
+                        foreach (Transform seat in AiVehicleCreated.GetComponent<CarComponents>().sitPoint)
                         {
                             humanInCar = PoolerForAI.instance.TakeFromPool(PoolObjs.swats, Vector3.zero, Quaternion.identity);
                             pm.curPolice++;
-                            humanInCar.transform.parent = seats;
+                            humanInCar.transform.parent = seat;
                             humanInCar.transform.localPosition = Vector3.zero;
                             humanInCar.transform.localRotation = Quaternion.Euler(Vector3.zero);
-                            humanInCar.GetComponent<AIManager>().InitPolice(AiVehicleCreated.transform, 2, n++);
+                            humanInCar.GetComponent<AIManager>().InitPolice(AiVehicleCreated.transform, 2, seatIndex++);
                             if (pm.curPolice >= pm.maxPolice)
                                 break;
                         }
@@ -271,14 +271,14 @@ namespace MyTPS
                         AiVehicleCreated.GetComponent<AIVehicle>().Init();
                         AiVehicleCreated.GetComponent<DestroyGameObject>().anotherDist = 160 * 160;
                         // Same seat filling again, with soldiers at tier 3.
-                        foreach (Transform seats in AiVehicleCreated.GetComponent<CarComponents>().sitPoint)
+                        foreach (Transform seat in AiVehicleCreated.GetComponent<CarComponents>().sitPoint)
                         {
                             humanInCar = PoolerForAI.instance.TakeFromPool(PoolObjs.soldiers, Vector3.zero, Quaternion.identity);
                             pm.curPolice++;
-                            humanInCar.transform.parent = seats;
+                            humanInCar.transform.parent = seat;
                             humanInCar.transform.localPosition = Vector3.zero;
                             humanInCar.transform.localRotation = Quaternion.Euler(Vector3.zero);
-                            humanInCar.GetComponent<AIManager>().InitPolice(AiVehicleCreated.transform, 3, n++);
+                            humanInCar.GetComponent<AIManager>().InitPolice(AiVehicleCreated.transform, 3, seatIndex++);
                             if (pm.curPolice >= pm.maxPolice)
                                 break;
                         }
@@ -292,13 +292,13 @@ namespace MyTPS
         /// <summary>
         /// Create random citizen and police human
         /// </summary>
-        /// <param name="cit"></param>
-        bool CreateAIHuman(bool cit = true)
+        /// <param name="citizen"></param>
+        bool CreateAIHuman(bool citizen = true)
         {
             // Citizens are tried anywhere within 30 units of the player (insideUnitSphere), police
             // on a shell 35 units out (onUnitSphere), before the point is snapped to the NavMesh.
             Vector3 randomArea;
-            if (cit)
+            if (citizen)
             {
                 randomArea = Random.insideUnitSphere * 30;                  // random areas for create
             }
@@ -330,7 +330,7 @@ namespace MyTPS
                     return false;
                 }
                 checkBound.gameObject.SetActive(false);
-                if (cit)
+                if (citizen)
                 {
                     gm.currentHumans++;
                     GameObject g = PoolerForAI.instance.TakeFromPool(PoolObjs.humans, hit.position, Quaternion.identity);
@@ -378,9 +378,9 @@ namespace MyTPS
         public void ChangeVehicleTransform(Transform tr)
         {
             // During the cooldown, each call only subtracts deltaTime and returns.
-            if (tvt > 0)
+            if (relocationCooldown > 0)
             {
-                tvt -= Time.deltaTime;
+                relocationCooldown -= Time.deltaTime;
                 return;
             }
             // Looks for an out-of-view node 70 to 100 units away (squared bounds 4900 and 10000);
@@ -388,11 +388,11 @@ namespace MyTPS
             Node n = NodeDistance(70 * 70, 100 * 100);
             if (n == null)
             {
-                tvt = 1;
+                relocationCooldown = 1;
                 return;
             }
             // The node must be clear of colliders on layer 14 within offsetDistance; otherwise
-            // this call moves nothing and tvt stays at zero or below.
+            // this call moves nothing and relocationCooldown stays at zero or below.
             Collider[] col = Physics.OverlapSphere(n.transform.position, offsetDistance, 1 << 14);
             if (col.Length == 0)
             {
@@ -404,7 +404,7 @@ namespace MyTPS
                 if (tr.GetComponent<AIVehicle>() && !tr.GetComponent<AIVehicle>().policeAI)
                 {
                     AIVehicle vh = tr.GetComponent<AIVehicle>();
-                    tvt = 2;
+                    relocationCooldown = 2;
                     // Same random lane choice and sideways offset as a fresh spawn, applied to the
                     // reused vehicle.
                     if (n.mode == "TwoWay")                                 // if node on a way where are two pathds for movement way
@@ -597,7 +597,7 @@ namespace MyTPS
         /// <summary>
         /// Candidate list, rebuilt on every NodeDistance call.
         /// </summary>
-        List<Node> l;
+        List<Node> candidates;
         /// <summary>
         /// Get random node in distance from player
         /// </summary>
@@ -609,36 +609,36 @@ namespace MyTPS
         {
             // Distances are compared squared, so callers pass minD and maxD already squared; both
             // bounds are exclusive.
-            l = new List<Node>();
+            candidates = new List<Node>();
             foreach (Node n in nodes)
             {
                 float d = (gm.player.position - n.transform.position).sqrMagnitude;
                 if (d > minD && d < maxD)
                 {
-                    l.Add(n);
+                    candidates.Add(n);
                 }
             }
             // Tries candidates in random order and drops each one that fails the view test, so
             // every node is tried at most once and null means none passed. With inCamera the
             // node's collider must touch the frustum; otherwise it must lie fully outside it.
-            while (l.Count != 0)
+            while (candidates.Count != 0)
             {
-                int rd = Random.Range(0, l.Count);
+                int index = Random.Range(0, candidates.Count);
                 if (inCamera)
                 {
-                    if (GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), l[rd].GetComponent<Collider>().bounds))
+                    if (GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), candidates[index].GetComponent<Collider>().bounds))
                     {
-                        return l[rd];
+                        return candidates[index];
                     }
                 }
                 else
                 {
-                    if (!GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), l[rd].GetComponent<Collider>().bounds))
+                    if (!GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), candidates[index].GetComponent<Collider>().bounds))
                     {
-                        return l[rd];
+                        return candidates[index];
                     }
                 }
-                l.RemoveAt(rd);
+                candidates.RemoveAt(index);
             }
             return null;
         }
