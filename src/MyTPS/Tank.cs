@@ -32,10 +32,10 @@ namespace MyTPS
         public float health = 10000;
 
         private float rotationX;
-        private Vector3 turrentEulerAngle;
+        private Vector3 turretEulerAngle;
         private Vector3 maingunEulerAngle;
         private AudioSource audioSource;
-        private Vector3 positionTemp;
+        private Vector3 lastPosition;
         [HideInInspector]
         public float AimingAngle;
         public GameObject Effect;
@@ -55,17 +55,17 @@ namespace MyTPS
 
         public int CurrentWeapon;
 
-        private float t = 3;
+        private float flipTimer = 3;
         public float currentSpeed;
         public bool checkGround;
-        private Rigidbody tankModel;
+        private Rigidbody body;
         AITank aiTank;
 
         // Use this for initialization
         void Awake()
         {
             audioSource = GetComponent<AudioSource>();
-            tankModel = GetComponent<Rigidbody>();
+            body = GetComponent<Rigidbody>();
         }
 
         private void Start()
@@ -74,7 +74,7 @@ namespace MyTPS
             mHealth = health;
             if (Turret != null)
             {
-                turrentEulerAngle = Turret.transform.localEulerAngles;
+                turretEulerAngle = Turret.transform.localEulerAngles;
             }
             if (MainGun != null)
             {
@@ -86,13 +86,13 @@ namespace MyTPS
         /// Raises the player's shootEvent before firing; an out-of-range CurrentWeapon or an empty
         /// slot fires nothing, but the event still goes out.
         /// </summary>
-        public void FireWeapon(float d = 300)
+        public void FireWeapon(float damage = 300)
         {         
             if (PlayerManager.inst.player.shootEvent != null)
                 PlayerManager.inst.player.shootEvent(GameManager.instance.player, transform, true, false);
             if (CurrentWeapon < WeaponLists.Length && WeaponLists[CurrentWeapon] != null)
             {
-                WeaponLists[CurrentWeapon].Shoot( d);
+                WeaponLists[CurrentWeapon].Shoot( damage);
             }
         }
 
@@ -122,46 +122,46 @@ namespace MyTPS
         public void Move(Vector2 moveVector)
         {
             // The dot of the hull's up with world up is the cosine of its tilt; below FlipRatio
-            // 0.7 (tilt past about 45.6 degrees) input is ignored while t counts down from 3, then
+            // 0.7 (tilt past about 45.6 degrees) input is ignored while flipTimer counts down from 3, then
             // the tank is lifted 0.5 and laid flat, keeping only its yaw.
             if (Vector3.Dot(transform.up, Vector3.up) < FlipRatio)
             {
-                if (t > 0)
-                    t -= Time.deltaTime;
+                if (flipTimer > 0)
+                    flipTimer -= Time.deltaTime;
                 else
                 {
                     transform.position += Vector3.up * 0.5f;
                     transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0);
-                    t = 3;
+                    flipTimer = 3;
                 }
                 return;
             }
             else
-                t = 3;
+                flipTimer = 3;
             transform.Rotate(new Vector3(0, moveVector.y * TurnSpeed * Time.fixedDeltaTime, 0));
             // Throttle eases toward the input by a fraction fixedDeltaTime each call: from 0 with
             // input 1 and a 0.02 step, speed becomes 0.02, then 0.0396.
             currentSpeed = Mathf.Lerp(currentSpeed, moveVector.x, Time.fixedDeltaTime);
             Vector3 vel = transform.forward * currentSpeed * TankSpeed * Time.fixedDeltaTime;
             // Velocity is overwritten on every call, so vertical motion comes only from GetHeight.
-            tankModel.velocity = vel + GetHeight();
+            body.velocity = vel + GetHeight();
 
             if (audioSource)
             {
-                // positionTemp holds the position at the previous call, so the pitch follows the
+                // lastPosition holds the position at the previous call, so the pitch follows the
                 // distance moved in one physics step.
-                audioSource.pitch = Mathf.Clamp((transform.position - positionTemp).magnitude * 100, 1f, 2f);
+                audioSource.pitch = Mathf.Clamp((transform.position - lastPosition).magnitude * 100, 1f, 2f);
                 audioSource.spatialBlend = 1;
             }
-            positionTemp = transform.position;
+            lastPosition = transform.position;
         }
 
-        float yH;
+        float fallSpeed;
 
         /// <summary>
         /// This is an artificial fall, and it returns zero when checkGround is off. Otherwise a ray
         /// 1.5 long on layer mask 1 (layer 0 only), cast from 1 unit above the pivot, finds ground
-        /// within 0.5 below the pivot and resets yH. Without ground, yH drops 8 per second, and the
+        /// within 0.5 below the pivot and resets fallSpeed. Without ground, fallSpeed drops 8 per second, and the
         /// returned downward speed is capped at 10, which is reached after 1.25 seconds.
         /// </summary>
         Vector3 GetHeight()
@@ -171,13 +171,13 @@ namespace MyTPS
             RaycastHit hit;
             if (Physics.Raycast(transform.position + Vector3.up, Vector3.down, out hit, 1.5f, 1))//ground
             {
-                yH = 0;
+                fallSpeed = 0;
                 return Vector3.zero;
             }
             else
             {
-                yH -= Time.deltaTime*8;
-                return new Vector3(0, Mathf.Clamp(yH, -10, 0), 0);
+                fallSpeed -= Time.deltaTime*8;
+                return new Vector3(0, Mathf.Clamp(fallSpeed, -10, 0), 0);
             }
         }
 
@@ -190,9 +190,9 @@ namespace MyTPS
                 float targetRotationY = Turret.transform.localEulerAngles.y + (aimVector.x * TurretSpeed * Time.deltaTime);
 
                 Turret.transform.localEulerAngles =
-                    new Vector3((TurretBaseAxis.x * targetRotationY) + ((1 - TurretBaseAxis.x) * turrentEulerAngle.x),
-                    (TurretBaseAxis.y * targetRotationY) + ((1 - TurretBaseAxis.y) * turrentEulerAngle.y),
-                    (TurretBaseAxis.z * targetRotationY) + ((1 - TurretBaseAxis.z) * turrentEulerAngle.z));
+                    new Vector3((TurretBaseAxis.x * targetRotationY) + ((1 - TurretBaseAxis.x) * turretEulerAngle.x),
+                    (TurretBaseAxis.y * targetRotationY) + ((1 - TurretBaseAxis.y) * turretEulerAngle.y),
+                    (TurretBaseAxis.z * targetRotationY) + ((1 - TurretBaseAxis.z) * turretEulerAngle.z));
             }
             if (MainGun != null)
             {
@@ -230,8 +230,8 @@ namespace MyTPS
                 // is then clamped to the same range as Aim gives (negative x raises the gun), and
                 // its yaw and roll are zeroed.
                 var rot = Quaternion.LookRotation(target.position - MainGun.transform.position, Vector3.up);
-                var s = Quaternion.Lerp(MainGun.transform.rotation, rot, Time.deltaTime * AITurretSpeed);
-                MainGun.transform.eulerAngles = s.eulerAngles;
+                var step = Quaternion.Lerp(MainGun.transform.rotation, rot, Time.deltaTime * AITurretSpeed);
+                MainGun.transform.eulerAngles = step.eulerAngles;
                 MainGun.transform.localEulerAngles = 
                     new Vector3(Mathf.Clamp(CheckAngle(MainGun.transform.localEulerAngles.x), -MaingunMaxTurnX, -MaingunMinTurnX),
                     0f, 0f);
@@ -284,9 +284,9 @@ namespace MyTPS
         {
             if (DriveVehicle != null)
             {
-                Transform a = sitPoint.GetChild(0);
-                a.parent = destrBody.transform;
-                a.GetComponent<StatesManager>().DeathInVehicle(false);
+                Transform driver = sitPoint.GetChild(0);
+                driver.parent = destrBody.transform;
+                driver.GetComponent<StatesManager>().DeathInVehicle(false);
                 GameManager.instance.vehicleCamera.enabled = false;
                 GameManager.instance.playerCamera.enabled = true;
             }
@@ -302,7 +302,7 @@ namespace MyTPS
         private void OnCollisionEnter(Collision collision)//to object
         {
             // Speed under 1 unit per second (sqrMagnitude below 1) deals no ram damage.
-            if (tankModel.velocity.sqrMagnitude < 1)//so that there is no harm from an object
+            if (body.velocity.sqrMagnitude < 1)//so that there is no harm from an object
                 return;
             //killing an AI or player to the car
 			if (collision.transform.GetComponent<VehicleHit>())
