@@ -58,7 +58,7 @@ namespace MyTPS
         /// </summary>
         private float thisAngle = -150f;         // Угол поворота стрелки тахометра
         public Text speedText, gearText;        // Текст, содержащий данные о значениях об-мин. и сост. КПП в UI авто
-        private int gearst;                     // Переключатель значения КПП
+        private int gear;                       // Переключатель значения КПП
         private AIVehicle AIVehicleComponent;
         public Slider heightSlider;     // Слайдер высоты вертолета
         public Text heightText;         // Высота вертолета
@@ -187,11 +187,11 @@ namespace MyTPS
         {
             // The camera's target must carry an AIVehicle before Car_UI is shown, because
             // TachometerTick reads this field every frame.
-            AIVehicleComponent = (AIVehicle)vehicleCamera.target.GetComponent<AIVehicle>();
+            AIVehicleComponent = vehicleCamera.target.GetComponent<AIVehicle>();
         }
         void TachometerTick()           // Расчет и отображение данных тахометра и КПП
         {
-            gearst = AIVehicleComponent.currentGear;                               // Отображение передач
+            gear = AIVehicleComponent.currentGear;                                 // Отображение передач
             speedText.text = ((int)AIVehicleComponent.vehicleSpeed).ToString();   // Скорость в единицах измерения vehicleSpeed
 
             // RPM maps linearly to angle. For example, 0 rpm gives -175, 5300 rpm gives 90, and
@@ -206,10 +206,10 @@ namespace MyTPS
             // example, gear 2 at speed 0.5 shows N, and gear 0 at speed 5 shows R.
             if (AIVehicleComponent.automaticGear)   // Отображаем данные КПП
             {
-                if (gearst > 0 && AIVehicleComponent.vehicleSpeed > 1f)
+                if (gear > 0 && AIVehicleComponent.vehicleSpeed > 1f)
                 {
                     gearText.color = Color.green;
-                    gearText.text = gearst.ToString();
+                    gearText.text = gear.ToString();
                 }
                 else if (AIVehicleComponent.vehicleSpeed > 1f)
                 {
@@ -234,7 +234,7 @@ namespace MyTPS
                 else if (AIVehicleComponent.currentGear != 0)
                 {
                     gearText.color = Color.green;
-                    gearText.text = gearst.ToString();
+                    gearText.text = gear.ToString();
                 }
                 else
                 {
@@ -257,9 +257,9 @@ namespace MyTPS
             // Altitude is measured 7 units below the helicopter's y. For example, y=27.8 gives a
             // slider value of 20.8 and the text "20", because the cast truncates toward zero;
             // y=6.5 gives -0.5 and "0".
-            float h = heliCont.transform.position.y - 7f;
-            heightSlider.value = h;
-            heightText.text = ((int)h).ToString();
+            float height = heliCont.transform.position.y - 7f;
+            heightSlider.value = height;
+            heightText.text = ((int)height).ToString();
         }
         /// <summary>
         /// Hides the on-foot interface, all three dashboards and the get-in prompts together.
@@ -335,10 +335,10 @@ namespace MyTPS
         /// </summary>
         public void OffSaves()      // Отключить МИНИ карту в сохранках
         {
-            foreach (GameObject p in saves)
+            foreach (GameObject save in saves)
             {
-                MyTPS.Minimap.inst.RemoveObject(p.transform);
-                p.SetActive(false);
+                MyTPS.Minimap.inst.RemoveObject(save.transform);
+                save.SetActive(false);
             }
         }
         /// <summary>
@@ -346,8 +346,8 @@ namespace MyTPS
         /// </summary>
         public void OnMissions(RepeatMissions mission, int id)      // Включить миссию
         {
-            foreach (MissionTimer p in missions)
-                p.OnMission(mission, id);
+            foreach (MissionTimer timer in missions)
+                timer.OnMission(mission, id);
     }
         /// <summary>
         /// For each timer, removes its mission's marker and calls InitTrig, then hides the mission
@@ -356,12 +356,12 @@ namespace MyTPS
         /// </summary>
         public void OffMissions()   // Выключить МИНИ карту и таймер в мис.сайтах
         {
-            foreach (MissionTimer p in missions)
+            foreach (MissionTimer timer in missions)
             {
-                Minimap.inst.RemoveObject(p.mission.transform);
-                p.mission.GetComponent<MyTPS.Mission>().InitTrig();
-                p.mission.SetActive(false);
-                p.canvas.SetActive(false);
+                Minimap.inst.RemoveObject(timer.mission.transform);
+                timer.mission.GetComponent<MyTPS.Mission>().InitTrig();
+                timer.mission.SetActive(false);
+                timer.canvas.SetActive(false);
             }
         }
         /// <summary>

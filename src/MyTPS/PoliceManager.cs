@@ -2,8 +2,8 @@
  * Tracks the wanted level. Kills reported through Killing raise stars in Update, and each level
  * sets police caps, tier values and the GameManager caps on civilians and traffic. While wanted,
  * Update invokes inSightEvent each frame with a shared list that listeners fill; if no entry is
- * true, countdown t runs down and a star is lost when it expires. Seeing the player or a new kill
- * resets t. Init must run first, since it creates the list, sets inst and records the starting
+ * true, countdown unseenTimer runs down and a star is lost when it expires. Seeing the player or a new kill
+ * resets unseenTimer. Init must run first, since it creates the list, sets inst and records the starting
  * caps that star changes scale from.
  */
 using UnityEngine;
@@ -39,9 +39,9 @@ namespace MyTPS
         /// <summary>
         /// Seconds left before one star is dropped while the player is unseen.
         /// </summary>
-        float t;
+        float unseenTimer;
         /// <summary>
-        /// Set by Killing and cleared in Update once it has refreshed t.
+        /// Set by Killing and cleared in Update once it has refreshed unseenTimer.
         /// </summary>
         bool killing;
 
@@ -79,7 +79,7 @@ namespace MyTPS
                 case 1:
                     maxPolice = 1;
                     hashWeapon = 1;
-                    t = 15;
+                    unseenTimer = 15;
                     AudioManager.inst.PoliceTalk(0);
                     break;
                 case 2:
@@ -88,7 +88,7 @@ namespace MyTPS
                     hashWeapon = 1;
                     GameManager.instance.maxHumans -= (startMaxHum / 2);
                     GameManager.instance.maxVehicles -= (startMaxVeh / 2);
-                    t = 10;
+                    unseenTimer = 10;
                     AudioManager.inst.PoliceTalk(1);
                     break;
                 case 3:
@@ -98,7 +98,7 @@ namespace MyTPS
                     plusShootDis = 3;
                     GameManager.instance.maxHumans -= (GameManager.instance.maxHumans / 2);
                     GameManager.instance.maxVehicles = 0;
-                    t = 10;
+                    unseenTimer = 10;
                     AudioManager.inst.PoliceTalk(2);
                     break;
                 case 4:
@@ -107,7 +107,7 @@ namespace MyTPS
                     hashWeapon = 10;
                     plusShootDis = 6;
                     GameManager.instance.maxHumans = 0;
-                    t = 10;
+                    unseenTimer = 10;
                     AudioManager.inst.PoliceTalk(3);
                     break;
             }
@@ -147,7 +147,7 @@ namespace MyTPS
                     hashWeapon = 1;
                     GameManager.instance.maxHumans = startMaxHum;
                     GameManager.instance.maxVehicles = startMaxVeh;
-                    t = 0;
+                    unseenTimer = 0;
                     if (inSightEvent != null)
                     {
                         inSightEvent(null);
@@ -164,7 +164,7 @@ namespace MyTPS
                     hashWeapon = 1;
                     GameManager.instance.maxHumans += (startMaxHum / 2);
                     GameManager.instance.maxVehicles += (startMaxVeh / 2);
-                    t = 15;
+                    unseenTimer = 15;
                     break;
                 case 2:
                     maxPoliceCars = 1;
@@ -173,7 +173,7 @@ namespace MyTPS
                     hashWeapon = 1;
                     GameManager.instance.maxHumans += (startMaxHum / 4);
                     GameManager.instance.maxVehicles += (startMaxVeh / 2);
-                    t = 10;
+                    unseenTimer = 10;
                     break;
                 case 3:
                     maxPoliceCars = 1;
@@ -181,7 +181,7 @@ namespace MyTPS
                     plusShootDis = 3;
                     hashWeapon = 6;
                     GameManager.instance.maxHumans += (startMaxHum / 4);
-                    t = 10;
+                    unseenTimer = 10;
                     break;
             }
         }
@@ -203,9 +203,9 @@ namespace MyTPS
                     inSightEvent(allVis);
                     // vision becomes true if any listener entry is true; with an empty list the
                     // loop never runs and vision keeps last frame's value.
-                    foreach (bool bl in allVis)
+                    foreach (bool seen in allVis)
                     {
-                        if (bl == true)
+                        if (seen == true)
                         {
                             vision = true;
                             break;
@@ -222,28 +222,28 @@ namespace MyTPS
                 }
                 if (!vision)
                 {
-                    // When t runs out, MinusStar sets t for the new level, so stars drop one at a
+                    // When unseenTimer runs out, MinusStar sets unseenTimer for the new level, so stars drop one at a
                     // time: the last star goes after 15 seconds unseen and higher ones after 10.
-                    if (t <= 0)
+                    if (unseenTimer <= 0)
                     {
                         MinusStar(1);
                     }
                     else
                     {
-                        t -= Time.deltaTime;
+                        unseenTimer -= Time.deltaTime;
                     }
                 }
                 // Cleared every frame so listeners start from an empty list next time.
                 allVis.Clear();
             }
 
-            // While canStars is false, stars neither rise nor have t refreshed, though the unseen
+            // While canStars is false, stars neither rise nor have unseenTimer refreshed, though the unseen
             // countdown above still runs.
             if (canStars)
             {
                 // Thresholds count kills since the last change: one kill raises levels 0 and 1,
                 // two kills raise level 2, three raise level 3, and at level 4 kills only refresh
-                // t.
+                // unseenTimer.
                 switch (stars)
                 {
                     case 0:
@@ -260,7 +260,7 @@ namespace MyTPS
                         // After a rise, PlusStar's two-star timeout stands.
                         else if (vision || killing)
                         {
-                            t = 15;
+                            unseenTimer = 15;
                             killing = false;
                         }
                         break;
@@ -271,7 +271,7 @@ namespace MyTPS
                         }
                         if (vision || killing)
                         {
-                            t = 10;
+                            unseenTimer = 10;
                             killing = false;
                         }
                         break;
@@ -282,14 +282,14 @@ namespace MyTPS
                         }
                         if (vision || killing)
                         {
-                            t = 10;
+                            unseenTimer = 10;
                             killing = false;
                         }
                         break;
                     case 4:
                         if (vision || killing)
                         {
-                            t = 10;
+                            unseenTimer = 10;
                             killing = false;
                         }
                         break;
