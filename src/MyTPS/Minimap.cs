@@ -47,8 +47,8 @@ namespace MyTPS
         public void AddPolice(Transform pol)
         {
             police.Add(pol);
-            GameObject a = Instantiate(radiusIcon, tr);
-            policeRadius.Add(a.transform);
+            GameObject icon = Instantiate(radiusIcon, tr);
+            policeRadius.Add(icon.transform);
         }
         /// <summary>
         /// Looks up the index before removing, so the matching circle goes too; the circle may
@@ -73,60 +73,59 @@ namespace MyTPS
         /// Registers a tracked transform once and ignores a duplicate transform; id picks the
         /// prefab: 0 enemy, 1 mission, 2 save, 3 repeat mission, 4 car, 5 ATM, 6 tank.
         /// </summary>
-        public void AddObject(Transform pol, int id)
+        public void AddObject(Transform obj, int id)
         {
-            if (objs.Contains(pol))
+            if (objs.Contains(obj))
                 return;
-            objs.Add(pol);
-            GameObject a = null;
+            objs.Add(obj);
+            GameObject icon = null;
             switch (id)
             {
                 case 0:
-                    a = Instantiate(enemyIcon, tr);
+                    icon = Instantiate(enemyIcon, tr);
                     break;
                 case 1:
-                    a = Instantiate(missionIcon, tr);
+                    icon = Instantiate(missionIcon, tr);
                     break;
                 case 2:
-                    a = Instantiate(saveIcon, tr);
+                    icon = Instantiate(saveIcon, tr);
                     break;
                 case 3:
-                    a = Instantiate(repeatMisIcon, tr);
+                    icon = Instantiate(repeatMisIcon, tr);
                     break;
                 case 4:
-                    a = Instantiate(carIcon, tr);
+                    icon = Instantiate(carIcon, tr);
                     break;
                 case 5:
-                    a = Instantiate(atmIcon, tr);
+                    icon = Instantiate(atmIcon, tr);
                     break;
                  case 6:
-                    a = Instantiate(tankIcon, tr);
+                    icon = Instantiate(tankIcon, tr);
                     break;
             }
-            if ( a != null)
-                objsIcons.Add(a.transform);
+            if ( icon != null)
+                objsIcons.Add(icon.transform);
         }
         /// <summary>
         /// Works like AddObject but always uses repMisPref and sets its child sprite from
         /// repMisSprts[id].
         /// </summary>
-        public void AddMisObject(Transform pol, int id)
+        public void AddMisObject(Transform obj, int id)
         {
-            if (objs.Contains(pol))
+            if (objs.Contains(obj))
                 return;
-            objs.Add(pol);
-            GameObject a = null;
-            a = Instantiate(repMisPref, tr);
-            a.GetComponentInChildren<SpriteRenderer>().sprite = repMisSprts[id];
-            if (a != null)
-                objsIcons.Add(a.transform);
+            objs.Add(obj);
+            GameObject icon = Instantiate(repMisPref, tr);
+            icon.GetComponentInChildren<SpriteRenderer>().sprite = repMisSprts[id];
+            if (icon != null)
+                objsIcons.Add(icon.transform);
         }
-        public void RemoveObject(Transform pol)
+        public void RemoveObject(Transform obj)
         {
-            if (pol != null && objs.Contains(pol))
+            if (obj != null && objs.Contains(obj))
             {
-                int index = objs.IndexOf(pol);
-                objs.Remove(pol);
+                int index = objs.IndexOf(obj);
+                objs.Remove(obj);
                 if (objsIcons[index])
                 {
                     Destroy(objsIcons[index].gameObject);
@@ -141,9 +140,9 @@ namespace MyTPS
         public void RemoveAll()
         {
             objs.Clear();
-            foreach(Transform tr in objsIcons)
+            foreach(Transform icon in objsIcons)
             {
-                Destroy(tr.gameObject);
+                Destroy(icon.gameObject);
             }
             objsIcons.Clear();
         }
@@ -156,7 +155,7 @@ namespace MyTPS
             playerIndicatorTransform.rotation = Quaternion.Euler(90, player.eulerAngles.y, 0);
             // The map camera stays 40 units above the player's ground position; the indicator is
             // kept at y -80 and near icons at y -90.
-            mapCam.position = new Vector3(player.position.x, 40, player.position.z - 0);
+            mapCam.position = new Vector3(player.position.x, 40, player.position.z);
             if (policeRadius.Count != 0)
             {
                 for (int i = 0; i < policeRadius.Count; i++)
@@ -179,8 +178,8 @@ namespace MyTPS
                     }
                     else
                     {
-                        Vector3 targ = (objs[i].position - player.position).normalized;//arrow update
-                        Vector3 pos = playerIndicatorTransform.position + 46 * targ;
+                        Vector3 direction = (objs[i].position - player.position).normalized;//arrow update
+                        Vector3 pos = playerIndicatorTransform.position + 46 * direction;
                         // Pinned icons take the indicator's height (-80) rather than -90.
                         pos.y = playerIndicatorTransform.position.y;
                         objsIcons[i].position = pos;
