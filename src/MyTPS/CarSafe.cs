@@ -11,13 +11,13 @@ namespace MyTPS
 
         private void Start()
         {
-            this.remove = false;
-            this.aiv = base.GetComponent<AIVehicle>();
+            remove = false;
+            aiv = GetComponent<AIVehicle>();
         }
 
         private void OnDestroy()
         {
-            Minimap.inst.RemoveObject(base.transform);
+            Minimap.inst.RemoveObject(transform);
             if (GameManager.instance.player.parent == null && !RepeatMissionManager.inst.missionStop)
             {
                 PlayerManager.inst.Death();
@@ -26,10 +26,10 @@ namespace MyTPS
 
         private void Update()
         {
-            if (!this.remove && this.aiv.vehicleStatus == VehicleStatus.Player)
+            if (!remove && aiv.vehicleStatus == VehicleStatus.Player)
             {
-                this.remove = true;
-                Minimap.inst.RemoveObject(base.transform);
+                remove = true;
+                Minimap.inst.RemoveObject(transform);
                 switch (RepeatMissionManager.inst.currentMission.repeatMission)
                 {
                     case RepeatMissions.CarTheftOnPoint:

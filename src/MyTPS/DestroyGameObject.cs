@@ -21,7 +21,6 @@ namespace MyTPS
 		AIVehicle aiv;
 		[HideInInspector] public float dis;
 		[HideInInspector] public bool wait;
-		float t;
 
 		void Start()
 		{

@@ -25,7 +25,7 @@ namespace MyTPS
             hit = false;
 
             this.speedMove = speedMove;
-            move = (speedMove == 0) ? false : true;
+            move = speedMove != 0;
             this.dir = dir + offset;
             this.time = time;
         }
