@@ -77,11 +77,11 @@ namespace MyTPS
             float distance = (transform.position - GameManager.instance.player.position).magnitude;
             if (distance < visionRadius || alert)
             {
-                RaycastHit hit2;
+                RaycastHit hit;
                 // The ray goes from the turret toward a point one unit above the player's
                 // position. It is limited to the distance to that position and tests only layer 0,
                 // so no hit means a clear line.
-                if (!Physics.Raycast(mTank.Turret.transform.position, (GameManager.instance.player.position + Vector3.up - mTank.Turret.transform.position).normalized, out hit2, distance, 1, QueryTriggerInteraction.Ignore))
+                if (!Physics.Raycast(mTank.Turret.transform.position, (GameManager.instance.player.position + Vector3.up - mTank.Turret.transform.position).normalized, out hit, distance, 1, QueryTriggerInteraction.Ignore))
                 {
                     alert = true;
                     return true;

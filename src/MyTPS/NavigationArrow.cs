@@ -17,17 +17,17 @@ namespace MyTPS
 
         private void Awake()
         {
-            this.textMeters = this.meter.GetComponent<Text>();
+            textMeters = meter.GetComponent<Text>();
             inst = this;
         }
 
         private void Update()
         {
-            if (this.rotate)
+            if (rotate)
             {
-                this.arrow.rotation = Quaternion.LookRotation(this.target.position - this.arrow.position);
+                arrow.rotation = Quaternion.LookRotation(target.position - arrow.position);
 
-                this.textMeters.text = Vector3.Distance(this.target.position, this.arrow.position).ToString("00") + " m";
+                textMeters.text = Vector3.Distance(target.position, arrow.position).ToString("00") + " m";
             }
         }
 
@@ -35,17 +35,17 @@ namespace MyTPS
         {
             if (on)
             {
-                this.rotate = true;
-                this.target = t;
-                this.arrow.gameObject.SetActive(true);
-                this.textMeters.text = string.Empty;
-                this.meter.SetActive(true);
+                rotate = true;
+                target = t;
+                arrow.gameObject.SetActive(true);
+                textMeters.text = string.Empty;
+                meter.SetActive(true);
             }
             else
             {
-                this.rotate = false;
-                this.arrow.gameObject.SetActive(false);
-                this.meter.SetActive(false);
+                rotate = false;
+                arrow.gameObject.SetActive(false);
+                meter.SetActive(false);
             }
         }
     }
