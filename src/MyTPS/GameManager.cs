@@ -56,7 +56,7 @@ namespace MyTPS
         /// Overwritten on the first TachometerTick, so the starting value is only seen if no tick
         /// has run yet.
         /// </summary>
-        private float thisAngle = -150f;         // Угол поворота стрелки тахометра
+        private float needleAngle = -150f;       // Угол поворота стрелки тахометра
         public Text speedText, gearText;        // Текст, содержащий данные о значениях об-мин. и сост. КПП в UI авто
         private int gear;                       // Переключатель значения КПП
         private AIVehicle AIVehicleComponent;
@@ -196,11 +196,11 @@ namespace MyTPS
 
             // RPM maps linearly to angle. For example, 0 rpm gives -175, 5300 rpm gives 90, and
             // 6000 rpm gives 125, which the clamp then cuts to 90.
-            thisAngle = AIVehicleComponent.motorRPM / 20f - 175f;   // вычисление угла стрелки тахометра
+            needleAngle = AIVehicleComponent.motorRPM / 20f - 175f; // вычисление угла стрелки тахометра
             // The resulting range is -180 to 90, so the needle stops moving above 5300 rpm. The
             // sign is flipped below because UI z-rotation turns counter-clockwise.
-            thisAngle = Mathf.Clamp(thisAngle, -170f - 10f, 95f - 5f);    // стабилизирует макс. и мин. величину угла
-            tachometerNeedle.rectTransform.rotation = Quaternion.Euler(0, 0, -thisAngle); // перевод стрелки в нужный угол
+            needleAngle = Mathf.Clamp(needleAngle, -170f - 10f, 95f - 5f);    // стабилизирует макс. и мин. величину угла
+            tachometerNeedle.rectTransform.rotation = Quaternion.Euler(0, 0, -needleAngle); // перевод стрелки в нужный угол
 
             // In automatic mode a speed of 1 or less always shows N, whatever the gear. For
             // example, gear 2 at speed 0.5 shows N, and gear 0 at speed 5 shows R.
