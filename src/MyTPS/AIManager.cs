@@ -1084,10 +1084,10 @@ namespace MyTPS
             // The PlayerPrefs kill count is read, incremented and reported only when
             // SocialInstance exists.
             if (SocialInstance.Instance) {
-                int num = PlayerPrefs.GetInt("Kills", 0);
-                num++;
-                SocialInstance.Instance.ReportScore("LEADERBOARD_ID_PLACEHOLDER", num);
-                PlayerPrefs.SetInt("Kills", num);
+                int kills = PlayerPrefs.GetInt("Kills", 0);
+                kills++;
+                SocialInstance.Instance.ReportScore("LEADERBOARD_ID_PLACEHOLDER", kills);
+                PlayerPrefs.SetInt("Kills", kills);
             }
             if (policeAI) {
                 if (SocialInstance.Instance) {
